@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class LockerFlame : MonoBehaviour {
+	
+	AnimController anim;
+	void Start () {
+		MeshFilter filter = GetComponent<MeshFilter>();
+		anim = new AnimController(AnimManager.instance.lockerFlame,filter,15);
+		anim.setAnimation("still","loop",1);
+		// Keeps the flame moving while the game is paused.
+		anim.animateOnPause = true;
+	
+		if (anim != null) {
+			anim.animate();
+		}
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		if (anim != null) {
+			anim.animate();
+		}
+	}
+}

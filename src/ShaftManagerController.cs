@@ -1,0 +1,68 @@
+using UnityEngine;
+
+public class ShaftManagerController : MonoBehaviour {
+	public delegate bool ShaftManagerHandler(Result result);
+	public enum Result
+	{
+		ShaftManagerSetOn
+	}
+
+	public int bossNum;
+	AnimController anim;
+
+	ShaftManagerHandler handler;
+
+	public void SetShaftManagerHandler(ShaftManagerHandler handler)
+	{
+		this.handler = handler;
+	}
+
+	public void EnableShaftManager(bool enable)
+	{
+	}
+
+	void SetResult(Result result)
+	{
+		if (handler != null) 
+		{
+			handler(result);
+		}
+	}
+
+	void Start () {
+		// A bossNum of 1 creates no AnimController, so anim stays null and the next line throws;
+		// Update and PlayStunAnimation guard against a null anim.
+		if(bossNum == 0) anim= new AnimController(AnimManager.instance.watu, this.GetComponent<MeshFilter>(), 15);
+		else if(bossNum != 1) anim= new AnimController(AnimManager.instance.madichin, this.GetComponent<MeshFilter>(), 15);
+
+		// Int Random.Range excludes its upper bound, so the value runs from 1 up to animations[1]
+		// minus 1.
+		int oldIdle= Random.Range(1, anim.anim.animations[1]);
+		anim.setAnimation("still", "loop", oldIdle);
+		// Forces local z to -10 while keeping x and y.
+		this.transform.localPosition = new Vector3(this.transform.localPosition.x, this.transform.localPosition.y, -10);
+	}
+	
+	void Update () {
+		if(anim != null) anim.animate();
+	}
+	
+	public void PlayStunAnimation()
+	{	
+		if(anim == null)
+			return;
+
+		GetComponent<AudioSource>().Play();
+		anim.setAnimation("stun", "still", 1);
+	}
+
+	/// <summary>
+	/// Only called when this object has a collider; a click plays the stun animation and then
+	/// notifies the handler.
+	/// </summary>
+	void OnMouseDown()
+	{
+		PlayStunAnimation();
+		SetResult(Result.ShaftManagerSetOn);
+	}
+}
