@@ -1,5 +1,5 @@
 using UnityEngine;
-using Business;
+using static Business;
 /// <summary>
 /// Maps a player level to a bonus tier and turns a tier into a tier index or a coin reward.
 /// </summary>

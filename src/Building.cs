@@ -59,9 +59,8 @@ public class Building : Unit {
 		}
 		
 		AudioSource[] allChannels = GetComponents<AudioSource>();
-		// The check allows two sources but reads index 2, so buildings need at least three
-		// AudioSources here.
-		if (allChannels.Length >= 2) {
+		// The three channels are taken only when the building carries at least three AudioSources.
+		if (allChannels.Length >= 3) {
 			audioChannel1 = allChannels[0];
 			audioChannel2 = allChannels[1];
 			fireChannel = allChannels[2];

@@ -554,8 +554,8 @@ public class BusinessUI : MonoBehaviour
                     drillBottList[i].SetShaftManager(Business.ManagerType.UpgradeCostBoost, myIndex, false);
                 }
             }
-            // automatic is set to true in every branch above, so this flag is not set here.
-            if (!_planetController.CurrentPlanet.businessConfig[myIndex].automatic)
+            // Every branch above has just hired a manager.
+            if (_planetController.CurrentPlanet.businessConfig[myIndex].automatic)
                 shafManagerIsSet = true;
 
             StartCoroutine(gameController.Wait(2f));
@@ -976,7 +976,7 @@ public class BusinessUI : MonoBehaviour
 
             Business.Manager mineManager = _planetController.CurrentPlanet.mineManagerConfig[myIndex - temp];
             Facade.I.Popups.UpdateHireManagerPopup(mineManager, myIndex, _planetController.CurrentPlanet.businessConfig[myIndex].shaftManagerCost,
-                        BusinessIsAutomaticOrBoosted(), ManagerIsAffordToBuy(), _planetController.CurrentPlanet.businessConfig[myIndex].booster);
+                        BusinessIsAutomaticOrBoosted(), ManagerIsAffordToBuy(), _planetController.CurrentPlanet.businessConfig[myIndex].booster, null);
 
         }
 
@@ -1298,7 +1298,7 @@ public class BusinessUI : MonoBehaviour
         gameController.updateMainPopup = true;
 
         Facade.I.Popups.ShowMineInfoPopup(myIndex, fillerBarAmount, currentAmt,
-            gameController.GetBonusCoinUpgrade(myIndex, mineUpgradeAmount), mineUpgradeCost, buySuffixText, mineUpgradeAmount,
+            gameController.GetBonusCoinUpgrade(gameController.GetMineBaseAmount(myIndex), mineUpgradeAmount), mineUpgradeCost, buySuffixText, mineUpgradeAmount,
             ExtractionPerSec(myIndex), ExtractionPerSecUpgrade(myIndex),
             gameController.GetMinersCount(myIndex), MinersCountUpgrade(myIndex),
             Math.Round(gameController.GetMinersWalkSpeedForNext(myIndex, 1), 2), Math.Round(gameController.GetMinersWalkSpeedUpgrade(myIndex, mineUpgradeAmount), 2),
@@ -1520,7 +1520,7 @@ public class BusinessUI : MonoBehaviour
     {
         ShowBossTutorial(false);
         gameController.platformUtils.SendEvent("Show Boss Popup", "mine", "" + myIndex);
-        if (_planetController.CurrentPlanet.businessConfig[myIndex].booster == Business.ManagerType.NoManager)
+        if (_planetController.CurrentPlanet.businessConfig[myIndex].booster == Business.ManagerType.None)
         {
             int temp = 0;
             if (myIndex >= 12)
@@ -1561,7 +1561,7 @@ public class BusinessUI : MonoBehaviour
                
                             break;
                     }
-                    if (!_planetController.CurrentPlanet.businessConfig[myIndex].automatic)
+                    if (_planetController.CurrentPlanet.businessConfig[myIndex].automatic)
                         shafManagerIsSet = true;
                 }
             );

@@ -1,8 +1,6 @@
 using DG.Tweening;
-using Business.Log;
 using UnityEngine;
-using Stores.Core;
-using Business;
+using static Business;
 using UnityEngine.UI;
 
 /// <summary>

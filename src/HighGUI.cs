@@ -405,7 +405,7 @@ public class HighGUI : MonoBehaviour
         {
             switch (result)
             {
-                case StatsPopup.Result.Close:
+                case StatsPopup.Result.OkButton:
                     closeStatsPopup = true;
                     break;
             }

@@ -80,7 +80,7 @@ public class HireManagerPopup : SimpleAnimatedPopup
 
         Font font1 = null;
         // Both lookups write font1, so the label takes the font returned for "boss".
-        mineIndexText.text = Facade.I.Localization.GetWord("mine", out font1) + " #" + (shaftIndex + 1) + " " + Facade.I.Localization.GetWord("boss", out font1);
+        mineIndexText.text = Facade.I.Localization.GetWord("mine", ref font1) + " #" + (shaftIndex + 1) + " " + Facade.I.Localization.GetWord("boss", ref font1);
         mineIndexText.font = font1;
         Utilities.SetLocalizedText(this.descriptionText, "hire-manager-popup-description");
 

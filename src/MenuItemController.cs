@@ -90,7 +90,7 @@ public class MenuItemController : MonoBehaviour
             business.business[i].boosterTime = 0;
             business.business[i].bonusLevel = Business.BonusLevel.Ten;
 
-            if(i == DiggerJConstants.Constants.specialMineIndexes[specialIndex])
+            if(specialIndex < DiggerJConstants.Constants.specialMineIndexes.Length && i == DiggerJConstants.Constants.specialMineIndexes[specialIndex])
             {
                 business.business[i].specialMine = true;
                 business.business[i].specialMineUnlocked = false;

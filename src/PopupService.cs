@@ -46,7 +46,7 @@ public class PopupService : AbstractService
         {
             if (rootView == null)
             {
-                rootView = FindObjectOfType<RootView>();
+                rootView = Object.FindObjectOfType<RootView>();
             }
             return rootView;
         }

@@ -26,9 +26,10 @@ public class PowerBuilding : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        // Only the back mesh advances each frame; the front keeps whatever Start gave it.
+        // Both the front and the back mesh advance each frame.
         if (anim != null)
         {
+            anim.animate();
             backAnim.animate();
         }
 	}

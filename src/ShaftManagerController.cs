@@ -30,10 +30,9 @@ public class ShaftManagerController : MonoBehaviour {
 	}
 
 	void Start () {
-		// A bossNum of 1 creates no AnimController, so anim stays null and the next line throws;
-		// Update and PlayStunAnimation guard against a null anim.
+		// Boss 0 uses the watu set; bosses 1 and 2 share the madichin set.
 		if(bossNum == 0) anim= new AnimController(AnimManager.instance.watu, this.GetComponent<MeshFilter>(), 15);
-		else if(bossNum != 1) anim= new AnimController(AnimManager.instance.madichin, this.GetComponent<MeshFilter>(), 15);
+		else anim= new AnimController(AnimManager.instance.madichin, this.GetComponent<MeshFilter>(), 15);
 
 		// Int Random.Range excludes its upper bound, so the value runs from 1 up to animations[1]
 		// minus 1.

@@ -31,29 +31,29 @@ public class StoreItemCashBooster : MonoBehaviour
         this.price = price;
         priceText.text = NumberUtils.StripZeroDecimal( NumberUtils.GetNumberString(price));
         Font usedFont = null;
-        _title = incomeMultiplier + "x " + Facade.I.Localization.GetWord("income-all-mines", out usedFont);
+        _title = incomeMultiplier + "x " + Facade.I.Localization.GetWord("income-all-mines", ref usedFont);
         incomeMultiplierText.text = _title;
         incomeMultiplierText.font = usedFont;
         string season = String.Empty;
         // Exactly one day of seconds fails this strict check and falls to the hour word here.
         if (timeInSeconds > Constants.dayInSeconds)
-            season = Facade.I.Localization.GetWord("day", out usedFont);
+            season = Facade.I.Localization.GetWord("day", ref usedFont);
         else
-            season = Facade.I.Localization.GetWord("hour", out usedFont);
+            season = Facade.I.Localization.GetWord("hour", ref usedFont);
 
         if (incomeDuration> 1)
         {
             if (timeInSeconds > Constants.dayInSeconds)
-                season = Facade.I.Localization.GetWord("days", out usedFont);
+                season = Facade.I.Localization.GetWord("days", ref usedFont);
             else
-                season = Facade.I.Localization.GetWord("hours", out usedFont);
+                season = Facade.I.Localization.GetWord("hours", ref usedFont);
         }
 
         // Any duration of a full day or more ends up with the plural day word, overriding both
         // choices above, so a 1-day item reads "days".
         if(timeInSeconds >= Constants.dayInSeconds)
         {
-            season = Facade.I.Localization.GetWord("days", out usedFont);
+            season = Facade.I.Localization.GetWord("days", ref usedFont);
         }
 
 

@@ -1,0 +1,54 @@
+// Stand-in for Unity IAP's store controller (UnityEngine.Purchasing.IStoreController), headless: nothing is ever paid.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Purchasing
+{
+    public enum PurchaseFailureReason
+    {
+        PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled,
+        PaymentDeclined, DuplicateTransaction, Unknown
+    }
+
+    public interface IStoreController
+    {
+        ProductCollection products { get; }
+        void InitiatePurchase(Product product);
+        void InitiatePurchase(string productId);
+    }
+
+    /// <summary>
+    /// An in-memory store listing a fixed catalogue. A purchase is recorded and answered at once
+    /// as failed (PaymentDeclined, or ProductUnavailable for an unknown id); no payment happens.
+    /// </summary>
+    public class StandInStore : IStoreController
+    {
+        public ProductCollection products { get; private set; }
+
+        /// <summary>Stand-in record: the product id of every purchase asked for, in order.</summary>
+        public readonly List<string> RequestedPurchases = new List<string>();
+
+        /// <summary>Raised for every purchase asked for; the product is null for an unknown id.</summary>
+        public event Action<Product, PurchaseFailureReason> PurchaseFailed;
+
+        public StandInStore(params Product[] catalogue)
+        {
+            products = new ProductCollection(catalogue);
+        }
+
+        public void InitiatePurchase(Product product)
+        {
+            InitiatePurchase(product == null ? null : product.definition.id);
+        }
+
+        public void InitiatePurchase(string productId)
+        {
+            RequestedPurchases.Add(productId);
+            Product product = products.WithID(productId);
+            if (PurchaseFailed != null)
+            {
+                PurchaseFailed(product, product == null ? PurchaseFailureReason.ProductUnavailable : PurchaseFailureReason.PaymentDeclined);
+            }
+        }
+    }
+}
