@@ -21,7 +21,6 @@ public static class Program
         Headless.Run(1f);
         Console.WriteLine("Game started. Type 'help' for the commands.");
 
-        int logShown = Headless.Log.Count;
         string line;
         while (!Headless.QuitRequested && (line = Console.ReadLine()) != null)
         {
@@ -42,6 +41,11 @@ public static class Program
             {
                 Console.WriteLine("error: " + e.Message);
             }
+            foreach (Exception e in Headless.Exceptions)
+            {
+                Console.WriteLine("game error: " + e.GetType().Name + ": " + e.Message + " " + e.StackTrace?.Split('\n')[0].Trim());
+            }
+            Headless.Exceptions.Clear();
         }
         Headless.Quit();
         Console.WriteLine("Saved. Bye.");

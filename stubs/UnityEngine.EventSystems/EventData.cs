@@ -15,10 +15,7 @@ namespace UnityEngine.EventSystems
     {
         public BaseEventData(EventSystem eventSystem)
         {
-            currentInputModule = eventSystem;
         }
-
-        private EventSystem currentInputModule { get; }
     }
 
     public class PointerEventData : BaseEventData

@@ -321,6 +321,11 @@ namespace UnityEngine
             {
                 DestroyNow(go, true);
             }
+            // Objects made by those callbacks (a lazy singleton, say) go too, silently.
+            foreach (GameObject go in roots.ToArray())
+            {
+                DestroyNow(go, false);
+            }
             foreach (Coroutine c in Coroutine.all)
             {
                 c.Stop();
