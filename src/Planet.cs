@@ -47,7 +47,8 @@ public class Planet : MonoBehaviour
 
         if (gameController.gameState.currentPlanetId == planetInfo.planetId)
         {
-            gameController.gameState.launchPadData = new LaunchPadData();
+            gameController.gameState.launchPadData.baseAmount = 1;
+            gameController.gameState.launchPadData.launchPadProfit = 0;
         }
     }
 

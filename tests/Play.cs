@@ -1,0 +1,93 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts the game the way the host does, in this test process: a fresh engine and fresh game
+/// statics, as a new process would have, then the scene and its first second.
+/// </summary>
+public static class Play
+{
+    public static GameController Game { get; private set; }
+
+    /// <summary>A new game in an empty save folder.</summary>
+    public static GameController NewGame(bool development = false)
+    {
+        Headless.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        return Start(development);
+    }
+
+    /// <summary>Quits (the game saves), then starts again on the same save.</summary>
+    public static GameController Restart(bool development = false)
+    {
+        Headless.Quit();
+        return Start(development);
+    }
+
+    static GameController Start(bool development)
+    {
+        Headless.Reset();
+        Headless.Set(typeof(Facade), "instance", null);
+        Headless.Set(typeof(PopupService), "popupState", PopupService.PopupState.Hiding);
+        BusinessUI.businessXPositions.Clear();
+        Game = Scene.Build(development);
+        Headless.Run(1f);
+        return Game;
+    }
+
+    public static GameState State => Game.gameState;
+
+    public static PlanetInfo Planet => Game.planetController.CurrentPlanet;
+
+    public static Business Mine(int index) => Planet.businessConfig[index];
+
+    public static GameObject Find(string path)
+    {
+        GameObject go = Headless.Find(path);
+        Assert.True(go != null, "no object " + path);
+        return go;
+    }
+
+    /// <summary>A finger on the object, then one frame.</summary>
+    public static void Tap(string path)
+    {
+        Assert.True(Headless.Tap(Find(path)), "nothing reacted to " + path);
+        Headless.Frame();
+    }
+
+    public static void Send(string path, string method, object arg = null)
+    {
+        Headless.Send(Find(path), method, arg);
+        Headless.Frame();
+    }
+
+    /// <summary>The popup on screen, if it is of type T.</summary>
+    public static T Popup<T>() where T : AbstractPopup
+    {
+        return UnityEngine.Object.FindObjectOfType<T>();
+    }
+
+    public static string PopupPath<T>() where T : AbstractPopup
+    {
+        T popup = Popup<T>();
+        Assert.True(popup != null, "no " + typeof(T).Name + " on screen");
+        return Headless.PathOf(popup.gameObject);
+    }
+
+    /// <summary>Agrees to the privacy popup of a first start.</summary>
+    public static void AgreePrivacy()
+    {
+        Tap(PopupPath<ConfirmPrivacyPopup>() + "/agreeButton");
+        Headless.Run(1f);
+    }
+
+    public static void Wait(float seconds) => Headless.Run(seconds);
+
+    public static void NoErrors()
+    {
+        Assert.True(Headless.Exceptions.Count == 0, string.Join("\n", Headless.Exceptions));
+    }
+}
