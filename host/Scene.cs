@@ -35,7 +35,8 @@ public static class Scene
         var planetConfigs = new List<PlanetConfigurator>();
         for (int i = 0; i < PlanetCount; i++)
         {
-            GameObject button = Child("Planet" + (i + 1), planetRoot);
+            GameObject button = Child("Planet" + (i + 1), planetRoot, true);
+            button.AddComponent<Image>();
             planetButtons[i] = Add<Button>(button);
             Add<Planet>(button);
             planetConfigs.Add(Resources.Load<PlanetConfigurator>("Config/Planet" + i));

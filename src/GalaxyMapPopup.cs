@@ -59,8 +59,9 @@ public class GalaxyMapPopup : SimpleAnimatedPopup
         for (int i = 0; i < planetStates.Length; i++)
         {
             bool unlocked = planetStates[i] == PlanetInfo.PlanetState.Unlocked;
-            // A planet opens once the planet before it has earned more than this one asks for.
-            string nameBefore = i > 0 ? planetNames[i - 1] : string.Empty;
+            // A planet opens once the planet before it has earned more than this one asks for. The
+            // first planet has none before it and names itself, as an empty key would show "[]".
+            string nameBefore = i > 0 ? planetNames[i - 1] : planetNames[i];
             double netWorthHave = i > 0 ? earnedSoFar[i - 1] : 0;
             bool netWorthMet = unlocked || (i > 0 && earnedSoFar[i - 1] > needToEarn[i]);
             // Unlocked planets are free to travel to, except the one the player is on.

@@ -264,16 +264,31 @@ public class GameController : Singleton<GameController>
         {
             StartOdeeMoveDelegate();
         }
-        OpenTutorialStep();
+        StartCoroutine(OpenStartPopups());
+    }
 
+    /// <summary>
+    /// A popup shown while another is on screen hides that one (PopupService), so the start
+    /// popups take turns: the privacy consent, then the tutorial step, then the welcome back.
+    /// </summary>
+    IEnumerator OpenStartPopups()
+    {
         if (!platformUtils.items.showedPrivacy)
         {
             gui.ShowPrivacyPopup();
+            yield return new WaitUntil(NoPopupShowing);
         }
+        OpenTutorialStep();
+        yield return new WaitUntil(NoPopupShowing);
         if (loadedFromSave)
         {
             CreditTimeAway();
         }
+    }
+
+    static bool NoPopupShowing()
+    {
+        return PopupService.PopupCurrentState != PopupService.PopupState.Showing;
     }
 
     /// <summary>
