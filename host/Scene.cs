@@ -122,8 +122,16 @@ public static class Scene
             ((GameObject)Headless.Get(gui, name)).AddComponent<SpriteRenderer>();
         }
         ((GameObject)Headless.Get(odeeController, "odeeObject")).AddComponent<MeshFilter>();
+        ((Button)Headless.Get(gameController.BottomUi, "shaftButton")).gameObject.AddComponent<Canvas>();
         ((Button)Headless.Get(gameController.launchPadController, "upgradeButton")).gameObject.AddComponent<LongPress>();
         Headless.Set(gameController.launchPadController, "showPopupButtons", new List<Button> { Headless.Add<Button>(Child("padButton", gameController.launchPadController.gameObject, true)) });
+
+        // The popup prefabs' upgrade buttons carry a Canvas, which the tutorial raises.
+        var mineInfoPopup = Resources.Load<MineInfoPopup>("Prefabs/Gui/Popups/MineInfoPopup");
+        ((Button)Headless.Get(mineInfoPopup, "upgradeButton")).gameObject.AddComponent<Canvas>();
+        var launchPadInfoPopup = Resources.Load<LaunchPadInfoPopup>("Prefabs/Gui/Popups/LaunchPadInfoPopup");
+        var launchPadTab = (LaunchPadTabController)Headless.Get(launchPadInfoPopup, "launchPadTab");
+        ((Button)Headless.Get(launchPadTab, "upgradeButton")).gameObject.AddComponent<Canvas>();
 
         foreach (BusinessUI business in gameController.Businesses)
         {
@@ -138,6 +146,12 @@ public static class Scene
             GameObject harvester = Child("BuildingAnimation", animBuilding.gameObject);
             harvester.AddComponent<MeshFilter>();
             Headless.Fill(harvester.AddComponent<Harvester>());
+
+            ((Button)Headless.Get(business, "getBossButton")).gameObject.AddComponent<Canvas>();
+            ((GameObject)Headless.Get(business, "bossButtonImage")).AddComponent<Canvas>();
+            business.locked.AddComponent<Canvas>();
+            GameObject bubble = Child("bg", Child("bubble", (GameObject)Headless.Get(business, "drillerTutorial")));
+            Child("Text", bubble).AddComponent<Text>();
 
             foreach (string boss in new[] { "boss1", "boss2", "boss3" })
             {
