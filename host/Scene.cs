@@ -117,6 +117,12 @@ public static class Scene
     static void Wire(GameController gameController, HighGUI gui, OdeeController odeeController)
     {
         gameController.specialDealButton = (Button)Headless.Get(gui, "specialDealButton");
+        // Hidden in the scene until a popup or a tutorial step shows them.
+        gui.mask.SetActive(false);
+        foreach (string name in new[] { "launchPadAlert", "launchUpgradeTutorial", "waitForRocketTutorial" })
+        {
+            ((GameObject)Headless.Get(gameController.launchPadController, name)).SetActive(false);
+        }
         foreach (string name in new[] { "underground", "ground", "sky" })
         {
             ((GameObject)Headless.Get(gui, name)).AddComponent<SpriteRenderer>();
@@ -132,11 +138,34 @@ public static class Scene
         var launchPadInfoPopup = Resources.Load<LaunchPadInfoPopup>("Prefabs/Gui/Popups/LaunchPadInfoPopup");
         var launchPadTab = (LaunchPadTabController)Headless.Get(launchPadInfoPopup, "launchPadTab");
         ((Button)Headless.Get(launchPadTab, "upgradeButton")).gameObject.AddComponent<Canvas>();
+        var statsPopup = Resources.Load<StatsPopup>("Prefabs/Gui/Popups/Menu/StatsPopup");
+        ((GameObject)Headless.Get(statsPopup, "ScrollRectObject")).AddComponent<ScrollRect>();
+
+        // The HUD's fixed labels are LocalizedTexts, re-read when the language changes.
+        GameObject shopLabel = Child("label", ((Button)Headless.Get(gui, "shopButton")).gameObject, true);
+        shopLabel.AddComponent<Text>();
+        Headless.Set(shopLabel.AddComponent<LocalizedText>(), "wordKey", "shop");
+        // A blow-up row shows its labelled Blow Up button in the content that a planet tap opens.
+        var blowUpItem = (PlanetBlowUpItem)Headless.Get(Resources.Load<BlowUpPopup>("Prefabs/Gui/Popups/Menu/BlowUpPopup"), "itemTemplate");
+        var blowUpButton = (Button)Headless.Get(blowUpItem, "blowUpButton");
+        blowUpButton.transform.SetParent(((GameObject)Headless.Get(blowUpItem, "itemContent")).transform, false);
+        ((Text)Headless.Get(blowUpItem, "blowUpbuttonText")).transform.SetParent(blowUpButton.transform, false);
 
         foreach (BusinessUI business in gameController.Businesses)
         {
             Headless.Set(business, "moneyBagSprites", new[] { new Sprite(), new Sprite() });
             Headless.Set(business, "shaftButtons", new List<Button> { Headless.Add<Button>(Child("shaftButton", business.gameObject, true)) });
+            // The locked panel holds the unlock title; a special mine's offer panel and unlock-timer
+            // panel hold their own controls.
+            business.nameLabel.transform.SetParent(business.locked.transform, false);
+            foreach (string name in new[] { "specialMineButton", "specialMineCostText", "specialMineMoneyBagImage" })
+            {
+                ((Component)Headless.Get(business, name)).transform.SetParent(((GameObject)Headless.Get(business, "specialMine")).transform, false);
+            }
+            foreach (string name in new[] { "timeLeftToUnlockText", "watchAdButton", "buySpecialMineWithCoinButton", "buySpecialMineWithCoinText" })
+            {
+                ((Component)Headless.Get(business, name)).transform.SetParent(((GameObject)Headless.Get(business, "timerContainer")).transform, false);
+            }
 
             var drillButt = (DrillButtController)Headless.Get(business, "drillButt");
             drillButt.gameObject.AddComponent<BoxCollider2D>();
@@ -151,6 +180,7 @@ public static class Scene
             ((GameObject)Headless.Get(business, "bossButtonImage")).AddComponent<Canvas>();
             business.locked.AddComponent<Canvas>();
             GameObject bubble = Child("bg", Child("bubble", (GameObject)Headless.Get(business, "drillerTutorial")));
+            ((GameObject)Headless.Get(business, "drillerTutorial")).SetActive(false);
             Child("Text", bubble).AddComponent<Text>();
 
             foreach (string boss in new[] { "boss1", "boss2", "boss3" })

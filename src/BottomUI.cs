@@ -134,6 +134,7 @@ public class BottomUI : MonoBehaviour
         // Start hides the launchpad button; the shaft button appears only once at least two shafts
         // are unlocked.
         FirstMine();
+        StartCoroutine(CheckShaftButtonEnabled());
     }
     public void ShowGlint(bool enable) => shaftGlintImage.gameObject.GetComponent<Image>().enabled = enable;
 
@@ -183,7 +184,7 @@ public class BottomUI : MonoBehaviour
         // stay in range.
         if (Singleton<GameController>.Instance.UnlockedMinesCount() < 30 &&
            Singleton<GameController>.Instance.Businesses[Singleton<GameController>.Instance.UnlockedMinesCount()].buyBtn2.interactable)
-            pseudoUnlockedMine = 1;
+            pseudoUnlockedMine = 0;
 
         // Example: with 4 mines unlocked and pseudoUnlockedMine of 1, swipe counts up to 3 bring
         // the shaft button back.
@@ -214,12 +215,8 @@ public class BottomUI : MonoBehaviour
             }
         }
 
-        // Runs its check once per call; Update starts a new instance every frame.
+        // Runs its check once a second, from Start on.
         yield return new WaitForSeconds(1);
-        CheckShaftButtonEnabled();
-    }
-    private void Update()
-    {
         StartCoroutine(CheckShaftButtonEnabled());
     }
 

@@ -230,6 +230,9 @@ public class GameController : Singleton<GameController>
         // The booster may have run out while the game was closed.
         ExpireBooster();
         ApplyLaunchPadLevel(Math.Max(1, gameState.launchPadData.baseAmount));
+        // A saved game may be on another planet than the scene's.
+        PlanetConfigurator planetConfig = planetController.CurrentPlanetConfigs;
+        gui.ChangeUndergroundSprite(planetConfig.underGround, planetConfig.ground, planetConfig.sky);
 
         InitializeBusinesses(false);
         gui.gameController = this;

@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Rust building that sets up a "still" loop, but without an Update the animator is never advanced
-/// after Start.
+/// Rust building looping its "still" animation at 15.
 /// </summary>
 public class RustBuilding : MonoBehaviour {
     [SerializeField]
@@ -14,6 +13,11 @@ public class RustBuilding : MonoBehaviour {
     {
         anim = new AnimController(AnimManager.instance.rust, baseFilter, 15);
         anim.setAnimation("still", "loop", 1);
+    }
+
+    void Update()
+    {
+        anim.animate();
     }
 
 }
