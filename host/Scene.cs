@@ -116,6 +116,8 @@ public static class Scene
     /// </summary>
     static void Wire(GameController gameController, HighGUI gui, OdeeController odeeController)
     {
+        // One deal button: the placeholder made for GameController's own field goes.
+        Object.DestroyImmediate(gameController.specialDealButton.gameObject);
         gameController.specialDealButton = (Button)Headless.Get(gui, "specialDealButton");
         // Hidden in the scene until a popup or a tutorial step shows them.
         gui.mask.SetActive(false);
@@ -155,9 +157,7 @@ public static class Scene
         {
             Headless.Set(business, "moneyBagSprites", new[] { new Sprite(), new Sprite() });
             Headless.Set(business, "shaftButtons", new List<Button> { Headless.Add<Button>(Child("shaftButton", business.gameObject, true)) });
-            // The locked panel holds the unlock title; a special mine's offer panel and unlock-timer
-            // panel hold their own controls.
-            business.nameLabel.transform.SetParent(business.locked.transform, false);
+            // A special mine's offer panel and unlock-timer panel hold their own controls.
             foreach (string name in new[] { "specialMineButton", "specialMineCostText", "specialMineMoneyBagImage" })
             {
                 ((Component)Headless.Get(business, name)).transform.SetParent(((GameObject)Headless.Get(business, "specialMine")).transform, false);

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -36,7 +35,7 @@ public class MineTests
         Play.Tap("Mine1/drillButt");
         Assert.True(Headless.RunUntil(() => Play.Mine(0).shaftProfit > 0, 8));
         Assert.Equal(load, Play.Mine(0).shaftProfit);
-        Assert.Equal(CostText(load).Trim(), Text("Mine1/profitPerShaftLabel").Trim());
+        Assert.Equal(NumberUtils.StripZeroDecimal(NumberUtils.GetNumberString(load)), Text("Mine1/profitPerShaftLabel"));
         Play.NoErrors();
     }
 

@@ -1,14 +1,16 @@
 using System;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
-using Xunit.Abstractions;
 
+/// <summary>
+/// Boosts, idle income and the shop (issue 6): the helicopter's boost popup, the welcome back,
+/// the real-money shop, the coin store, the special deal.
+/// </summary>
 public class ShopTests
 {
-    readonly ITestOutputHelper o;
-    public ShopTests(ITestOutputHelper o) { this.o = o; }
-
+    /// <summary>A saved game past both tutorials, started again.</summary>
     static void PastTutorial()
     {
         Play.NewGame();
@@ -18,78 +20,232 @@ public class ShopTests
         Play.State.tutorialBoosterItemUsed = true;
         Play.Restart();
     }
-    void Screen(string filter = "") { o.WriteLine(string.Join("\n", Headless.ScreenTexts().Where(t => t.Contains(filter)))); }
 
-    [Fact]
-    public void Explore2()
+    /// <summary>Quits (the game saves), lets the time pass while closed, starts again.</summary>
+    static void ComeBackAfter(float seconds)
     {
-        PastTutorial();
-        double cash = Play.State.totalCash;
-        o.WriteLine("rate " + Play.Game.GetBoostedTotalIdleExtractionPerSec() + " pad " + Play.Game.GetLaunchIdlePadTotalTransport());
         Headless.Quit();
         Headless.Reset();
-        Headless.Pass(3600);
+        Headless.Pass(seconds);
         Play.Restart();
-        o.WriteLine("cash " + cash + " -> " + Play.State.totalCash + " popup " + Play.Popup<AbstractPopup>()?.name);
-        Screen("Popup");
-        Play.Tap(Play.PopupPath<WelcomeBackPopup>() + "/okButton");
-        Play.Wait(1);
-        var b1 = (UnityEngine.UI.Button)Headless.Get(Play.Game.gui, "specialDealButton");
-        o.WriteLine("same " + (b1 == Play.Game.specialDealButton) + " " + Headless.PathOf(b1.gameObject) + " " + Headless.PathOf(Play.Game.specialDealButton.gameObject) + " active " + b1.gameObject.activeInHierarchy);
-        var ls = (System.Collections.IList)Headless.Get(b1.onClick, "listeners");
-        o.WriteLine("listeners " + ls.Count + " " + string.Join(",", ls.Cast<Delegate>().Select(d => d.Method.Name)));
-        int n = Headless.Log.Count;
-        o.WriteLine("btn enabled " + b1.enabled + " interact " + b1.interactable + " comps " + string.Join(",", b1.gameObject.GetComponents<Component>().Select(c => c.GetType().Name)));
-        Play.Tap("GameController/specialDealButton");
-        try { Facade.I.Popups.ShowSpecialDealPopup(null); } catch (Exception e) { o.WriteLine("EXC " + e); }
-        o.WriteLine("direct popup " + Play.Popup<AbstractPopup>()?.name);
-        o.WriteLine("cur " + Headless.Get(Facade.I.Popups, "currentPopup") + " pend " + Headless.Get(Facade.I.Popups, "pendingPopup"));
-        o.WriteLine("after tap: " + string.Join(" | ", Headless.Log.Skip(n)) + " popup " + Play.Popup<AbstractPopup>()?.name);
-        Play.Wait(1);
-        Screen("Popup");
-        o.WriteLine(string.Join("\n", Headless.Log.TakeLast(6)) + " state " + PopupService.PopupCurrentState + " " + Play.Popup<AbstractPopup>()?.name);
-        o.WriteLine(string.Join("\n", Headless.Exceptions));
-        string deal = Play.PopupPath<SpecialDealPopup>();
-        Play.Tap(deal + "/buyButton");
-        o.WriteLine(string.Join("\n", Headless.Log.TakeLast(3)));
-        o.WriteLine("cash " + Play.State.totalCash + " coins " + Play.State.totalCoin + " idle " + Play.State.idleCashMultiplier + " bought " + Play.State.isWelcomPackBought);
-        FindObjectOfTypeIAP().IAPManager.RaisePurchaseResult("welcome_offer");
-        Play.Wait(1);
-        o.WriteLine("cash " + Play.State.totalCash + " coins " + Play.State.totalCoin + " idle " + Play.State.idleCashMultiplier + " bought " + Play.State.isWelcomPackBought + " btn " + Play.Find("GameController/specialDealButton").activeSelf);
-        o.WriteLine(string.Join("\n", Headless.Exceptions));
     }
-    static IAPController FindObjectOfTypeIAP() => UnityEngine.Object.FindObjectOfType<IAPController>();
+
+    static string Screen()
+    {
+        return string.Join("\n", Headless.ScreenTexts());
+    }
+
+    /// <summary>Taps the button a component holds (the store's item rows all have one name).</summary>
+    static void TapButton(Component owner, string field)
+    {
+        Assert.True(Headless.Tap(((Button)Headless.Get(owner, field)).gameObject));
+        Headless.Frame();
+    }
+
+    static StoreTabController OpenStoreTab()
+    {
+        Play.Tap("GameController/shopButton");
+        Play.Wait(1);
+        Play.Tap(Play.PopupPath<ShopStorePopup>() + "/storeTabButton");
+        return Play.Popup<ShopStorePopup>().GetComponentInChildren<StoreTabController>();
+    }
 
     [Fact]
-    public void Explore()
+    public void HelicopterOpensBoostPopupAndItsAdGivesNothing()
+    {
+        PastTutorial();
+        Play.Tap("Helicopter");
+        Assert.Contains("BoostPopup(Clone)/cashText: 1,000.00", Screen());
+
+        double cash = Play.State.totalCash;
+        Play.Tap(Play.PopupPath<BoostPopup>() + "/watchAdButton");
+        Play.Wait(1);
+        Assert.Null(Play.Popup<AbstractPopup>());
+        Assert.True(Play.State.totalCash < cash + 1000);
+        Assert.False(Play.Game.boostTimeNext);
+        Assert.Equal(0, Play.Game.GetBoostTime());
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void ComingBackShowsWelcomeBackAndCreditsIdleEarnings()
+    {
+        PastTutorial();
+        double rate = Play.Game.GetBoostedTotalIdleExtractionPerSec();
+        double cash = Play.State.totalCash;
+        ComeBackAfter(3600);
+
+        string screen = Screen();
+        Assert.Contains("WelcomeBackPopup(Clone)/planetNameText: Terra", screen);
+        Assert.Contains("WelcomeBackPopup(Clone)/timePassedText: 01:00:00", screen);
+        Assert.Contains("WelcomeBackPopup(Clone)/earningsText: 6,000", screen);
+        Assert.InRange(Play.State.totalCash - cash, rate * 3599.99, rate * 3602);
+        Play.Tap(Play.PopupPath<WelcomeBackPopup>() + "/okButton");
+        Play.Wait(1);
+        Assert.Null(Play.Popup<AbstractPopup>());
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void IdleEarningsAreCappedByTheLaunchPadAndShortBreaksPaySilently()
+    {
+        PastTutorial();
+        Play.Mine(0).baseAmount = 100;
+        double cap = Play.Game.GetLaunchIdlePadTotalTransport();
+        Assert.True(Play.Game.GetBoostedTotalIdleExtractionPerSec() > 10 * cap);
+
+        double cash = Play.State.totalCash;
+        ComeBackAfter(1000);
+        Assert.InRange(Play.State.totalCash - cash, cap * 999.99, cap * 1002);
+        Assert.NotNull(Play.Popup<WelcomeBackPopup>());
+        Play.Tap(Play.PopupPath<WelcomeBackPopup>() + "/okButton");
+        Play.Wait(1);
+
+        // Under two minutes in the background: paid, without the popup.
+        cash = Play.State.totalCash;
+        Headless.Pause(true);
+        Headless.Pass(60);
+        Headless.Pause(false);
+        Headless.Frame();
+        Assert.InRange(Play.State.totalCash - cash, cap * 59.99, cap * 61);
+        Assert.Null(Play.Popup<AbstractPopup>());
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void ShopListsProductsAndPurchasesComeBackUnpaid()
     {
         PastTutorial();
         Play.Tap("GameController/shopButton");
-        Play.Wait(1);
         string shop = Play.PopupPath<ShopStorePopup>();
-        Play.Tap(shop + "/storeTabButton");
+        string screen = Screen();
+        foreach (string id in new[] { "600_coins", "1600_coins", "3500_coins", "9900_coins", "20000_coins", "2x_cash", "2x_idle" })
+        {
+            Assert.Contains(shop + "/shopTabContent/ShopItem_" + id + "/priceText: $", screen);
+        }
+        Assert.Contains("ShopItem_2x_cash/coinAmountText: 2x Cash", screen);
+        Assert.DoesNotContain("welcome_offer", screen);
+
+        int coins = Play.State.totalCoin;
+        Play.Tap(shop + "/shopTabContent/ShopItem_600_coins/buyButton");
+        Play.Tap(shop + "/shopTabContent/ShopItem_2x_cash/buyButton");
         Play.Wait(1);
-        Screen("Popup");
-        var pop = Play.Popup<ShopStorePopup>();
-        var items = pop.GetComponentsInChildren<StoreItem>();
-        var boosters = pop.GetComponentsInChildren<StoreItemCashBooster>();
-        o.WriteLine("items " + items.Length + " boosters " + boosters.Length);
+        Assert.Equal(coins, Play.State.totalCoin);
+        Assert.Equal(1, Play.State.cashMultiplier);
+        Assert.False(Play.Game.purchaseMadeThiSession);
+
+        // Only a paid answer from the store grants, and only the product it names.
+        IAPManager billing = UnityEngine.Object.FindObjectOfType<IAPController>().IAPManager;
+        billing.RaisePurchaseResult("2x_cash");
+        billing.RaisePurchaseResult("600_coins");
+        Headless.Frame();
+        Assert.Equal(2, Play.State.cashMultiplier);
+        Assert.Equal(1, Play.State.idleCashMultiplier);
+        Assert.Equal(coins + 600, Play.State.totalCoin);
+        Assert.Contains(shop + "/liveCashMultiplierText: 2x", Screen());
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void CoinStoreTurnsCoinsIntoCashAndABoosterAndRefusesWhenShort()
+    {
+        PastTutorial();
+        Play.State.totalCoin = 200;
+        double rate = Play.Game.GetBoostedTotalIdleExtractionPerSec();
+        StoreTabController store = OpenStoreTab();
+        StoreItem[] cashItems = store.GetComponentsInChildren<StoreItem>();
+        StoreItemCashBooster[] boosters = store.GetComponentsInChildren<StoreItemCashBooster>();
+        Assert.Equal(4, cashItems.Length);
+        Assert.Equal(4, boosters.Length);
+
+        // 100 coins for 4 hours of idle income.
         double cash = Play.State.totalCash;
-        Headless.Tap(Headless.Find(Headless.PathOf(items[0].gameObject) + "/exchangeButton")); Headless.Frame();
-        o.WriteLine("cash " + cash + " -> " + Play.State.totalCash + " coins " + Play.State.totalCoin);
-        Play.State.totalCoin = 100;
-        Headless.Tap(((UnityEngine.UI.Button)Headless.Get(boosters[0], "buyButton")).gameObject); Headless.Frame();
-        o.WriteLine("boost " + Play.Game.GetBoostTime() + " coins " + Play.State.totalCoin + " popup " + Play.Popup<AbstractPopup>()?.name);
+        TapButton(cashItems[0], "exchangeButton");
+        Assert.Equal(100, Play.State.totalCoin);
+        Assert.InRange(Play.State.totalCash - cash, rate * 14400 - 1, rate * 14400 + 1);
+
+        // 70 coins for 4 hours of 2x income, shown in the HUD.
+        TapButton(boosters[0], "buyButton");
         Play.Wait(1);
-        Screen("Popup");
-        Screen("GameController");
-        Headless.Pass(14390);
+        Assert.Equal(30, Play.State.totalCoin);
+        Assert.Equal(2, Play.Game.PlanetBoostMultiplier);
+        Assert.Contains("GameController/totalCashMultiplier: Boost 2x 03:59:5", Screen());
+
+        // 30 coins are 70 short of the next cash item.
+        cash = Play.State.totalCash;
+        TapButton(cashItems[0], "exchangeButton");
         Play.Wait(1);
-        o.WriteLine("boost " + Play.Game.GetBoostTime() + " mult " + Play.Game.PlanetBoostMultiplier);
-        Screen("GameController/total");
-        Play.Wait(12);
-        o.WriteLine("boost " + Play.Game.GetBoostTime() + " mult " + Play.Game.PlanetBoostMultiplier);
-        Screen("GameController/total");
-        o.WriteLine(string.Join("\n", Headless.Exceptions));
+        Assert.Contains("OKPopupCoins(Clone)/coinsNeededText: 70 more coins needed!", Screen());
+        Assert.Equal(30, Play.State.totalCoin);
+        Assert.True(Play.State.totalCash < cash + 1000);
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void BoosterTimesAddUpAndEndExactly()
+    {
+        PastTutorial();
+        int changes = 0;
+        GameController.GameControllerDelegate count = () => changes++;
+        GameController.BoosterChangedEvent += count;
+        try
+        {
+            double idle = Play.Game.GetBoostedTotalIdleExtractionPerSec();
+            Play.State.totalCoin = 1000;
+            Play.Game.BuyBooster(4);
+            Assert.Equal(1, changes);
+            Assert.Equal(2, Play.Game.PlanetBoostMultiplier);
+            Assert.InRange(Play.Game.GetBoostTime(), 14399, 14400);
+
+            // A second booster adds its time; the larger multiplier stays.
+            Play.Game.BuyBooster(6);
+            Assert.Equal(530, Play.State.totalCoin);
+            Assert.Equal(10, Play.Game.PlanetBoostMultiplier);
+            Assert.InRange(Play.Game.GetBoostTime(), 28799, 28800);
+            Assert.Equal(10 * idle, Play.Game.GetBoostedTotalIdleExtractionPerSec(), 6);
+
+            Headless.Pass(28795);
+            Play.Wait(1);
+            Assert.Contains("GameController/totalCashMultiplier: Boost 10x 00:00:0", Screen());
+            Assert.Equal(2, changes);
+            Play.Wait(5);
+            Assert.Equal(3, changes);
+            Assert.Equal(0, Play.Game.GetBoostTime());
+            Assert.Equal(1, Play.Game.PlanetBoostMultiplier);
+            Assert.Equal(idle, Play.Game.GetBoostedTotalIdleExtractionPerSec(), 6);
+            Assert.Contains("GameController/totalCashMultiplier: No boosts", Screen());
+        }
+        finally
+        {
+            GameController.BoosterChangedEvent -= count;
+        }
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void SpecialDealPurchaseIsUnpaidAndItsTimerRunsOut()
+    {
+        PastTutorial();
+        double cash = Play.State.totalCash;
+        Play.Tap("GameController/specialDealButton");
+        string deal = Play.PopupPath<SpecialDealPopup>();
+        Assert.Contains(deal + "/buyButtonText: $2.99", Screen());
+
+        Play.Tap(deal + "/buyButton");
+        Play.Wait(1);
+        Assert.Equal(100, Play.State.totalCoin);
+        Assert.Equal(1, Play.State.idleCashMultiplier);
+        Assert.True(Play.State.totalCash < cash + 1000);
+        Assert.False(Play.State.isWelcomPackBought);
+        Play.Tap(deal + "/closeButton");
+        Play.Wait(1);
+
+        // The last seconds of the three days.
+        Assert.True(Play.Find("GameController/specialDealButton").activeSelf);
+        Play.State.welcomeTime = 3;
+        Play.Wait(4);
+        Assert.False(Play.Find("GameController/specialDealButton").activeSelf);
+        Assert.True(Play.State.isWelcomPackBought);
+        Play.NoErrors();
     }
 }
