@@ -13,6 +13,14 @@ public static class Play
 {
     public static GameController Game { get; private set; }
 
+    /// <summary>The expected texts are written in the invariant number format.</summary>
+    [System.Runtime.CompilerServices.ModuleInitializer]
+    internal static void UseInvariantNumbers()
+    {
+        System.Globalization.CultureInfo.DefaultThreadCurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
+        System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
+    }
+
     /// <summary>A new game in an empty save folder.</summary>
     public static GameController NewGame(bool development = false)
     {
