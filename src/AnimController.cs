@@ -13,7 +13,6 @@ public class AnimController
 {
     public AnimSet anim;
     public string currentAnim;
-    public int variant;
     /// <summary>
     /// Index of the frame on show, from 0 to the clip's frame count - 1.
     /// </summary>
@@ -46,7 +45,7 @@ public class AnimController
 
     /// <summary>
     /// Restarts from frame 0 even when the clip is the one already playing. A clip the set lacks
-    /// is ignored with a warning.
+    /// is ignored with a warning. variant is not used: the placeholder art has no variants.
     /// </summary>
     public void setAnimation(string clip, string after, int variant = 1)
     {
@@ -58,7 +57,6 @@ public class AnimController
         }
         currentAnim = clip;
         this.after = after;
-        this.variant = variant;
         frameCount = count;
         frame = 0;
         timer = 0f;
@@ -157,7 +155,8 @@ public class AnimController
 
     private void ShowFrame()
     {
-        // Every frame of the placeholder art is the same blank mesh.
+        // Every frame of the placeholder art is the same blank mesh. Some placeholder objects
+        // carry no MeshFilter.
         if (filter != null)
         {
             filter.mesh = anim.mesh;

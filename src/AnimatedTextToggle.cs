@@ -5,7 +5,7 @@ using UnityEngine.UI;
 /// <summary>
 /// On/off switch. A tap flips the value; SetValue raises ToggleValueChangedEvent every time, so a
 /// listener subscribed first also receives the initial state. The label shows the "on" or "off"
-/// word when the localisation has one, and is left as it is otherwise.
+/// word.
 /// </summary>
 public class AnimatedTextToggle : MonoBehaviour
 {
@@ -30,12 +30,8 @@ public class AnimatedTextToggle : MonoBehaviour
     {
         this.isOn = isOn;
 
-        string key = isOn ? "on" : "off";
-        if (Facade.I.Localization.HasWord(key))
-        {
-            Font font = label.font;
-            label.text = Facade.I.Localization.GetWord(key, ref font);
-        }
+        Font font = label.font;
+        label.text = Facade.I.Localization.GetWord(isOn ? "on" : "off", ref font);
 
         if (ToggleValueChangedEvent != null)
         {

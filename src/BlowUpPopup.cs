@@ -28,15 +28,10 @@ public class BlowUpPopup : SimpleAnimatedPopup
     public void Initialize(PlanetInfo.PlanetState[] planetStates, Sprite[] planetSprites, string[] planetNames, double[] idleCashAmounts, double[] blowUpCosts,
         int[] incomeMultipliersBefore, int[] incomeMultipliersAfter, bool[] affordToBlowUp, bool[] blowedUpMax, BlowUpHandler handler)
     {
-        if (handler != null)
-        {
-            this.handler = handler;
-        }
+        this.handler = handler;
 
         this.affordToBlowUp = affordToBlowUp;
         this.blowedUpMax = blowedUpMax;
-
-        ClearItems();
 
         for (int i = 0; i < planetStates.Length; i++)
         {
@@ -50,15 +45,6 @@ public class BlowUpPopup : SimpleAnimatedPopup
             item.DisableItemContent();
             items.Add(item);
         }
-    }
-
-    private void ClearItems()
-    {
-        foreach (PlanetBlowUpItem item in items)
-        {
-            Destroy(item.gameObject);
-        }
-        items.Clear();
     }
 
     private void SetResult(int result)

@@ -7,11 +7,14 @@
 public class Facade
 {
     private static Facade instance;
-    private ApplicationService app;
 
     public PopupService Popups { get; private set; }
     public ResourceService Resources { get; private set; }
     public LocalizationService Localization { get; private set; }
+    /// <summary>
+    /// The application service lives on its own GameObject.
+    /// </summary>
+    public ApplicationService App { get; private set; }
 
     public static Facade I
     {
@@ -25,23 +28,6 @@ public class Facade
                 instance.Initialize();
             }
             return instance;
-        }
-    }
-
-    /// <summary>
-    /// The application service lives on its own GameObject. If that object was destroyed (a
-    /// destroyed object compares equal to null), a new one is created and initialised.
-    /// </summary>
-    public ApplicationService App
-    {
-        get
-        {
-            if (app == null)
-            {
-                app = ApplicationService.Create();
-                app.Initialize();
-            }
-            return app;
         }
     }
 
@@ -62,7 +48,7 @@ public class Facade
         Localization.SetDefaultLanguage(LocalizationService.Language.EN);
         Localization.SetLanguage(LocalizationService.Language.EN);
 
-        app = ApplicationService.Create();
-        app.Initialize();
+        App = ApplicationService.Create();
+        App.Initialize();
     }
 }

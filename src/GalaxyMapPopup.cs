@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -36,7 +35,6 @@ public class GalaxyMapPopup : SimpleAnimatedPopup
     private Button closeButton;
 
     private GalaxyMapHandler handler;
-    private List<GalaxyMapDetails> detailsList = new List<GalaxyMapDetails>();
 
     /// <summary>
     /// planetCashToCollect holds each planet's income per second; the cash waiting on a planet is
@@ -46,12 +44,7 @@ public class GalaxyMapPopup : SimpleAnimatedPopup
         double[] planetCosts, double[] earnedSoFar, double[] needToEarn, double[] readyToCollect, string[] planetNames,
         int planetAffordToUnlockId, GalaxyMapHandler handler)
     {
-        if (handler != null)
-        {
-            this.handler = handler;
-        }
-
-        ClearDetails();
+        this.handler = handler;
 
         double totalCash = Singleton<GameController>.Instance.gameState.totalCash;
         double cashToCollect = 0;
@@ -74,7 +67,6 @@ public class GalaxyMapPopup : SimpleAnimatedPopup
             int planetIndex = i;
             details.Initialize(nameBefore, planetNames[i], bigSprite, planetCosts[i], netWorthHave, needToEarn[i], netWorthMet, affordToBuy,
                 result => OnDetailsResult(planetIndex, result));
-            detailsList.Add(details);
 
             if (unlocked && i != currentPlanetId)
             {
@@ -97,15 +89,6 @@ public class GalaxyMapPopup : SimpleAnimatedPopup
         }
 
         return 0;
-    }
-
-    private void ClearDetails()
-    {
-        foreach (GalaxyMapDetails details in detailsList)
-        {
-            Destroy(details.gameObject);
-        }
-        detailsList.Clear();
     }
 
     private void SetResult(int result)

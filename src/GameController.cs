@@ -63,7 +63,6 @@ public class GameController : Singleton<GameController>
     const float BotDrillSeconds = 4f;
     const double RocketLightSeconds = 3.6;
     const int LaunchPadBonusCoins = 20;
-    const int VideoBoosterKey = 8;
     const double WelcomeBackMinSeconds = 120;
     const double BossHintCash = 100;
     const double BoostCashSeconds = 600;
@@ -182,7 +181,6 @@ public class GameController : Singleton<GameController>
         }
         gui.gameController = this;
 
-        Facade.I.Localization.SetDefaultLanguage(LocalizationService.Language.EN);
         Facade.I.Localization.SetLanguage(gameState.language);
 
         applicationService = Facade.I.App;
@@ -210,17 +208,15 @@ public class GameController : Singleton<GameController>
         {
             // The saved planets take the place of the assets' own, so the code that reads a
             // planet through its config asset sees the same object.
-            for (int i = 0; i < configs.Count && i < planets.Count; i++)
+            for (int i = 0; i < configs.Count; i++)
             {
                 configs[i].PlanetInfo = planets[i];
             }
         }
 
         planetController.Planets = planets;
-        int planetId = Mathf.Clamp(gameState.currentPlanetId, 0, planets.Count - 1);
-        gameState.currentPlanetId = planetId;
-        planetController.CurrentPlanet = planets[planetId];
-        planetController.CurrentPlanetConfigs = configs[planetId];
+        planetController.CurrentPlanet = planets[gameState.currentPlanetId];
+        planetController.CurrentPlanetConfigs = configs[gameState.currentPlanetId];
     }
 
     void Start()
@@ -235,7 +231,6 @@ public class GameController : Singleton<GameController>
         gui.ChangeUndergroundSprite(planetConfig.underGround, planetConfig.ground, planetConfig.sky);
 
         InitializeBusinesses(false);
-        gui.gameController = this;
         gui.Init();
 
         BusinessUI.businessXPositions.Clear();
@@ -249,9 +244,7 @@ public class GameController : Singleton<GameController>
         launchPadTimerController.Initialize((float)gameState.launchPadData.rocketSpeed);
         BottomUi.SetHandler(OnBottomUi);
 
-        LaunchPadController.ShowLaunchPadPopupEvent -= ShowLaunchPadPopupCo;
         LaunchPadController.ShowLaunchPadPopupEvent += ShowLaunchPadPopupCo;
-        BoostPopup.WatchAdEvent -= OnWatchAd;
         BoostPopup.WatchAdEvent += OnWatchAd;
         specialDealButton.onClick.AddListener(ShowSpecialDealPopup);
 
@@ -305,7 +298,7 @@ public class GameController : Singleton<GameController>
         for (int i = 0; i < Businesses.Length; i++)
         {
             BusinessUI business = Businesses[i];
-            business.Initialize(i, i < Constants.mineXPositions.Length ? Constants.mineXPositions[i] : business.transform.localPosition.x);
+            business.Initialize(i, Constants.mineXPositions[i]);
             if (otherPlanet)
             {
                 business.Reset();
@@ -323,10 +316,7 @@ public class GameController : Singleton<GameController>
     {
         LaunchPadController.ShowLaunchPadPopupEvent -= ShowLaunchPadPopupCo;
         BoostPopup.WatchAdEvent -= OnWatchAd;
-        if (applicationService != null)
-        {
-            applicationService.PauseEvent -= OnApplicationPaused;
-        }
+        applicationService.PauseEvent -= OnApplicationPaused;
     }
 
     void OnApplicationQuit()
@@ -449,12 +439,9 @@ public class GameController : Singleton<GameController>
     {
         PlanetInfo previous = planetController.CurrentPlanet;
         int boostMultiplier = ActiveBoostMultiplier();
-        if (previous != null)
-        {
-            StoreLaunchPad(previous);
-            previous.stopTime = UnixTimeNow();
-            previous.planetBoostMultiplier = 1;
-        }
+        StoreLaunchPad(previous);
+        previous.stopTime = UnixTimeNow();
+        previous.planetBoostMultiplier = 1;
 
         planetController.CurrentPlanet = info;
         planetController.CurrentPlanetConfigs = config;
@@ -525,10 +512,7 @@ public class GameController : Singleton<GameController>
             UpdateCash(earnings);
             if (showPopup)
             {
-                Facade.I.Popups.ShowWelcomeBackPopup(planetController.GetCurrentPlanetName(CurrentPlanetId), secondsAway, earnings,
-                    delegate (WelcomeBackPopup.Result result)
-                    {
-                    });
+                Facade.I.Popups.ShowWelcomeBackPopup(planetController.GetCurrentPlanetName(CurrentPlanetId), secondsAway, earnings, null);
             }
         }
     }
@@ -547,25 +531,12 @@ public class GameController : Singleton<GameController>
         return planetController.CurrentPlanet.businessConfig[mine];
     }
 
-    static double MineCoefficient(Business business)
-    {
-        return business.coeffecient > 1 ? business.coeffecient : 1;
-    }
-
     /// <summary>
     /// Managers are shared by mines 12 apart, as in DrillButtController.
     /// </summary>
     static int ManagerIndex(int mine)
     {
-        if (mine >= 24)
-        {
-            return mine - 24;
-        }
-        if (mine >= 12)
-        {
-            return mine - 12;
-        }
-        return mine;
+        return mine % 12;
     }
 
     bool BossBoostActive(Business business, Business.ManagerType type)
@@ -579,24 +550,16 @@ public class GameController : Singleton<GameController>
     double MineLevelPrice(int mine)
     {
         Business business = Mine(mine);
-        double price = business.costPerCycle * Math.Pow(MineCoefficient(business), business.baseAmount);
+        double price = business.costPerCycle * Math.Pow(business.coeffecient, business.baseAmount);
         if (BossBoostActive(business, Business.ManagerType.UpgradeCostBoost))
         {
-            price *= Math.Max(0, 1 - business.manager.Amount / 100.0);
+            price *= 1 - business.manager.Amount / 100.0;
         }
         return price;
     }
 
     static double LevelsCost(double firstPrice, double coefficient, int count)
     {
-        if (count <= 0)
-        {
-            return 0;
-        }
-        if (coefficient == 1)
-        {
-            return firstPrice * count;
-        }
         return firstPrice * (Math.Pow(coefficient, count) - 1) / (coefficient - 1);
     }
 
@@ -606,11 +569,7 @@ public class GameController : Singleton<GameController>
         {
             return 0;
         }
-        if (firstPrice <= 0)
-        {
-            return maxCount;
-        }
-        double count = coefficient == 1 ? cash / firstPrice : Math.Log(1 + cash * (coefficient - 1) / firstPrice, coefficient);
+        double count = Math.Log(1 + cash * (coefficient - 1) / firstPrice, coefficient);
         int affordable = (int)Math.Min(maxCount, Math.Floor(count));
         while (affordable > 0 && LevelsCost(firstPrice, coefficient, affordable) > cash)
         {
@@ -652,15 +611,15 @@ public class GameController : Singleton<GameController>
         {
             return double.MaxValue;
         }
-        return LevelsCost(MineLevelPrice(mine), MineCoefficient(business), levels);
+        return LevelsCost(MineLevelPrice(mine), business.coeffecient, levels);
     }
 
     public void updateNumCanAfford(int mine)
     {
         Business business = Mine(mine);
-        int affordable = LevelsAffordable(MineLevelPrice(mine), MineCoefficient(business), gameState.totalCash, MaxMineLevel - business.baseAmount);
+        int affordable = LevelsAffordable(MineLevelPrice(mine), business.coeffecient, gameState.totalCash, MaxMineLevel - business.baseAmount);
         business.numCanAfford = affordable;
-        business.costForNext = affordable > 0 ? LevelsCost(MineLevelPrice(mine), MineCoefficient(business), affordable) : getCostForNext(mine, 1);
+        business.costForNext = affordable > 0 ? LevelsCost(MineLevelPrice(mine), business.coeffecient, affordable) : getCostForNext(mine, 1);
     }
 
     /// <summary>
@@ -740,8 +699,7 @@ public class GameController : Singleton<GameController>
 
     int MinersAtLevel(int level)
     {
-        int[] numMiners = planetController.CurrentPlanetConfigs.mineBaseAmontConfig.numMiners;
-        return numMiners[Mathf.Clamp(level, 0, numMiners.Length - 1)];
+        return planetController.CurrentPlanetConfigs.mineBaseAmontConfig.numMiners[level];
     }
 
     public int GetMinersCount(int mine)
@@ -799,21 +757,17 @@ public class GameController : Singleton<GameController>
     double PrestigeMultiplier()
     {
         PlanetInfo planet = planetController.CurrentPlanet;
-        if (planet.incomeMultipliers == null || planet.incomeMultipliers.Length == 0)
-        {
-            return 1;
-        }
-        return Math.Max(1, planet.incomeMultipliers[Mathf.Clamp(planet.multipliedCount, 0, planet.incomeMultipliers.Length - 1)]);
+        return planet.incomeMultipliers[planet.multipliedCount];
     }
 
     double LiveMultiplier()
     {
-        return Math.Max(1, gameState.cashMultiplier) * PlanetBoostMultiplier * PrestigeMultiplier();
+        return gameState.cashMultiplier * PlanetBoostMultiplier * PrestigeMultiplier();
     }
 
     double IdleMultiplier()
     {
-        return Math.Max(1, gameState.idleCashMultiplier) * PlanetBoostMultiplier * PrestigeMultiplier();
+        return gameState.idleCashMultiplier * PlanetBoostMultiplier * PrestigeMultiplier();
     }
 
     /// <summary>
@@ -832,8 +786,7 @@ public class GameController : Singleton<GameController>
 
     double WalkSpeed(int mine, bool withBoss)
     {
-        double baseSpeed = Mine(mine).walkSpeed > 0 ? Mine(mine).walkSpeed : 1;
-        return baseSpeed * BotMoveSeconds / BotMoveTime(mine, withBoss);
+        return Mine(mine).walkSpeed * BotMoveSeconds / BotMoveTime(mine, withBoss);
     }
 
     public double GetMinersWalkSpeedForNext(int mine, int count)
@@ -921,7 +874,7 @@ public class GameController : Singleton<GameController>
     {
         Business[] mines = planetController.CurrentPlanet.businessConfig;
         int count = 0;
-        for (int i = 0; i < mines.Length && i < Businesses.Length; i++)
+        for (int i = 0; i < mines.Length; i++)
         {
             if (mines[i].baseAmount > 0)
             {
@@ -941,8 +894,7 @@ public class GameController : Singleton<GameController>
     /// </summary>
     public void refreshBusinessUI(bool flag = true)
     {
-        int count = Math.Min(Businesses.Length, planetController.CurrentPlanet.businessConfig.Length);
-        for (int i = 0; i < count; i++)
+        for (int i = 0; i < Businesses.Length; i++)
         {
             if (flag)
             {
@@ -1045,16 +997,13 @@ public class GameController : Singleton<GameController>
     public void BuyBooster(int itemKey)
     {
         int[] item = Constants.storeItemWithTimes[itemKey];
-        int price = itemKey == VideoBoosterKey ? 0 : item[0];
+        int price = item[0];
         if (gameState.totalCoin < price)
         {
             Facade.I.Popups.ShowOKPopup((price - gameState.totalCoin).ToString());
             return;
         }
-        if (price > 0)
-        {
-            UpdateCoin(-price, true);
-        }
+        UpdateCoin(-price, true);
 
         PlanetInfo.PlanetBoosterType type = item[3] >= 50 ? PlanetInfo.PlanetBoosterType.Fifty :
             item[3] >= 10 ? PlanetInfo.PlanetBoosterType.Ten : PlanetInfo.PlanetBoosterType.Two;
@@ -1070,9 +1019,8 @@ public class GameController : Singleton<GameController>
         }
         gameState.boosterEndTime = start + item[1];
 
-        PlanetInfo.PlanetBooster booster = new PlanetInfo.PlanetBooster(type, gameState.boosterEndTime - now);
-        gameState.activeBooster = booster.Clone();
-        planetController.CurrentPlanet.planetBoostMultiplier = booster.GetMultiplierByType(type);
+        gameState.activeBooster = new PlanetInfo.PlanetBooster(type, gameState.boosterEndTime - now);
+        planetController.CurrentPlanet.planetBoostMultiplier = gameState.activeBooster.GetMultiplierByType(type);
 
         if (BoosterChangedEvent != null)
         {
@@ -1113,10 +1061,6 @@ public class GameController : Singleton<GameController>
     /// </summary>
     public double GetBoostTime()
     {
-        if (gameState.activeBooster == null)
-        {
-            return 0;
-        }
         return Math.Max(0, gameState.boosterEndTime - UnixTimeNow());
     }
 
@@ -1137,9 +1081,7 @@ public class GameController : Singleton<GameController>
     {
         // Subscribed first: without an intro animation the show event fires inside the call.
         Facade.I.Popups.PopupShowEvent += FillStore;
-        Facade.I.Popups.ShowShopStorePopup(gameState.idleCashMultiplier, gameState.cashMultiplier, boosts, delegate (ShopStorePopup.Result result)
-        {
-        });
+        Facade.I.Popups.ShowShopStorePopup(gameState.idleCashMultiplier, gameState.cashMultiplier, boosts, null);
     }
 
     void FillStore()
@@ -1190,11 +1132,6 @@ public class GameController : Singleton<GameController>
         get { return planetController.CurrentPlanetConfigs.launchPadUpgradeConfig; }
     }
 
-    double LaunchPadCoefficient()
-    {
-        return LaunchPadConfig.costCoefficient > 1 ? LaunchPadConfig.costCoefficient : 1;
-    }
-
     double RocketCapacityAt(int level)
     {
         return launchPadBase.rocketCapacity * Math.Pow(LaunchPadConfig.capacityCoefficient, level - 1);
@@ -1241,7 +1178,7 @@ public class GameController : Singleton<GameController>
         data.rocketCapacity = RocketCapacityAt(level);
         data.rocketLoadPerSec = RocketLoadPerSecAt(level);
         data.rocketSpeed = RocketSpeedAt(level);
-        data.coefficient = LaunchPadCoefficient();
+        data.coefficient = LaunchPadConfig.costCoefficient;
         planetController.CurrentPlanet.launchPadLevel = level;
     }
 
@@ -1253,14 +1190,14 @@ public class GameController : Singleton<GameController>
 
     double LaunchPadLevelPrice()
     {
-        return launchPadBase.launchPadCost * Math.Pow(LaunchPadCoefficient(), gameState.launchPadData.baseAmount - 1);
+        return launchPadBase.launchPadCost * Math.Pow(LaunchPadConfig.costCoefficient, gameState.launchPadData.baseAmount - 1);
     }
 
     int LaunchPadLevelsToBuy()
     {
         LaunchPadData data = gameState.launchPadData;
         int remaining = Constants.launchPadMaxLevel - data.baseAmount;
-        data.numCanAfford = LevelsAffordable(LaunchPadLevelPrice(), LaunchPadCoefficient(), gameState.totalCash, remaining);
+        data.numCanAfford = LevelsAffordable(LaunchPadLevelPrice(), LaunchPadConfig.costCoefficient, gameState.totalCash, remaining);
         if (remaining <= 0)
         {
             return 0;
@@ -1271,7 +1208,7 @@ public class GameController : Singleton<GameController>
 
     double GetLaunchPadCost(int count)
     {
-        return count > 0 ? LevelsCost(LaunchPadLevelPrice(), LaunchPadCoefficient(), count) : double.MaxValue;
+        return count > 0 ? LevelsCost(LaunchPadLevelPrice(), LaunchPadConfig.costCoefficient, count) : double.MaxValue;
     }
 
     /// <summary>
@@ -1398,10 +1335,7 @@ public class GameController : Singleton<GameController>
         int coins = GetLaunchPadBonusCoin(level, count);
         UpdateCash(-cost, false);
         ApplyLaunchPadLevel(level + count);
-        if (coins > 0)
-        {
-            UpdateCoin(coins, true);
-        }
+        UpdateCoin(coins, true);
         launchPadTimerController.UpdateRotationTime((float)data.rocketSpeed);
         odeeController.UpdateOdeeMoveTime((float)data.rocketSpeed);
 

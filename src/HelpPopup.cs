@@ -13,8 +13,7 @@ public class HelpPopup : SimpleAnimatedPopup
     {
         Rate,
         Support,
-        Coupon,
-        Close
+        Coupon
     }
 
     [SerializeField]
@@ -45,10 +44,7 @@ public class HelpPopup : SimpleAnimatedPopup
 
     public void Initialize(string version, string pfid, HelpMenuHandler handler)
     {
-        if (handler != null)
-        {
-            this.handler = handler;
-        }
+        this.handler = handler;
 
         versionText.text = version;
         playerIdText.text = pfid;
@@ -80,7 +76,6 @@ public class HelpPopup : SimpleAnimatedPopup
     private void OnCloseButtonClicked()
     {
         Hide();
-        SetResult(Result.Close);
     }
 
     private void Update()

@@ -43,7 +43,7 @@ public class IAPController : MonoBehaviour
 
     void OnPurchaseFailed(Product product, PurchaseFailureReason reason)
     {
-        Debug.Log("Purchase not paid: " + (product == null ? "unknown product" : product.definition.id) + ", " + reason);
+        Debug.Log("Purchase not paid: " + product.definition.id + ", " + reason);
     }
 
     void Awake()

@@ -40,10 +40,7 @@ public class LangPopup : SimpleAnimatedPopup
 
     public void Initialize(LangMenuHandler handler)
     {
-        if (handler != null)
-        {
-            this.handler = handler;
-        }
+        this.handler = handler;
     }
 
     private void SetResult(Result result)

@@ -6,14 +6,11 @@ using UnityEngine;
 /// </summary>
 public class MeshBuilder
 {
-    private List<Vector3> vertices = new List<Vector3>();
-    private List<Vector3> normals = new List<Vector3>();
-    private List<Vector2> uvs = new List<Vector2>();
     private List<int> indices = new List<int>();
 
-    public List<Vector3> Vertices { get { return vertices; } }
-    public List<Vector3> Normals { get { return normals; } }
-    public List<Vector2> UVs { get { return uvs; } }
+    public List<Vector3> Vertices { get; } = new List<Vector3>();
+    public List<Vector3> Normals { get; } = new List<Vector3>();
+    public List<Vector2> UVs { get; } = new List<Vector2>();
 
     public void AddTriangle(int index0, int index1, int index2)
     {
@@ -23,22 +20,14 @@ public class MeshBuilder
     }
 
     /// <summary>
-    /// Replaces the mesh's data. Normals and UVs are written only when there is one per vertex, as
-    /// Unity requires.
+    /// Replaces the mesh's data; there is one normal and one UV per vertex.
     /// </summary>
     public void CreateMesh(Mesh mesh)
     {
         mesh.Clear();
-        mesh.vertices = vertices.ToArray();
-        if (normals.Count == vertices.Count)
-        {
-            mesh.normals = normals.ToArray();
-        }
-        if (uvs.Count == vertices.Count)
-        {
-            mesh.uv = uvs.ToArray();
-        }
+        mesh.vertices = Vertices.ToArray();
+        mesh.normals = Normals.ToArray();
+        mesh.uv = UVs.ToArray();
         mesh.triangles = indices.ToArray();
-        mesh.RecalculateBounds();
     }
 }

@@ -8,7 +8,7 @@ using UnityEngine;
 /// PlatformUtilItems. This headless build has none of those services, so the stand-in behaviour
 /// lives here, in memory, and nothing goes over the network:
 /// - analytics events are only recorded in sentEvents;
-/// - a rewarded ad is never watched, so its callback always gets false (the request is recorded);
+/// - a rewarded ad is never watched, so its callback always gets false;
 /// - notifications are never scheduled (the requests are recorded);
 /// - no review dialog opens, there is no sign-in id, and a coupon grants nothing.
 /// Nothing here ever answers "watched" or "paid".
@@ -30,7 +30,6 @@ public class PlatformUtils
     public PlatformUtilItems items;
 
     public readonly List<SentEvent> sentEvents = new List<SentEvent>();
-    public readonly List<string> adRequests = new List<string>();
     public readonly List<string> notificationRequests = new List<string>();
 
     /// <summary>
@@ -58,12 +57,8 @@ public class PlatformUtils
     /// </summary>
     public void PlayVideoAd(Action<bool> onDone, string placement)
     {
-        adRequests.Add(placement);
         Debug.Log("No rewarded ad available for " + placement);
-        if (onDone != null)
-        {
-            onDone(false);
-        }
+        onDone(false);
     }
 
     public void SetupNotifications()

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Purchasing;
@@ -47,7 +46,6 @@ public class ShopStorePopup : SimpleAnimatedPopup
     private Button closeButton;
 
     private ShopStoreHandler shopStoreHandler;
-    private List<ShopItem> shopItems = new List<ShopItem>();
 
     public Text IdleCashMultiplierText
     {
@@ -61,10 +59,7 @@ public class ShopStorePopup : SimpleAnimatedPopup
 
     public void InitilizeShop(int idleCashMultiplier, int liveCashMultiplier, ShopStoreHandler shopStoreHandler)
     {
-        if (shopStoreHandler != null)
-        {
-            this.shopStoreHandler = shopStoreHandler;
-        }
+        this.shopStoreHandler = shopStoreHandler;
 
         SetCharacters(idleCashMultiplierText, idleCashMultiplier);
         SetCharacters(liveCashMultiplierText, liveCashMultiplier);
@@ -102,16 +97,7 @@ public class ShopStorePopup : SimpleAnimatedPopup
     /// </summary>
     private void CreateShopItems()
     {
-        foreach (ShopItem item in shopItems)
-        {
-            Destroy(item.gameObject);
-        }
-        shopItems.Clear();
-
         IAPController iapController = FindObjectOfType<IAPController>();
-        if (iapController == null || iapController.Controller == null)
-            return;
-
         foreach (Product product in iapController.Controller.products.all)
         {
             if (product.definition.id.StartsWith("welcome_offer"))
@@ -121,7 +107,6 @@ public class ShopStorePopup : SimpleAnimatedPopup
             item.gameObject.name = "ShopItem_" + product.definition.id;
             item.gameObject.SetActive(true);
             item.Initialize(product, iapController);
-            shopItems.Add(item);
         }
     }
 

@@ -35,7 +35,7 @@ public class SwitchManagerPopup : SimpleAnimatedPopup
         for (int i = 0; i < businesses.Length; i++)
         {
             // Only mines with a hired manager take part in a swap.
-            if (businesses[i] == null || !businesses[i].automatic)
+            if (!businesses[i].automatic)
                 continue;
 
             SwapBossItem item = Instantiate(itemTemplate, container);

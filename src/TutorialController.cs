@@ -100,7 +100,7 @@ public class TutorialController : MonoBehaviour
     void Update()
     {
         GameController gameController = Singleton<GameController>.Instance;
-        if (gameController == null || !gameController.loaded)
+        if (!gameController.loaded)
         {
             return;
         }
@@ -112,9 +112,6 @@ public class TutorialController : MonoBehaviour
         bool running = gameState.arrowTutorial != Arrowtutorial.Done &&
             gameState.tutorialStep >= GameController.TutorialStep.Upgrade_Mine &&
             gameState.tutorialStep != GameController.TutorialStep.Activate_Boss;
-        if (arrow.activeSelf != running)
-        {
-            arrow.SetActive(running);
-        }
+        arrow.SetActive(running);
     }
 }

@@ -6,7 +6,7 @@ namespace DiggerJConstants
     /// <summary>
     /// Sets a Text from a localisation key. An empty key gives an empty word (the number suffixes
     /// are "" below a thousand), and a key the localisation lacks is shown as it is, so raw captions
-    /// such as "OK" pass through. The label takes the localisation font when there is one.
+    /// such as "OK" pass through. The label takes the localisation font.
     /// </summary>
     public static class Utilities
     {
@@ -34,10 +34,7 @@ namespace DiggerJConstants
 
             Font font = text.font;
             string word = Facade.I.Localization.GetWord(key, ref font);
-            if (font != null)
-            {
-                text.font = font;
-            }
+            text.font = font;
             return Facade.I.Localization.HasWord(key) ? word : key;
         }
     }

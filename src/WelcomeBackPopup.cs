@@ -26,10 +26,7 @@ public class WelcomeBackPopup : SimpleAnimatedPopup
 
     public void Initialize(string planetName, double timePassed, double earningWhileOffline, WelcomeBackHandler welcomeBackHandler)
     {
-        if (welcomeBackHandler != null)
-        {
-            this.welcomeBackHandler = welcomeBackHandler;
-        }
+        this.welcomeBackHandler = welcomeBackHandler;
 
         // Planet names are localisation keys.
         DiggerJConstants.Utilities.SetLocalizedText(planetNameText, planetName);
@@ -51,7 +48,6 @@ public class WelcomeBackPopup : SimpleAnimatedPopup
 
     private void Update()
     {
-        // Escape also reports Ok, so the earnings are never skipped by closing.
         if (Input.GetKeyDown(KeyCode.Escape))
             OnOkButtonClicked();
     }

@@ -18,7 +18,7 @@ namespace DG.Tweening
 
     public enum RotateMode
     {
-        Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd
+        Fast
     }
 
     /// <summary>The usual easing curves on 0..1; Unset is the default OutQuad, Flash eases are linear.</summary>

@@ -21,7 +21,6 @@ namespace DG.Tweening
         internal TweenCallback onComplete;
         internal Sequence sequenceParent;
         internal bool killed;
-        internal bool playing = true;
         internal bool completed;
         internal bool started;
         internal float position;
@@ -51,7 +50,7 @@ namespace DG.Tweening
 
         internal void Advance(float deltaTime)
         {
-            if (killed || !playing || completed)
+            if (killed || completed)
             {
                 return;
             }

@@ -52,38 +52,6 @@ namespace DG.Tweening
         {
             return new TweenCompletionWait(t);
         }
-
-        public static void Kill(this Tween t, bool complete = false)
-        {
-            t.DoKill(complete);
-        }
-
-        public static void Complete(this Tween t)
-        {
-            t.DoKill(true);
-        }
-
-        public static bool IsActive(this Tween t)
-        {
-            return !t.killed;
-        }
-
-        public static bool IsPlaying(this Tween t)
-        {
-            return !t.killed && !t.completed && t.playing;
-        }
-
-        public static T Pause<T>(this T t) where T : Tween
-        {
-            t.playing = false;
-            return t;
-        }
-
-        public static T Play<T>(this T t) where T : Tween
-        {
-            t.playing = true;
-            return t;
-        }
     }
 
     internal sealed class TweenCompletionWait : CustomYieldInstruction

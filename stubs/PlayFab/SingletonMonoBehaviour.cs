@@ -9,13 +9,11 @@ namespace PlayFab.Internal
 {
     /// <summary>
     /// Lazy singleton behaviour: the first read of instance finds the scene's T, or else makes a
-    /// GameObject named after T carrying a new one, and initializes it once.
+    /// GameObject named after T carrying a new one.
     /// </summary>
     public class SingletonMonoBehaviour<T> : MonoBehaviour where T : SingletonMonoBehaviour<T>
     {
         private static T _instance;
-
-        protected bool initialized;
 
         public static T instance
         {
@@ -36,18 +34,12 @@ namespace PlayFab.Internal
                 {
                     _instance = new GameObject(typeof(T).Name).AddComponent<T>();
                 }
-                _instance.Initialize();
             }
         }
 
         /// <summary>Nothing to do headless; subclasses may hide or override it.</summary>
         public virtual void Awake()
         {
-        }
-
-        protected virtual void Initialize()
-        {
-            initialized = true;
         }
     }
 }

@@ -19,17 +19,12 @@ namespace UnityEngine.Audio
             return parameters.TryGetValue(name, out value);
         }
 
-        public bool ClearFloat(string name)
-        {
-            return parameters.Remove(name);
-        }
-
         /// <summary>One group named subPath (the same one each time).</summary>
         public AudioMixerGroup[] FindMatchingGroups(string subPath)
         {
             if (!groups.TryGetValue(subPath ?? "", out AudioMixerGroup g))
             {
-                g = new AudioMixerGroup { name = subPath, audioMixer = this };
+                g = new AudioMixerGroup { name = subPath };
                 groups[subPath ?? ""] = g;
             }
             return new[] { g };
@@ -38,6 +33,5 @@ namespace UnityEngine.Audio
 
     public class AudioMixerGroup : Object
     {
-        public AudioMixer audioMixer { get; internal set; }
     }
 }

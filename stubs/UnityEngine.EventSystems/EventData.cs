@@ -3,12 +3,6 @@ namespace UnityEngine.EventSystems
 {
     public abstract class AbstractEventData
     {
-        public bool used { get; private set; }
-
-        public virtual void Use()
-        {
-            used = true;
-        }
     }
 
     public class BaseEventData : AbstractEventData
@@ -23,9 +17,5 @@ namespace UnityEngine.EventSystems
         public PointerEventData(EventSystem eventSystem) : base(eventSystem)
         {
         }
-
-        public Vector2 position { get; set; }
-        public Vector2 pressPosition { get; set; }
-        public int clickCount { get; set; } = 1;
     }
 }

@@ -6,22 +6,10 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
 
-    public delegate void UnityAction<T0>(T0 arg0);
-
     [Serializable]
     public abstract class UnityEventBase
     {
         internal readonly List<Delegate> listeners = new List<Delegate>();
-
-        public int GetListenerCount()
-        {
-            return listeners.Count;
-        }
-
-        public void RemoveAllListeners()
-        {
-            listeners.Clear();
-        }
 
         /// <summary>Copy for Instantiate: listeners (if copied) whose target is an object of the cloned hierarchy point at its clone.</summary>
         internal UnityEventBase CloneRemapped(Dictionary<Object, Object> map, bool withListeners)
@@ -50,38 +38,11 @@ namespace UnityEngine.Events
             listeners.Add(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            listeners.Remove(call);
-        }
-
         public void Invoke()
         {
             foreach (Delegate d in listeners.ToArray())
             {
                 ((UnityAction)d)();
-            }
-        }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0> call)
-        {
-            listeners.Add(call);
-        }
-
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            listeners.Remove(call);
-        }
-
-        public void Invoke(T0 arg0)
-        {
-            foreach (Delegate d in listeners.ToArray())
-            {
-                ((UnityAction<T0>)d)(arg0);
             }
         }
     }

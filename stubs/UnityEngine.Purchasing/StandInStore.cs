@@ -6,15 +6,12 @@ namespace UnityEngine.Purchasing
 {
     public enum PurchaseFailureReason
     {
-        PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled,
-        PaymentDeclined, DuplicateTransaction, Unknown
+        ProductUnavailable, PaymentDeclined
     }
 
     public interface IStoreController
     {
         ProductCollection products { get; }
-        void InitiatePurchase(Product product);
-        void InitiatePurchase(string productId);
     }
 
     /// <summary>
@@ -34,11 +31,6 @@ namespace UnityEngine.Purchasing
         public StandInStore(params Product[] catalogue)
         {
             products = new ProductCollection(catalogue);
-        }
-
-        public void InitiatePurchase(Product product)
-        {
-            InitiatePurchase(product == null ? null : product.definition.id);
         }
 
         public void InitiatePurchase(string productId)

@@ -1,11 +1,7 @@
-// Stand-in for UnityEngine.SceneManagement.SceneManager (Unity core), headless: one scene; a scene load is only logged.
+// Stand-in for UnityEngine.SceneManagement.SceneManager (Unity core), headless: nothing from it is called; this keeps the namespace.
 namespace UnityEngine.SceneManagement
 {
     public static class SceneManager
     {
-        public static void LoadScene(string sceneName)
-        {
-            Debug.Log("LoadScene: " + sceneName);
-        }
     }
 }

@@ -5,15 +5,7 @@ namespace UnityEngine.UI
 {
     public class ScrollRect : UIBehaviour
     {
-        [SerializeField] private RectTransform m_Content;
         private float vertical = 1f;
-        private float horizontal;
-
-        public RectTransform content
-        {
-            get { return m_Content; }
-            set { m_Content = value; }
-        }
 
         public Vector2 velocity { get; set; }
 
@@ -21,17 +13,6 @@ namespace UnityEngine.UI
         {
             get { return vertical; }
             set { vertical = Mathf.Clamp01(value); }
-        }
-
-        public float horizontalNormalizedPosition
-        {
-            get { return horizontal; }
-            set { horizontal = Mathf.Clamp01(value); }
-        }
-
-        public void StopMovement()
-        {
-            velocity = Vector2.zero;
         }
     }
 }

@@ -7,14 +7,10 @@ namespace UnityEngine.UI
     [Serializable]
     public struct SpriteState
     {
-        [SerializeField] private Sprite m_HighlightedSprite;
         [SerializeField] private Sprite m_PressedSprite;
-        [SerializeField] private Sprite m_SelectedSprite;
         [SerializeField] private Sprite m_DisabledSprite;
 
-        public Sprite highlightedSprite { get { return m_HighlightedSprite; } set { m_HighlightedSprite = value; } }
         public Sprite pressedSprite { get { return m_PressedSprite; } set { m_PressedSprite = value; } }
-        public Sprite selectedSprite { get { return m_SelectedSprite; } set { m_SelectedSprite = value; } }
         public Sprite disabledSprite { get { return m_DisabledSprite; } set { m_DisabledSprite = value; } }
     }
 
@@ -29,12 +25,6 @@ namespace UnityEngine.UI
         {
             get { return m_Interactable; }
             set { m_Interactable = value; }
-        }
-
-        public Graphic targetGraphic
-        {
-            get { return m_TargetGraphic; }
-            set { m_TargetGraphic = value; }
         }
 
         /// <summary>The target graphic as an Image, else the Image on the same object.</summary>

@@ -5,7 +5,6 @@ namespace UnityEngine.UI
     {
         [SerializeField] private string m_Text = "";
         [SerializeField] private Font m_Font;
-        [SerializeField] private int m_FontSize = 14;
 
         /// <summary>Never null (null is stored as "").</summary>
         public virtual string text
@@ -18,12 +17,6 @@ namespace UnityEngine.UI
         {
             get { return m_Font; }
             set { m_Font = value; }
-        }
-
-        public int fontSize
-        {
-            get { return m_FontSize; }
-            set { m_FontSize = value; }
         }
     }
 }

@@ -5,21 +5,10 @@ namespace UnityEngine
 {
     public struct jvalue
     {
-        public bool z;
-        public int i;
-        public long j;
-        public float f;
-        public double d;
-        public IntPtr l;
     }
 
     public class AndroidJavaObject : IDisposable
     {
-        public AndroidJavaObject(string className, params object[] args)
-        {
-            throw NoJvm();
-        }
-
         protected AndroidJavaObject()
         {
         }
@@ -31,11 +20,6 @@ namespace UnityEngine
 
         public IntPtr GetRawObject() { throw NoJvm(); }
         public FieldType GetStatic<FieldType>(string fieldName) { throw NoJvm(); }
-        public FieldType Get<FieldType>(string fieldName) { throw NoJvm(); }
-        public void Call(string methodName, params object[] args) { throw NoJvm(); }
-        public ReturnType Call<ReturnType>(string methodName, params object[] args) { throw NoJvm(); }
-        public void CallStatic(string methodName, params object[] args) { throw NoJvm(); }
-        public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) { throw NoJvm(); }
 
         public void Dispose()
         {

@@ -10,11 +10,6 @@ namespace UnityEngine
         public Font()
         {
         }
-
-        public Font(string name)
-        {
-            m_Name = name;
-        }
     }
 
     public class TextAsset : Object
@@ -33,11 +28,6 @@ namespace UnityEngine
         public string text
         {
             get { return m_Text; }
-        }
-
-        public byte[] bytes
-        {
-            get { return System.Text.Encoding.UTF8.GetBytes(m_Text); }
         }
 
         public override string ToString()

@@ -69,15 +69,5 @@ namespace UnityEngine
                 playing = true;
             }
         }
-
-        public void Stop()
-        {
-            playing = false;
-            paused = false;
-        }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
-        {
-        }
     }
 }

@@ -39,11 +39,6 @@ namespace UnityEngine
             return c;
         }
 
-        internal bool Runs(IEnumerator routine)
-        {
-            return stack.Count > 0 && stack[0] == routine;
-        }
-
         internal void Stop()
         {
             if (!done)

@@ -10,11 +10,6 @@ namespace UnityEngine
             Headless.AddLog(message == null ? "Null" : message.ToString());
         }
 
-        public static void LogFormat(string format, params object[] args)
-        {
-            Log(string.Format(format, args));
-        }
-
         public static void LogWarning(object message)
         {
             Headless.AddLog("Warning: " + message);

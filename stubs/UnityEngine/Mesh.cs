@@ -1,6 +1,4 @@
 // Stand-in for UnityEngine.Mesh and UnityEngine.MeshFilter (Unity core), headless: geometry is kept, nothing is drawn.
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
     public sealed class Mesh : Object
@@ -20,20 +18,7 @@ namespace UnityEngine
         public int[] triangles { get; set; } = new int[0];
         public Vector3[] normals { get; set; } = new Vector3[0];
         public Vector2[] uv { get; set; } = new Vector2[0];
-        public Color[] colors { get; set; } = new Color[0];
         public Bounds bounds { get; set; }
-
-        public int vertexCount
-        {
-            get { return m_Vertices.Length; }
-        }
-
-        public void SetVertices(List<Vector3> inVertices) { vertices = inVertices.ToArray(); }
-        public void SetNormals(List<Vector3> inNormals) { normals = inNormals.ToArray(); }
-        public void SetUVs(int channel, List<Vector2> uvs) { uv = uvs.ToArray(); }
-        public void SetTriangles(List<int> inTriangles, int submesh) { triangles = inTriangles.ToArray(); }
-        public void SetTriangles(int[] inTriangles, int submesh) { triangles = inTriangles; }
-        public void RecalculateNormals() { }
 
         public void Clear()
         {
@@ -41,7 +26,6 @@ namespace UnityEngine
             triangles = new int[0];
             normals = new Vector3[0];
             uv = new Vector2[0];
-            colors = new Color[0];
             bounds = new Bounds();
         }
 
@@ -70,12 +54,6 @@ namespace UnityEngine
         public Mesh mesh
         {
             get { return Object.IsNull(m_Mesh) ? (m_Mesh = new Mesh()) : m_Mesh; }
-            set { m_Mesh = value; }
-        }
-
-        public Mesh sharedMesh
-        {
-            get { return mesh; }
             set { m_Mesh = value; }
         }
     }

@@ -4,28 +4,12 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum HideFlags
-    {
-        None = 0,
-        HideInHierarchy = 1,
-        HideInInspector = 2,
-        DontSaveInEditor = 4,
-        NotEditable = 8,
-        DontSaveInBuild = 16,
-        DontUnloadUnusedAsset = 32,
-        DontSave = 52,
-        HideAndDontSave = 61,
-    }
-
     public class Object
     {
-        private static int nextId;
-
         internal string m_Name = "";
         internal bool destroyed;
         /// <summary>Path this object was loaded from with Resources.Load (written by JsonUtility).</summary>
         internal string resourcePath;
-        private readonly int instanceId = ++nextId;
 
         public string name
         {
@@ -41,13 +25,6 @@ namespace UnityEngine
                     m_Name = value;
                 }
             }
-        }
-
-        public HideFlags hideFlags { get; set; }
-
-        public int GetInstanceID()
-        {
-            return instanceId;
         }
 
         public override string ToString()
@@ -103,10 +80,6 @@ namespace UnityEngine
         public static void DestroyImmediate(Object obj)
         {
             Engine.DestroyNow(obj, true);
-        }
-
-        public static void DontDestroyOnLoad(Object target)
-        {
         }
 
         public static T Instantiate<T>(T original) where T : Object

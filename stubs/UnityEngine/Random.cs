@@ -16,16 +16,5 @@ namespace UnityEngine
         {
             return maxExclusive <= minInclusive ? minInclusive : minInclusive + rng.Next(maxExclusive - minInclusive);
         }
-
-        /// <summary>Float range: both ends inclusive.</summary>
-        public static float Range(float minInclusive, float maxInclusive)
-        {
-            return minInclusive + (maxInclusive - minInclusive) * value;
-        }
-
-        public static float value
-        {
-            get { return rng.Next(16777217) / 16777216f; }
-        }
     }
 }

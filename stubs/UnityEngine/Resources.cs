@@ -14,11 +14,6 @@ namespace UnityEngine
             return (T)Load(path, typeof(T));
         }
 
-        public static Object Load(string path)
-        {
-            return Load(path, typeof(TextAsset));
-        }
-
         /// <summary>
         /// TextAsset: path(.json|.txt|) read as text, null if missing. ScriptableObject: path.json read into a new
         /// instance (JsonUtility rules), then Awake/OnEnable; null if missing. GameObject or Component: a cached
@@ -117,19 +112,6 @@ namespace UnityEngine
                 }
             }
             cache.Clear();
-        }
-
-        public static AsyncOperation UnloadUnusedAssets()
-        {
-            return new AsyncOperation();
-        }
-    }
-
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone
-        {
-            get { return true; }
         }
     }
 }

@@ -11,18 +11,10 @@ namespace UnityEngine
         internal static int s_Frame;
 
         public static float time { get { return (float)s_Time; } }
-        public static double timeAsDouble { get { return s_Time; } }
         public static float deltaTime { get { return s_Delta; } }
-        public static float unscaledTime { get { return (float)s_Unscaled; } }
         public static float unscaledDeltaTime { get { return s_UnscaledDelta; } }
-        public static float smoothDeltaTime { get { return s_Delta; } }
-        public static float timeSinceLevelLoad { get { return (float)s_Time; } }
-        public static float fixedTime { get { return (float)s_Time; } }
         public static float realtimeSinceStartup { get { return (float)s_Realtime; } }
-        public static double realtimeSinceStartupAsDouble { get { return s_Realtime; } }
-        public static int frameCount { get { return s_Frame; } }
         public static float timeScale { get; set; } = 1f;
-        public static float fixedDeltaTime { get; set; } = Headless.FrameTime;
 
         internal static void Advance()
         {
@@ -42,7 +34,6 @@ namespace UnityEngine
             s_UnscaledDelta = 0f;
             s_Frame = 0;
             timeScale = 1f;
-            fixedDeltaTime = Headless.FrameTime;
         }
     }
 }

@@ -45,7 +45,7 @@ namespace UnityEngine
             var required = new List<Type>();
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type t in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+                foreach (Type t in new[] { rc.m_Type0 })
                 {
                     if (t != null && !required.Contains(t))
                     {

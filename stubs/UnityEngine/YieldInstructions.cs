@@ -52,11 +52,6 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Next frame here (there is no separate end-of-frame phase).</summary>
-    public sealed class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
     public sealed class WaitUntil : CustomYieldInstruction
     {
         private readonly Func<bool> m_Predicate;
@@ -69,50 +64,6 @@ namespace UnityEngine
         public override bool keepWaiting
         {
             get { return !m_Predicate(); }
-        }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> m_Predicate;
-
-        public WaitWhile(Func<bool> predicate)
-        {
-            m_Predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return m_Predicate(); }
-        }
-    }
-
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        private double waitUntil = -1;
-
-        public WaitForSecondsRealtime(float time)
-        {
-            waitTime = time;
-        }
-
-        public float waitTime { get; set; }
-
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (waitUntil < 0)
-                {
-                    waitUntil = Time.s_Realtime + waitTime;
-                }
-                bool wait = Time.s_Realtime < waitUntil;
-                if (!wait)
-                {
-                    waitUntil = -1;
-                }
-                return wait;
-            }
         }
     }
 }
