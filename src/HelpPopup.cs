@@ -36,12 +36,6 @@ public class HelpPopup : SimpleAnimatedPopup
 
     private HelpMenuHandler handler;
 
-    public string CouponText
-    {
-        get { return couponText.text; }
-        set { couponText.text = value; }
-    }
-
     public void Initialize(string version, string pfid, HelpMenuHandler handler)
     {
         this.handler = handler;

@@ -153,7 +153,7 @@ public class MenuTests
         Assert.Equal("Not Connected", Text(help + "/playerIdText"));
         Assert.Equal(GameController.VERSION, Text(help + "/versionText"));
         double cash = Play.State.totalCash, coins = Play.State.totalCoin;
-        Play.Popup<HelpPopup>().CouponText = "FREECOINS";
+        ((UnityEngine.UI.Text)Headless.Get(Play.Popup<HelpPopup>(), "couponText")).text = "FREECOINS";
         Play.Tap(help + "/couponButton");
         Play.Wait(1);
         Assert.Equal(coins, Play.State.totalCoin);
