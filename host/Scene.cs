@@ -179,9 +179,9 @@ public static class Scene
             ((Button)Headless.Get(business, "getBossButton")).gameObject.AddComponent<Canvas>();
             ((GameObject)Headless.Get(business, "bossButtonImage")).AddComponent<Canvas>();
             business.locked.AddComponent<Canvas>();
-            GameObject bubble = Child("bg", Child("bubble", (GameObject)Headless.Get(business, "drillerTutorial")));
-            ((GameObject)Headless.Get(business, "drillerTutorial")).SetActive(false);
-            Child("Text", bubble).AddComponent<Text>();
+            var drillerTutorial = (GameObject)Headless.Get(business, "drillerTutorial");
+            drillerTutorial.SetActive(false);
+            Child("Text", Child("bg", Child("bubble", drillerTutorial))).AddComponent<Text>();
 
             foreach (string boss in new[] { "boss1", "boss2", "boss3" })
             {

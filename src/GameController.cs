@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using DiggerJConstants;
@@ -160,7 +161,7 @@ public class GameController : Singleton<GameController>
 
     /// <summary>
     /// Loads the save (or starts a new game) and points PlanetController at the current planet.
-    /// PlanetController.Awake empties its planet list, so Start hands the list over again.
+    /// PlanetController.Awake empties its planet list, so Start hands the list over.
     /// </summary>
     void Awake()
     {
@@ -173,13 +174,6 @@ public class GameController : Singleton<GameController>
         platformUtils = PlatformUtils.Load();
 
         LoadPlanets();
-
-        // BusinessUI.Start reads its mine before Initialize may have run.
-        for (int i = 0; i < Businesses.Length; i++)
-        {
-            Businesses[i].myIndex = i;
-        }
-        gui.gameController = this;
 
         Facade.I.Localization.SetLanguage(gameState.language);
 
@@ -214,7 +208,6 @@ public class GameController : Singleton<GameController>
             }
         }
 
-        planetController.Planets = planets;
         planetController.CurrentPlanet = planets[gameState.currentPlanetId];
         planetController.CurrentPlanetConfigs = configs[gameState.currentPlanetId];
     }
@@ -451,8 +444,7 @@ public class GameController : Singleton<GameController>
         gameState.launchPadData.launchPadProfit = info.launchPadProfit;
         gameState.launchPadData.fetchBotCurrentLoad = 0;
         ApplyLaunchPadLevel(Math.Max(1, info.launchPadLevel));
-        launchPadTimerController.UpdateRotationTime((float)gameState.launchPadData.rocketSpeed);
-        odeeController.UpdateOdeeMoveTime((float)gameState.launchPadData.rocketSpeed);
+        UpdateRocketComingTime();
 
         gui.ChangeUndergroundSprite(config.underGround, config.ground, config.sky);
         InitializeBusinesses(true);
@@ -838,13 +830,7 @@ public class GameController : Singleton<GameController>
 
     public double GetTotalExtractionPerSec()
     {
-        double total = 0;
-        int count = GetUnlockedShaftCount();
-        for (int i = 0; i < count; i++)
-        {
-            total += GetBoostedExtractionPerSec(i, 1);
-        }
-        return total;
+        return GetUnlockedMinesExtractions().Values.Sum();
     }
 
     public double GetBoostedTotalIdleExtractionPerSec()
@@ -1029,18 +1015,12 @@ public class GameController : Singleton<GameController>
     }
 
     /// <summary>
-    /// Counts the booster down and ends it when its time is up.
+    /// Ends the booster when its time is up.
     /// </summary>
     void ExpireBooster()
     {
-        if (gameState.activeBooster == null)
+        if (gameState.activeBooster == null || gameState.boosterEndTime > UnixTimeNow())
         {
-            return;
-        }
-        double timeLeft = gameState.boosterEndTime - UnixTimeNow();
-        if (timeLeft > 0)
-        {
-            gameState.activeBooster.boostDuration = timeLeft;
             return;
         }
 
@@ -1265,7 +1245,8 @@ public class GameController : Singleton<GameController>
     }
 
     /// <summary>
-    /// Quick rockets end with mine #12: the rocket and the carrier go to normal times.
+    /// The rocket and the carrier take the times of the pad's rocket speed: when quick rockets end
+    /// with mine #12, and after a pad upgrade or a planet switch.
     /// </summary>
     public void UpdateRocketComingTime()
     {
@@ -1336,8 +1317,7 @@ public class GameController : Singleton<GameController>
         UpdateCash(-cost, false);
         ApplyLaunchPadLevel(level + count);
         UpdateCoin(coins, true);
-        launchPadTimerController.UpdateRotationTime((float)data.rocketSpeed);
-        odeeController.UpdateOdeeMoveTime((float)data.rocketSpeed);
+        UpdateRocketComingTime();
 
         UpdateLaunchPadUI();
         UpdateLaunchPadPopup();

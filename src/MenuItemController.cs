@@ -32,7 +32,7 @@ public class MenuItemController : MonoBehaviour
 
         foreach (PlanetConfigurator planetConfig in planetConfigs)
         {
-            ResetPlanetMines(planetConfig.businessConfig);
+            ResetPlanetMines(planetConfig.businessConfig.business);
             ResetPlanet(planetConfig);
         }
     }
@@ -62,43 +62,43 @@ public class MenuItemController : MonoBehaviour
     /// at least business.Length entries. specialMineIndexes must be ascending, because specialIndex
     /// advances only on a match.
     /// </summary>
-    void ResetPlanetMines(BusinessScriptable business)
+    public void ResetPlanetMines(Business[] business)
     {
         int specialIndex = 0;
 
-        for (int i = 0; i < business.business.Length; i++)
+        for (int i = 0; i < business.Length; i++)
         {
             if (i == 0)
             {
-                business.business[i].baseAmount = 1;
+                business[i].baseAmount = 1;
             }
             else
             {
-                business.business[i].baseAmount = 0;
+                business[i].baseAmount = 0;
             }
 
-            business.business[i].costPerCycle = DiggerJConstants.Constants.mineUnlockCosts[i];
-            business.business[i].capacity = DiggerJConstants.Constants.mineCapacity[i];
-            business.business[i].mineSpeedPerSec = DiggerJConstants.Constants.mineMiningSpeed[i];
-            business.business[i].miners = 1;
-            business.business[i].automatic = false;
-            business.business[i].costForNext = 0;
-            business.business[i].shaftProfit = 0;
-            business.business[i].numCanAfford = 0;
-            business.business[i].shaftManagerOn = false;
-            business.business[i].booster = Business.ManagerType.None;
-            business.business[i].boosterTime = 0;
-            business.business[i].bonusLevel = Business.BonusLevel.Ten;
+            business[i].costPerCycle = DiggerJConstants.Constants.mineUnlockCosts[i];
+            business[i].capacity = DiggerJConstants.Constants.mineCapacity[i];
+            business[i].mineSpeedPerSec = DiggerJConstants.Constants.mineMiningSpeed[i];
+            business[i].miners = 1;
+            business[i].automatic = false;
+            business[i].costForNext = 0;
+            business[i].shaftProfit = 0;
+            business[i].numCanAfford = 0;
+            business[i].shaftManagerOn = false;
+            business[i].booster = Business.ManagerType.None;
+            business[i].boosterTime = 0;
+            business[i].bonusLevel = Business.BonusLevel.Ten;
 
             if(specialIndex < DiggerJConstants.Constants.specialMineIndexes.Length && i == DiggerJConstants.Constants.specialMineIndexes[specialIndex])
             {
-                business.business[i].specialMine = true;
-                business.business[i].specialMineUnlocked = false;
-                business.business[i].unlockStartTime = 0;
-                business.business[i].specialMineUnlockCost = DiggerJConstants.Constants.specialMineCosts[specialIndex];
+                business[i].specialMine = true;
+                business[i].specialMineUnlocked = false;
+                business[i].unlockStartTime = 0;
+                business[i].specialMineUnlockCost = DiggerJConstants.Constants.specialMineCosts[specialIndex];
                 // Unlock time is indexed by shaft index, while unlock cost is indexed by
                 // special-mine order.
-                business.business[i].specialMineUnlockTimeLeft = DiggerJConstants.Constants.specialMinesUnlockTime[i];
+                business[i].specialMineUnlockTimeLeft = DiggerJConstants.Constants.specialMinesUnlockTime[i];
                 specialIndex += 1;
             }
         }

@@ -37,7 +37,7 @@ public class Planet : MonoBehaviour
         // object once the planets were loaded from a save.
         planetConfig.PlanetInfo.multipliedCount = planetInfo.multipliedCount;
 
-        ResetMines(planetInfo.businessConfig);
+        gameController.menuItemController.ResetPlanetMines(planetInfo.businessConfig);
 
         planetInfo.launchPadLevel = 1;
         planetInfo.launchPadProfit = 0;
@@ -49,43 +49,6 @@ public class Planet : MonoBehaviour
         {
             gameController.gameState.launchPadData.baseAmount = 1;
             gameController.gameState.launchPadData.launchPadProfit = 0;
-        }
-    }
-
-    /// <summary>
-    /// The same per-mine reset as MenuItemController.ResetPlanetMines (private there, and it works
-    /// on the config asset rather than on this planet's live mines): the first shaft at level 1,
-    /// the others at 0, base stats from the constants tables, no manager, no profit.
-    /// </summary>
-    void ResetMines(Business[] business)
-    {
-        int specialIndex = 0;
-
-        for (int i = 0; i < business.Length; i++)
-        {
-            business[i].baseAmount = i == 0 ? 1 : 0;
-            business[i].costPerCycle = DiggerJConstants.Constants.mineUnlockCosts[i];
-            business[i].capacity = DiggerJConstants.Constants.mineCapacity[i];
-            business[i].mineSpeedPerSec = DiggerJConstants.Constants.mineMiningSpeed[i];
-            business[i].miners = 1;
-            business[i].automatic = false;
-            business[i].costForNext = 0;
-            business[i].shaftProfit = 0;
-            business[i].numCanAfford = 0;
-            business[i].shaftManagerOn = false;
-            business[i].booster = Business.ManagerType.None;
-            business[i].boosterTime = 0;
-            business[i].bonusLevel = Business.BonusLevel.Ten;
-
-            if (specialIndex < DiggerJConstants.Constants.specialMineIndexes.Length && i == DiggerJConstants.Constants.specialMineIndexes[specialIndex])
-            {
-                business[i].specialMine = true;
-                business[i].specialMineUnlocked = false;
-                business[i].unlockStartTime = 0;
-                business[i].specialMineUnlockCost = DiggerJConstants.Constants.specialMineCosts[specialIndex];
-                business[i].specialMineUnlockTimeLeft = DiggerJConstants.Constants.specialMinesUnlockTime[i];
-                specialIndex += 1;
-            }
         }
     }
 }
