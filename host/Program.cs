@@ -1,14 +1,27 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// The start: builds the main scene, runs its first second, then reads typed commands so a person
-/// can play. Commands: tap, send, wait, away, screen, find, log, quit (see README).
+/// can play. Commands: tap, send, type, wait, away, screen, find, log, quit (see README).
 /// </summary>
 public static class Program
 {
+    /// <summary>
+    /// The presses that the scene and the prefabs wire in the inspector and no code wires: all
+    /// that `send` reaches.
+    /// </summary>
+    static readonly string[] Presses =
+    {
+        "OpenMenu", "ShowGalaxyMapPopup", "ExitGameBtn", "OpenLaunchPadPopup", "ShowVideoBonus", "ShowVideoBonus2",
+        "OpenMoreGames", "StatsFacebook", "StatsInstagram", "StatsTwitter", "ShareFacebook", "SyncFacebook",
+        "TrackFacebookToggle", "UpgradeButtonPointerDown", "UpgradeButtonPointerUp"
+    };
+
     public static int Main(string[] args)
     {
         bool development = args.Contains("--dev");
@@ -16,6 +29,7 @@ public static class Program
         Headless.PersistentDataPath = dataIndex >= 0 && dataIndex + 1 < args.Length
             ? Path.GetFullPath(args[dataIndex + 1])
             : Path.Combine(Environment.CurrentDirectory, "save");
+        WindClock();
 
         Scene.Build(development);
         Headless.Run(1f);
@@ -47,12 +61,31 @@ public static class Program
             }
             Headless.Exceptions.Clear();
         }
-        Headless.Quit();
+        Quit();
         Console.WriteLine("Saved. Bye.");
         return 0;
     }
 
-    static bool Run(string[] words)
+    static string ClockFile => Path.Combine(Headless.PersistentDataPath, "clock");
+
+    /// <summary>
+    /// The device's clock goes on from where the last run on this save left it, when that is
+    /// later than the machine's time (game time that `wait` and `away` passed).
+    /// </summary>
+    public static void WindClock()
+    {
+        double last = File.Exists(ClockFile) ? double.Parse(File.ReadAllText(ClockFile), CultureInfo.InvariantCulture) : 0;
+        Headless.Pass((float)Math.Max(0, last - GameController.UnixTimeNow()));
+    }
+
+    /// <summary>The game saves, as on quit; the clock is kept for the next run.</summary>
+    public static void Quit()
+    {
+        Headless.Quit();
+        File.WriteAllText(ClockFile, GameController.UnixTimeNow().ToString("R", CultureInfo.InvariantCulture));
+    }
+
+    public static bool Run(string[] words)
     {
         switch (words[0])
         {
@@ -62,12 +95,20 @@ public static class Program
                 Headless.Frame();
                 break;
             case "send":
-                string[] rest = words.Length > 2 ? words[2].Split(' ', 2) : new string[0];
-                if (rest.Length == 0)
+                if (words.Length < 3 || !Presses.Contains(words[2]))
                 {
-                    throw new ArgumentException("usage: send OBJECT METHOD [ARG]");
+                    throw new ArgumentException("refused: send reaches only the presses that the scene wires (" + string.Join(", ", Presses) + ")");
                 }
-                Headless.Send(Need(words[1]), rest[0], rest.Length > 1 ? rest[1] : null);
+                Headless.Send(Need(words[1]), words[2]);
+                Headless.Frame();
+                break;
+            case "type":
+                Text field = words.Length > 2 ? Need(words[1]).GetComponent<Text>() : null;
+                if (field == null)
+                {
+                    throw new ArgumentException("usage: type FIELD TEXT (a field with a Text)");
+                }
+                field.text = words[2];
                 Headless.Frame();
                 break;
             case "wait":
@@ -101,7 +142,7 @@ public static class Program
             case "quit":
                 return false;
             default:
-                Console.WriteLine("commands: tap OBJECT | send OBJECT METHOD [ARG] | wait SECONDS | away SECONDS | screen | find TEXT | log [N] | quit");
+                Console.WriteLine("commands: tap OBJECT | send OBJECT PRESS | type FIELD TEXT | wait SECONDS | away SECONDS | screen | find TEXT | log [N] | quit");
                 break;
         }
         return true;

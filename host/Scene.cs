@@ -121,6 +121,8 @@ public static class Scene
         gameController.specialDealButton = (Button)Headless.Get(gui, "specialDealButton");
         // Hidden in the scene until a popup or a tutorial step shows them.
         gui.mask.SetActive(false);
+        ((Image)Headless.Get(gui, "galaxyGlintImage")).enabled = false;
+        ((Image)Headless.Get(gui, "menuGlintImage")).enabled = false;
         foreach (string name in new[] { "launchPadAlert", "launchUpgradeTutorial", "waitForRocketTutorial" })
         {
             ((GameObject)Headless.Get(gameController.launchPadController, name)).SetActive(false);
@@ -140,6 +142,10 @@ public static class Scene
         var launchPadInfoPopup = Resources.Load<LaunchPadInfoPopup>("Prefabs/Gui/Popups/LaunchPadInfoPopup");
         var launchPadTab = (LaunchPadTabController)Headless.Get(launchPadInfoPopup, "launchPadTab");
         ((Button)Headless.Get(launchPadTab, "upgradeButton")).gameObject.AddComponent<Canvas>();
+        // A shop row's purchase spinner and the deal popup's no-internet panel start hidden.
+        var shopItem = (ShopItem)Headless.Get(Resources.Load<ShopStorePopup>("Prefabs/Gui/Popups/Menu/ShopStorePopup"), "shopItemTemplate");
+        ((Image)Headless.Get(shopItem, "loadingImage")).gameObject.SetActive(false);
+        ((GameObject)Headless.Get(Resources.Load<SpecialDealPopup>("Prefabs/Gui/Popups/Menu/SpecialDealPopup"), "errorMessagePopup")).SetActive(false);
         var statsPopup = Resources.Load<StatsPopup>("Prefabs/Gui/Popups/Menu/StatsPopup");
         ((GameObject)Headless.Get(statsPopup, "ScrollRectObject")).AddComponent<ScrollRect>();
 
@@ -157,7 +163,10 @@ public static class Scene
         {
             Headless.Set(business, "moneyBagSprites", new[] { new Sprite(), new Sprite() });
             Headless.Set(business, "shaftButtons", new List<Button> { Headless.Add<Button>(Child("shaftButton", business.gameObject, true)) });
-            // A special mine's offer panel and unlock-timer panel hold their own controls.
+            // The locked panel holds the buy button, the unlocked one the boss button; a special
+            // mine's offer panel and unlock-timer panel hold their own controls.
+            business.buyBtn2.transform.SetParent(business.locked.transform, false);
+            ((Button)Headless.Get(business, "getBossButton")).transform.SetParent(business.unlocked.transform, false);
             foreach (string name in new[] { "specialMineButton", "specialMineCostText", "specialMineMoneyBagImage" })
             {
                 ((Component)Headless.Get(business, name)).transform.SetParent(((GameObject)Headless.Get(business, "specialMine")).transform, false);

@@ -161,7 +161,7 @@ public class LaunchPadTests
         NextRocket();
         Assert.True(Time.time - start < 10, "quick rockets come every 8.6 s");
 
-        Play.Tap("Mines/Mine12/buyBtn2");
+        Play.Tap("Mines/Mine12/locked/buyBtn2");
         Assert.True(Play.Mine(11).baseAmount >= 1);
         Assert.False(Play.State.isQuickRocket);
         NextRocket();

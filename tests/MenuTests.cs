@@ -30,14 +30,14 @@ public class MenuTests
         Play.Wait(1);
         for (int i = 2; i <= count; i++)
         {
-            Play.Tap("Mine" + i + "/buyBtn2");
+            Play.Tap("Mine" + i + "/locked/buyBtn2");
             Play.Wait(1);
         }
     }
 
     static void HireBoss(int mine)
     {
-        Play.Tap("Mine" + mine + "/getBossButton");
+        Play.Tap("Mine" + mine + "/unlocked/getBossButton");
         Play.Wait(1);
         Play.Tap(Play.PopupPath<HireManagerPopup>() + "/buyButton1");
         Play.Wait(3);
@@ -153,7 +153,7 @@ public class MenuTests
         Assert.Equal("Not Connected", Text(help + "/playerIdText"));
         Assert.Equal(GameController.VERSION, Text(help + "/versionText"));
         double cash = Play.State.totalCash, coins = Play.State.totalCoin;
-        ((UnityEngine.UI.Text)Headless.Get(Play.Popup<HelpPopup>(), "couponText")).text = "FREECOINS";
+        Program.Run(new[] { "type", help + "/couponText", "FREECOINS" });
         Play.Tap(help + "/couponButton");
         Play.Wait(1);
         Assert.Equal(coins, Play.State.totalCoin);

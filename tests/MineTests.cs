@@ -20,7 +20,7 @@ public class MineTests
     /// <summary>Taps the next mine's unlock button; true when the mine got built.</summary>
     static bool Unlock(int mine)
     {
-        Headless.Tap(Play.Find("Mine" + (mine + 1) + "/buyBtn2"));
+        Headless.Tap(Play.Find("Mine" + (mine + 1) + "/locked/buyBtn2"));
         Play.Wait(0.5f);
         return Play.Mine(mine).baseAmount == 1;
     }
@@ -81,7 +81,7 @@ public class MineTests
 
     static void HireManager(int mine)
     {
-        Play.Tap("Mine" + (mine + 1) + "/getBossButton");
+        Play.Tap("Mine" + (mine + 1) + "/unlocked/getBossButton");
         Play.Wait(1);
         Play.Tap(Play.PopupPath<HireManagerPopup>() + "/buyButton1");
         Play.Wait(2);
@@ -116,7 +116,7 @@ public class MineTests
         HireManager(1);
         HireManager(2);
         double cash = Play.State.totalCash;
-        Play.Tap("Mine2/getBossButton");
+        Play.Tap("Mine2/unlocked/getBossButton");
         Play.Wait(1);
         string popup = Play.PopupPath<SwitchManagerPopup>();
         Play.Tap(popup + "/container/SwapBossItem2/swapButton");
@@ -136,6 +136,10 @@ public class MineTests
         {
             Assert.True(Unlock(i));
         }
+        // The offer hides the locked panel's buy button; an unbuilt mine has no boss button.
+        BusinessUI mine5 = Play.Game.Businesses[4];
+        Assert.False(Headless.Tap(mine5.buyBtn2.gameObject));
+        Assert.False(Headless.Tap(((Button)Headless.Get(mine5, "getBossButton")).gameObject));
         Play.Tap("Mine5/specialMine/specialMineButton");
         Assert.True(Play.Find("Mine5/timerContainer").activeInHierarchy);
         Play.Wait(10);

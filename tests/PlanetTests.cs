@@ -58,6 +58,22 @@ public class PlanetTests
     }
 
     [Fact]
+    public void GalaxyGlintStaysOffUntilAPlanetIsAffordableThenMoves()
+    {
+        GameController game = NewGame();
+        var glint = (Image)Headless.Get(game.gui, "galaxyGlintImage");
+        Play.Wait(1);
+        Assert.False(glint.enabled);
+        Play.State.totalCash = 60e6;
+        Play.Planet.planetEarnedSoFar = 150e6;
+        Play.Wait(1);
+        Assert.True(glint.enabled);
+        float x = glint.transform.localPosition.x;
+        Play.Wait(0.2f);
+        Assert.NotEqual(x, glint.transform.localPosition.x);
+    }
+
+    [Fact]
     public void UnlockNeedsEarningsAndCash()
     {
         NewGame();

@@ -66,10 +66,10 @@ public static class Play
         Headless.Frame();
     }
 
-    public static void Send(string path, string method, object arg = null)
+    /// <summary>The host's `send`: one of the presses that the scene wires, then one frame.</summary>
+    public static void Send(string path, string method)
     {
-        Headless.Send(Find(path), method, arg);
-        Headless.Frame();
+        Program.Run(new[] { "send", path, method });
     }
 
     /// <summary>The popup on screen, if it is of type T.</summary>

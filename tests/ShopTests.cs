@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
@@ -33,13 +32,6 @@ public class ShopTests
     static string Screen()
     {
         return string.Join("\n", Headless.ScreenTexts());
-    }
-
-    /// <summary>Taps the button a component holds (the store's item rows all have one name).</summary>
-    static void TapButton(Component owner, string field)
-    {
-        Assert.True(Headless.Tap(((Button)Headless.Get(owner, field)).gameObject));
-        Headless.Frame();
     }
 
     static StoreTabController OpenStoreTab()
@@ -126,6 +118,7 @@ public class ShopTests
         Assert.Contains("ShopItem_2x_cash/coinAmountText: 2x Cash", screen);
         Assert.DoesNotContain("welcome_offer", screen);
 
+        Assert.False(Play.Find(shop + "/shopTabContent/ShopItem_600_coins/loadingImage").activeInHierarchy);
         int coins = Play.State.totalCoin;
         Play.Tap(shop + "/shopTabContent/ShopItem_600_coins/buyButton");
         Play.Tap(shop + "/shopTabContent/ShopItem_2x_cash/buyButton");
@@ -150,22 +143,22 @@ public class ShopTests
     public void CoinStoreTurnsCoinsIntoCashAndABoosterAndRefusesWhenShort()
     {
         PastTutorial();
-        Play.State.totalCoin = 200;
+        Play.State.totalCoin = 550;
         double rate = Play.Game.GetBoostedTotalIdleExtractionPerSec();
         StoreTabController store = OpenStoreTab();
-        StoreItem[] cashItems = store.GetComponentsInChildren<StoreItem>();
-        StoreItemCashBooster[] boosters = store.GetComponentsInChildren<StoreItemCashBooster>();
-        Assert.Equal(4, cashItems.Length);
-        Assert.Equal(4, boosters.Length);
+        Assert.Equal(4, store.GetComponentsInChildren<StoreItem>().Length);
+        Assert.Equal(4, store.GetComponentsInChildren<StoreItemCashBooster>().Length);
+        // The rows of a kind share one name: "#N" picks the N-th.
+        string rows = Play.PopupPath<ShopStorePopup>() + "/storeTabController/ContentRoot/";
 
-        // 100 coins for 4 hours of idle income.
+        // The third cash item: 450 coins for a day of idle income.
         double cash = Play.State.totalCash;
-        TapButton(cashItems[0], "exchangeButton");
+        Play.Tap(rows + "StoreItem(Clone)#3/exchangeButton");
         Assert.Equal(100, Play.State.totalCoin);
-        Assert.InRange(Play.State.totalCash - cash, rate * 14400 - 1, rate * 14400 + 1);
+        Assert.InRange(Play.State.totalCash - cash, rate * 86400 - 1, rate * 86400 + 1);
 
         // 70 coins for 4 hours of 2x income, shown in the HUD.
-        TapButton(boosters[0], "buyButton");
+        Play.Tap(rows + "StoreItemCashBooster(Clone)#1/buyButton");
         Play.Wait(1);
         Assert.Equal(30, Play.State.totalCoin);
         Assert.Equal(2, Play.Game.PlanetBoostMultiplier);
@@ -173,7 +166,7 @@ public class ShopTests
 
         // 30 coins are 70 short of the next cash item.
         cash = Play.State.totalCash;
-        TapButton(cashItems[0], "exchangeButton");
+        Play.Tap(rows + "StoreItem(Clone)#1/exchangeButton");
         Play.Wait(1);
         Assert.Contains("OKPopupCoins(Clone)/coinsNeededText: 70 more coins needed!", Screen());
         Assert.Equal(30, Play.State.totalCoin);
@@ -229,6 +222,7 @@ public class ShopTests
         double cash = Play.State.totalCash;
         Play.Tap("GameController/specialDealButton");
         string deal = Play.PopupPath<SpecialDealPopup>();
+        Assert.False(Play.Find(deal + "/errorMessagePopup").activeSelf);
         Assert.Contains(deal + "/buyButtonText: $2.99", Screen());
 
         Play.Tap(deal + "/buyButton");

@@ -43,8 +43,8 @@ public class TutorialTests
         // The boss button shows once cash reaches 100.
         DrillTaps("Mine1", 5);
         Play.Wait(30);
-        Assert.True(Shown("Mine1/getBossButton"));
-        Play.Tap("Mine1/getBossButton");
+        Assert.True(Shown("Mine1/unlocked/getBossButton"));
+        Play.Tap("Mine1/unlocked/getBossButton");
         Play.Tap(Play.PopupPath<HireManagerPopup>() + "/buyButton1");
         Play.Wait(1);
         Play.Tap("Mine1/activateBossButton");
@@ -55,7 +55,7 @@ public class TutorialTests
         Assert.Equal(Step.Next_Mine, Play.State.tutorialStep);
         Assert.Equal(1000, Play.State.totalCash);
 
-        Play.Tap("Mine2/buyBtn2");
+        Play.Tap("Mine2/locked/buyBtn2");
         Assert.Equal(Step.Upgrade_Launchpad, Play.State.tutorialStep);
         DrillTaps("Mine2", 2);
         Play.Wait(10);

@@ -385,8 +385,8 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>By name, or by a path "A/B" matched from its end ("/A/B" from a root).</summary>
-        internal static GameObject FindByPath(string path, bool activeOnly)
+        /// <summary>By name, or by a path "A/B" matched from its end ("/A/B" from a root); the nth match (from 1) in hierarchy order.</summary>
+        internal static GameObject FindByPath(string path, bool activeOnly, int nth = 1)
         {
             if (string.IsNullOrEmpty(path))
             {
@@ -408,7 +408,7 @@ namespace UnityEngine
                     t = t.m_Parent;
                     ok = t != null && t.m_GameObject.m_Name == segs[k];
                 }
-                if (ok && (!rooted || t.m_Parent == null))
+                if (ok && (!rooted || t.m_Parent == null) && --nth == 0)
                 {
                     return go;
                 }

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
@@ -293,10 +294,24 @@ namespace UnityEngine
             return Engine.AllObjects(false);
         }
 
-        /// <summary>Like GameObject.Find (name, or path "A/B") but inactive objects are found too.</summary>
+        /// <summary>
+        /// Like GameObject.Find (name, or path "A/B") but inactive objects are found too; "A/B#3" is
+        /// the third match of "A/B" in hierarchy order, and "A/B#3/C" its child C.
+        /// </summary>
         public static GameObject Find(string pathOrName)
         {
-            return Engine.FindByPath(pathOrName, false);
+            Match nth = Regex.Match(pathOrName, @"^(.+?)#(\d+)(?:/(.+))?$");
+            if (!nth.Success)
+            {
+                return Engine.FindByPath(pathOrName, false);
+            }
+            GameObject go = Engine.FindByPath(nth.Groups[1].Value, false, int.Parse(nth.Groups[2].Value));
+            if (go == null || !nth.Groups[3].Success)
+            {
+                return go;
+            }
+            Transform child = go.m_Transform.Find(nth.Groups[3].Value);
+            return child == null ? null : child.m_GameObject;
         }
 
         public static string PathOf(GameObject go)
