@@ -383,6 +383,7 @@ public class BusinessUI : MonoBehaviour
         else
         {
             shaftManagerController = null;
+            drillBottList.ForEach(driller => driller.ResetDrillBot());
             bossButtonImage.SetActive(true); //Makes the bossButtonImage visible
             activateTimer.gameObject.SetActive(false);
             activateBossButton.gameObject.SetActive(false);
@@ -447,6 +448,16 @@ public class BusinessUI : MonoBehaviour
         else
             return false;
     }
+    /// <summary>
+    /// Takes the cloned bots away, so CheckShafMinersCountAddDrillButts gives the mine its bots
+    /// anew.
+    /// </summary>
+    public void RemoveDrillBots()
+    {
+        drillBottList.FindAll(driller => driller != drillButt).ForEach(driller => Destroy(driller.gameObject));
+        drillBottList.Clear();
+    }
+
     private void AddDrillBott(DrillButtController drill)
     {
         drillBottList.Add(drill);

@@ -93,8 +93,13 @@ public class DrillButtController : MonoBehaviour
         AnimateArrowImage(false);
     }
 
+    /// <summary>
+    /// Without a manager the robot ends its loop: it goes up, pays nothing and waits for a tap.
+    /// </summary>
     public void ResetDrillBot()
     {
+        ShaftManagerIsOn = false;
+        drillButtClickEnable = true;
         DrillButtMovingUpAnimation();
     }
 

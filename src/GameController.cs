@@ -281,10 +281,8 @@ public class GameController : Singleton<GameController>
     }
 
     /// <summary>
-    /// Puts every shaft on its mine of the current planet. At start the drill bots are created;
-    /// for another planet the panels are chosen again, and Initialize's ShowBoss puts the bots of
-    /// a managed mine on its boss (BusinessUI has no way to take bots away, so a mine keeps the
-    /// bots it has until its next purchase adds the missing ones).
+    /// Puts every shaft on its mine of the current planet and gives it that mine's drill bots, on
+    /// its boss or waiting for taps; for another planet the panels are chosen again.
     /// </summary>
     void InitializeBusinesses(bool otherPlanet)
     {
@@ -297,9 +295,10 @@ public class GameController : Singleton<GameController>
                 business.Reset();
                 business.ResetFillerAmount();
             }
-            else if (business.gameObject.activeInHierarchy)
+            if (business.gameObject.activeInHierarchy)
             {
                 // It starts a coroutine, which an inactive shaft cannot run.
+                business.RemoveDrillBots();
                 business.CheckShafMinersCountAddDrillButts();
             }
         }

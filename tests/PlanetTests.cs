@@ -114,6 +114,31 @@ public class PlanetTests
         Play.NoErrors();
     }
 
+    static int Bots(int mine) => Play.Find("Mines/Mine" + mine).GetComponentsInChildren<DrillButtController>().Length;
+
+    [Fact]
+    public void TravelLeavesTheOldBotsAndBossBehind()
+    {
+        NewGame();
+        Play.State.tutorialStep = GameController.TutorialStep.Done;
+        Play.State.totalCash = 60e6;
+        Play.Planet.planetEarnedSoFar = 150e6;
+        Play.Mine(0).baseAmount = 20;
+        Play.Mine(0).booster = Business.ManagerType.DrillingSpeedBoost;
+        Play.Mine(0).automatic = true;
+        Play.Restart();
+        Assert.Equal(2, Bots(1));
+
+        Travel(1);
+        double cash = Play.State.totalCash;
+        Play.Wait(30);
+        // One bot, waiting for a tap: nothing is mined.
+        Assert.Equal(1, Bots(1));
+        Assert.Equal(cash, Play.State.totalCash);
+        Assert.Equal(0, Play.Mine(0).shaftProfit);
+        Play.NoErrors();
+    }
+
     [Fact]
     public void CollectingPaysOtherPlanetsIdleCashTwice()
     {
