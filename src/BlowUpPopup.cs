@@ -19,6 +19,10 @@ public class BlowUpPopup : SimpleAnimatedPopup
     private Transform container;
     [SerializeField]
     private Button closeButton;
+    [SerializeField]
+    private Text blowUpCostText;
+    [SerializeField]
+    private Text incomeMultiplierText;
 
     private BlowUpHandler handler;
     private List<PlanetBlowUpItem> items = new List<PlanetBlowUpItem>();
@@ -82,6 +86,16 @@ public class BlowUpPopup : SimpleAnimatedPopup
             if (item.PlanetId != planetId)
                 item.DisableItemContent();
         }
+
+        // The picked planet's cost, none at its top multiplier, and its multiplier before and after.
+        PlanetBlowUpItem picked = items[planetId];
+        blowUpCostText.text = string.Empty;
+        if (!picked.BlowedUpMax)
+        {
+            DiggerJConstants.Utilities.SetLocalizedTextWithString(blowUpCostText, NumberUtils.GetNumberString(picked.BlowUpCost, true, false, 1e6),
+                NumberUtils.StripZeroDecimal(NumberUtils.GetNumberString(picked.BlowUpCost, false, true, 1e6)) + " ", true);
+        }
+        incomeMultiplierText.text = picked.IncomeMultiplierBefore + "x → " + picked.IncomeMultiplierAfter + "x";
     }
 
     private void OnCloseButtonClicked()

@@ -201,6 +201,9 @@ public class PlanetTests
         Play.Mine(0).baseAmount = 20;
         OpenBlowUp();
         Play.Tap(Item(0) + "/planetButton");
+        string popup = Play.PopupPath<BlowUpPopup>();
+        Assert.Contains(popup + "/blowUpCostText: 1 billion", Headless.ScreenTexts());
+        Assert.Contains(popup + "/incomeMultiplierText: 1x → 2x", Headless.ScreenTexts());
         Play.Tap(Item(0) + "/itemContent/blowUpButton");
         Assert.NotNull(Play.Popup<BlowUpPopup>());
         Assert.Equal(0, Play.Planet.multipliedCount);
@@ -214,6 +217,8 @@ public class PlanetTests
         OpenBlowUp();
         Play.Tap(Item(0) + "/planetButton");
         Assert.False(Play.Find(Item(0) + "/itemContent/blowUpButton").activeInHierarchy);
+        Assert.DoesNotContain(Headless.ScreenTexts(), t => t.Contains("/blowUpCostText: "));
+        Assert.Contains(Play.PopupPath<BlowUpPopup>() + "/incomeMultiplierText: 16x → 16x", Headless.ScreenTexts());
         Assert.Equal(4, Play.Planet.multipliedCount);
 
         // A locked planet leads to the galaxy map.
