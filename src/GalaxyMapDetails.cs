@@ -90,9 +90,8 @@ public class GalaxyMapDetails : MonoBehaviour
     {
         if (!netWorthMet)
         {
-            // Unlike the detail texts, the amount here comes before the suffix and
-            // planetNameBefore is used unlocalized.
-            errorText.text = Facade.I.Localization.GetWord("keep-mining", ref font) + planetNameBefore + Facade.I.Localization.GetWord("you-need-to-earn", ref font) + NumberUtils.StripZeroDecimal(NumberUtils.GetNumberString(needToConquer, false, true, 1e6)) + " " + NumberUtils.GetNumberString(needToConquer, true, false, 1e6) + Facade.I.Localization.GetWord("more", ref font);
+            // Unlike the detail texts, the amount here comes before the suffix.
+            errorText.text = Facade.I.Localization.GetWord("keep-mining", ref font) + Facade.I.Localization.GetWord(planetNameBefore, ref font) + Facade.I.Localization.GetWord("you-need-to-earn", ref font) + NumberUtils.StripZeroDecimal(NumberUtils.GetNumberString(needToConquer, false, true, 1e6)) + " " + NumberUtils.GetNumberString(needToConquer, true, false, 1e6) + Facade.I.Localization.GetWord("more", ref font);
             errorText.font = font;
             errorText.gameObject.SetActive(value: true);
         }

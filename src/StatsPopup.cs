@@ -48,7 +48,7 @@ public class StatsPopup : SimpleAnimatedPopup
         this.statHandler = statHandler;
         Font paraFont = null;
         // blowUpLevel is zero-based; level 0 is shown as 1.
-        planetNameText.text = planetName + " - " + Facade.I.Localization.GetWord("blow-up-level", ref paraFont) + " " +  (blowUpLevel + 1);
+        planetNameText.text = Facade.I.Localization.GetWord(planetName, ref paraFont) + " - " + Facade.I.Localization.GetWord("blow-up-level", ref paraFont) + " " +  (blowUpLevel + 1);
         planetNameText.font = paraFont;
         
         DiggerJConstants.Utilities.SetLocalizedTextWithString(m_TotalExtractionText, "s-char", NumberUtils.GetNumberString(totalExtraction, false, false, 1000000d) + " /",true);

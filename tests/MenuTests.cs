@@ -95,6 +95,7 @@ public class MenuTests
         }
         Assert.Equal(NumberUtils.GetNumberString(rates[0] + rates[1], false, false, 1e6) + " /s", Text(popup + "/m_TotalExtractionText"));
         Assert.Equal(NumberUtils.GetNumberString(Play.Game.GetLaunchPadTotalTransport(), false, false, 1e6) + " /s", Text(popup + "/m_TotalSippingText"));
+        Assert.Equal("Terra - Blow-up level 1", Text(popup + "/planetNameText"));
         Assert.False((bool)Headless.Get(Play.Game.gui, "closeStatsPopup"));
         Play.Tap(popup + "/okButton");
         Play.Wait(2);

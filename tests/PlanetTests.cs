@@ -66,7 +66,7 @@ public class PlanetTests
         OpenMap();
         // Not earned enough on the planet before: an error line, no unlock.
         Play.Tap(Row(1) + "/unlockButton");
-        Assert.Contains(Headless.ScreenTexts(), t => t.StartsWith(Row(1) + "/errorText: "));
+        Assert.Contains(Headless.ScreenTexts(), t => t.StartsWith(Row(1) + "/errorText: Keep mining on Terra! "));
         Assert.True(PlanetAt(1).planetLocked);
         Assert.Equal(0, Play.State.currentPlanetId);
         // The planet after it and the one the player is on cannot be pressed.
