@@ -171,6 +171,11 @@ public class GameController : Singleton<GameController>
         {
             gameState = new GameState();
         }
+        // Saved while the boss alert was up: the boss lesson again, whose activate press shows it.
+        if (gameState.tutorialStep == TutorialStep.FirstShaftUpgrade)
+        {
+            gameState.tutorialStep = TutorialStep.Activate_Boss;
+        }
         platformUtils = PlatformUtils.Load();
 
         LoadPlanets();
@@ -352,7 +357,8 @@ public class GameController : Singleton<GameController>
         double secondsAway = UnixTimeNow() - planetController.CurrentPlanet.stopTime;
         if (planetController.CurrentPlanet.stopTime > 0 && secondsAway > 0)
         {
-            earnedWhileAway(secondsAway, secondsAway >= WelcomeBackMinSeconds);
+            // The welcome-back popup would take the place of a popup on screen, so none shows then.
+            earnedWhileAway(secondsAway, secondsAway >= WelcomeBackMinSeconds && NoPopupShowing());
         }
     }
 

@@ -67,6 +67,35 @@ public class TutorialTests
     }
 
     [Fact]
+    public void TheTutorialGoesOnAfterTimeAwayAndARestart()
+    {
+        Play.NewGame();
+        Play.AgreePrivacy();
+        // Back from the background during the Welcome alert: paid, with the alert kept.
+        Headless.Pause(true);
+        Headless.Pass(200);
+        Headless.Pause(false);
+        Play.Wait(1);
+        Assert.True(Play.State.totalCash > 0);
+        Assert.Null(Play.Popup<WelcomeBackPopup>());
+        Play.Tap(Play.PopupPath<AlertPopup>() + "/okayButton");
+        Assert.Equal(Step.Digger_Bot, Play.State.tutorialStep);
+
+        // Quit while the boss alert was up: the boss lesson again.
+        Play.State.tutorialStep = Step.FirstShaftUpgrade;
+        Play.Mine(0).booster = Business.ManagerType.DrillingSpeedBoost;
+        Play.Mine(0).automatic = true;
+        Play.Restart();
+        Play.Tap("Mine1/activateBossButton");
+        Play.Wait(1);
+        Play.Tap(Play.PopupPath<AlertPopup>() + "/okayButton");
+        Play.Wait(1);
+        Assert.Equal(Step.Next_Mine, Play.State.tutorialStep);
+        Assert.Equal(1000, Play.State.totalCash);
+        Play.NoErrors();
+    }
+
+    [Fact]
     public void LoadedGamePastTheTutorialShowsNoneOfIt()
     {
         GameController game = StartTests.LoadedGame();
