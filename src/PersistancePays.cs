@@ -82,7 +82,7 @@ public static class PersistancePays
             {
                 BinaryFormatter binaryFormatter = new BinaryFormatter();
 
-                FileStream gameStream = File.Open(path + "/savedGames.gd", FileMode.Open);
+                using FileStream gameStream = File.Open(path + "/savedGames.gd", FileMode.Open);
                 if (gameStream.Length.Equals(0))
                 {
                     return null;
