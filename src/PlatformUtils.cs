@@ -47,8 +47,15 @@ public class PlatformUtils
         return platformUtils;
     }
 
+    /// <summary>
+    /// Nothing is sent while the player has opted out of tracking.
+    /// </summary>
     public void SendEvent(string name, string param = null, string value = null, bool flag = true)
     {
+        if (Singleton<GameController>.Instance.gameState.trackFacebookOff)
+        {
+            return;
+        }
         sentEvents.Add(new SentEvent { name = name, param = param, value = value, flag = flag });
     }
 

@@ -222,10 +222,16 @@ public class MenuTests
     public void TrackingToggleFlipsTheOptOut()
     {
         NewGame();
+        var sent = Play.Game.platformUtils.sentEvents;
         Play.Send("GameController", "TrackFacebookToggle");
         Assert.True(Play.State.trackFacebookOff);
+        sent.Clear();
+        Play.Send("GameController", "OpenMoreGames");
+        Assert.Empty(sent);
         Play.Send("GameController", "TrackFacebookToggle");
         Assert.False(Play.State.trackFacebookOff);
+        Play.Send("GameController", "OpenMoreGames");
+        Assert.Contains(sent, e => e.name == "more_games_open");
         Play.NoErrors();
     }
 
