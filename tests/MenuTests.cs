@@ -95,6 +95,7 @@ public class MenuTests
         }
         Assert.Equal(NumberUtils.GetNumberString(rates[0] + rates[1], false, false, 1e6) + " /s", Text(popup + "/m_TotalExtractionText"));
         Assert.Equal(NumberUtils.GetNumberString(Play.Game.GetLaunchPadTotalTransport(), false, false, 1e6) + " /s", Text(popup + "/m_TotalSippingText"));
+        Assert.Equal("Terra - Blow-up level 1", Text(popup + "/planetNameText"));
         Assert.False((bool)Headless.Get(Play.Game.gui, "closeStatsPopup"));
         Play.Tap(popup + "/okButton");
         Play.Wait(2);
@@ -221,10 +222,16 @@ public class MenuTests
     public void TrackingToggleFlipsTheOptOut()
     {
         NewGame();
+        var sent = Play.Game.platformUtils.sentEvents;
         Play.Send("GameController", "TrackFacebookToggle");
         Assert.True(Play.State.trackFacebookOff);
+        sent.Clear();
+        Play.Send("GameController", "OpenMoreGames");
+        Assert.Empty(sent);
         Play.Send("GameController", "TrackFacebookToggle");
         Assert.False(Play.State.trackFacebookOff);
+        Play.Send("GameController", "OpenMoreGames");
+        Assert.Contains(sent, e => e.name == "more_games_open");
         Play.NoErrors();
     }
 

@@ -82,7 +82,7 @@ public class PlanetTests
         OpenMap();
         // Not earned enough on the planet before: an error line, no unlock.
         Play.Tap(Row(1) + "/unlockButton");
-        Assert.Contains(Headless.ScreenTexts(), t => t.StartsWith(Row(1) + "/errorText: "));
+        Assert.Contains(Headless.ScreenTexts(), t => t.StartsWith(Row(1) + "/errorText: Keep mining on Terra! "));
         Assert.True(PlanetAt(1).planetLocked);
         Assert.Equal(0, Play.State.currentPlanetId);
         // The planet after it and the one the player is on cannot be pressed.
@@ -127,6 +127,31 @@ public class PlanetTests
         Assert.Equal(level, Play.Mine(0).baseAmount);
         Assert.Equal(Business.ManagerType.DrillingSpeedBoost, Play.Mine(0).booster);
         Assert.Contains("Mines/Mine1/currentMineLabel: Mine 1\nLevel " + level, Headless.ScreenTexts());
+        Play.NoErrors();
+    }
+
+    static int Bots(int mine) => Play.Find("Mines/Mine" + mine).GetComponentsInChildren<DrillButtController>().Length;
+
+    [Fact]
+    public void TravelLeavesTheOldBotsAndBossBehind()
+    {
+        NewGame();
+        Play.State.tutorialStep = GameController.TutorialStep.Done;
+        Play.State.totalCash = 60e6;
+        Play.Planet.planetEarnedSoFar = 150e6;
+        Play.Mine(0).baseAmount = 20;
+        Play.Mine(0).booster = Business.ManagerType.DrillingSpeedBoost;
+        Play.Mine(0).automatic = true;
+        Play.Restart();
+        Assert.Equal(2, Bots(1));
+
+        Travel(1);
+        double cash = Play.State.totalCash;
+        Play.Wait(30);
+        // One bot, waiting for a tap: nothing is mined.
+        Assert.Equal(1, Bots(1));
+        Assert.Equal(cash, Play.State.totalCash);
+        Assert.Equal(0, Play.Mine(0).shaftProfit);
         Play.NoErrors();
     }
 
@@ -192,6 +217,9 @@ public class PlanetTests
         Play.Mine(0).baseAmount = 20;
         OpenBlowUp();
         Play.Tap(Item(0) + "/planetButton");
+        string popup = Play.PopupPath<BlowUpPopup>();
+        Assert.Contains(popup + "/blowUpCostText: 1 billion", Headless.ScreenTexts());
+        Assert.Contains(popup + "/incomeMultiplierText: 1x → 2x", Headless.ScreenTexts());
         Play.Tap(Item(0) + "/itemContent/blowUpButton");
         Assert.NotNull(Play.Popup<BlowUpPopup>());
         Assert.Equal(0, Play.Planet.multipliedCount);
@@ -205,6 +233,8 @@ public class PlanetTests
         OpenBlowUp();
         Play.Tap(Item(0) + "/planetButton");
         Assert.False(Play.Find(Item(0) + "/itemContent/blowUpButton").activeInHierarchy);
+        Assert.DoesNotContain(Headless.ScreenTexts(), t => t.Contains("/blowUpCostText: "));
+        Assert.Contains(Play.PopupPath<BlowUpPopup>() + "/incomeMultiplierText: 16x → 16x", Headless.ScreenTexts());
         Assert.Equal(4, Play.Planet.multipliedCount);
 
         // A locked planet leads to the galaxy map.
