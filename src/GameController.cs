@@ -1140,9 +1140,12 @@ public class GameController : Singleton<GameController>
         return Constants.rocketWaitTime - 2 * rocketSpeed;
     }
 
+    /// <summary>
+    /// Loaded over the normal wait, so a quick rocket's shorter wait does not shrink its load.
+    /// </summary>
     double RocketLoadAt(int level)
     {
-        double wait = RocketWaitSeconds(RocketSpeedAt(level));
+        double wait = Constants.rocketWaitTime - 2 * RocketSpeedAt(level);
         return Math.Min(RocketCapacityAt(level) * gameState.launchPadData.rocketCount, RocketLoadPerSecAt(level) * wait);
     }
 

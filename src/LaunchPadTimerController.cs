@@ -38,7 +38,7 @@ public class LaunchPadTimerController : MonoBehaviour
             }
         } 
         else {
-            rotationTime = DiggerJConstants.Constants.rocketWaitTime - timeToDecrease;
+            rotationTime = DiggerJConstants.Constants.rocketWaitTime - 2 * timeToDecrease;
         }
 
         updatedRotateTime = rotationTime;

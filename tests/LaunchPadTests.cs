@@ -145,6 +145,28 @@ public class LaunchPadTests
     }
 
     [Fact]
+    public void RestartedPadShipsWhatThePopupAssumes()
+    {
+        // A quick rocket carries its capacity, whatever its short wait.
+        NewGame(0);
+        Pad.baseAmount = 4;
+        Play.Restart();
+        Pad.launchPadProfit = 1e9;
+        Assert.Equal(606 * Math.Pow(1.1, 3), NextRocket(), 6);
+
+        // Normal rockets at level 21 leave every 10 s and 3.6 s of lights.
+        Play.State.isQuickRocket = false;
+        Pad.baseAmount = 21;
+        Play.Restart();
+        Pad.launchPadProfit = 1e9;
+        NextRocket();
+        float start = Time.time;
+        NextRocket();
+        Assert.InRange(Time.time - start, 13.5, 14);
+        Play.NoErrors();
+    }
+
+    [Fact]
     public void QuickRocketEndsWithMineTwelve()
     {
         NewGame(0);
