@@ -119,6 +119,7 @@ public class GameController : Singleton<GameController>
     bool appliedSfxOn;
     bool bossHintShown;
     bool helicopterFlying;
+    double boostedAwayCash;
 
     public static double UnixTimeNow()
     {
@@ -217,7 +218,7 @@ public class GameController : Singleton<GameController>
         planetController.Planets = planets;
         planetController.ConfiguratePlanetButtons();
         // The booster may have run out while the game was closed.
-        ExpireBooster();
+        ExpireBoosterAway();
         ApplyLaunchPadLevel(Math.Max(1, gameState.launchPadData.baseAmount));
         // A saved game may be on another planet than the scene's.
         PlanetConfigurator planetConfig = planetController.CurrentPlanetConfigs;
@@ -337,6 +338,11 @@ public class GameController : Singleton<GameController>
             return;
         }
 
+        // The deal and the special mine timers count down the time away too.
+        gameState.welcomeTime -= UnixTimeNow() - gameState.gameFirstLaunchTime;
+        gameState.gameFirstLaunchTime = UnixTimeNow();
+        RebaseSpecialMineTimers(true);
+
         if (platformUtils.goingToBackgroundForAd || IsIapAdsActiveted)
         {
             platformUtils.goingToBackgroundForAd = false;
@@ -349,7 +355,7 @@ public class GameController : Singleton<GameController>
 
     void CreditTimeAway()
     {
-        ExpireBooster();
+        ExpireBoosterAway();
         double secondsAway = UnixTimeNow() - planetController.CurrentPlanet.stopTime;
         if (planetController.CurrentPlanet.stopTime > 0 && secondsAway > 0)
         {
@@ -359,14 +365,35 @@ public class GameController : Singleton<GameController>
 
     /// <summary>
     /// The current planet keeps its launch pad and the time the game stopped. The deal timer's
-    /// base moves to now, so the next start takes off only the time spent away.
+    /// base moves to now, and so do the running special mine timers' bases, so the next start
+    /// takes off only the time spent away.
     /// </summary>
     void Save()
     {
         StoreLaunchPad(planetController.CurrentPlanet);
         planetController.CurrentPlanet.stopTime = UnixTimeNow();
         gameState.gameFirstLaunchTime = UnixTimeNow();
+        RebaseSpecialMineTimers(false);
         PersistancePays.Save(gameState, planetController.Planets);
+    }
+
+    /// <summary>
+    /// Moves each running special mine timer's base to now; with takeTimeAwayOff, the time since
+    /// the last base comes off its time left first.
+    /// </summary>
+    void RebaseSpecialMineTimers(bool takeTimeAwayOff)
+    {
+        foreach (Business mine in planetController.CurrentPlanet.businessConfig)
+        {
+            if (mine.specialMineUnlocked && mine.specialMineUnlockTimeLeft > 0)
+            {
+                if (takeTimeAwayOff)
+                {
+                    mine.specialMineUnlockTimeLeft -= UnixTimeNow() - mine.unlockStartTime;
+                }
+                mine.unlockStartTime = UnixTimeNow();
+            }
+        }
     }
 
     void ApplyAudio()
@@ -416,6 +443,7 @@ public class GameController : Singleton<GameController>
                 Businesses[currentMine].UpdateMineShaftPopup();
             }
             planetController.GetPlanetsAffordToBuy(gameState.totalCash);
+            planetController.GetPlanetAffordToBlowUp(gameState.totalCash);
             UpdateLaunchPadPopup();
         }
     }
@@ -435,6 +463,7 @@ public class GameController : Singleton<GameController>
         StoreLaunchPad(previous);
         previous.stopTime = UnixTimeNow();
         previous.planetBoostMultiplier = 1;
+        gui.UpdateTotalExtractionPerSec();
 
         planetController.CurrentPlanet = info;
         planetController.CurrentPlanetConfigs = config;
@@ -490,12 +519,14 @@ public class GameController : Singleton<GameController>
     }
 
     /// <summary>
-    /// Pays the idle income for the time away (the rate capped by the launch pad) and, when asked,
-    /// shows the welcome-back popup. The planet's stop time moves to now.
+    /// Pays the idle income for the time away (the rate capped by the launch pad, plus what a
+    /// booster that ran out while away added) and, when asked, shows the welcome-back popup. The
+    /// planet's stop time moves to now.
     /// </summary>
     public void earnedWhileAway(double secondsAway, bool showPopup)
     {
-        double earnings = IdleRate() * secondsAway;
+        double earnings = IdleRate() * secondsAway + boostedAwayCash;
+        boostedAwayCash = 0;
         planetController.CurrentPlanet.timePassed = secondsAway;
         planetController.CurrentPlanet.stopTime = UnixTimeNow();
 
@@ -1034,6 +1065,19 @@ public class GameController : Singleton<GameController>
         {
             BoosterChangedEvent();
         }
+    }
+
+    /// <summary>
+    /// Ends a booster that ran out while the game was away, keeping what it added over the plain
+    /// rate up to its end for the pay of the time away.
+    /// </summary>
+    void ExpireBoosterAway()
+    {
+        double stopTime = planetController.CurrentPlanet.stopTime;
+        double boostedSeconds = stopTime > 0 ? Math.Min(UnixTimeNow(), gameState.boosterEndTime) - stopTime : 0;
+        double boostedRate = IdleRate();
+        ExpireBooster();
+        boostedAwayCash += Math.Max(0, boostedSeconds) * (boostedRate - IdleRate());
     }
 
     /// <summary>

@@ -55,6 +55,13 @@ public class HelicopterBoosterController : MonoBehaviour
         transform.gameObject.SetActive(show);
     }
 
+    // A popup hides it, which ends MoveBot's wait or a flight's DoneMoving; shown again, it flies on.
+    void OnEnable() {
+        if (sequence != null && !sequence.IsActive()) {
+            StartCoroutine(MoveBot());
+        }
+    }
+
     public void SetBoosting(bool boosting) {
         sparks.SetActive(boosting);  
         stars.SetActive(!boosting);

@@ -668,10 +668,12 @@ public class HighGUI : MonoBehaviour
     {
         moreGamesButton.gameObject.SetActive(show);
 
-        // The deal timer starts only when buttons are shown, deal time remains and the arrow
-        // tutorial is done; otherwise the deal button is hidden.
-        if (show && gameController.gameState.welcomeTime > 0 && gameController.gameState.arrowTutorial == TutorialController.Arrowtutorial.Done)
+        // The deal timer starts only when buttons are shown, deal time remains, the deal is not
+        // bought and the arrow tutorial is done; otherwise the deal button is hidden.
+        if (show && gameController.gameState.welcomeTime > 0 && !gameController.gameState.isWelcomPackBought && gameController.gameState.arrowTutorial == TutorialController.Arrowtutorial.Done)
         {
+            // A timer that Init started and the else branch hid runs on unseen.
+            specialDealButton.gameObject.SetActive(true);
             StartCoroutine(DealTimer());
         }
         else

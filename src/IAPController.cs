@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 using UnityEngine.Purchasing;
 
@@ -38,12 +39,23 @@ public class IAPController : MonoBehaviour
     public void BuyProduct(string productId)
     {
         Debug.Log("Purchase requested: " + productId);
+        StartCoroutine(Purchase(productId));
+    }
+
+    /// <summary>
+    /// A store answers once the buyer has chosen, after the buy button's handler has gone on.
+    /// </summary>
+    IEnumerator Purchase(string productId)
+    {
+        yield return null;
         store.InitiatePurchase(productId);
     }
 
     void OnPurchaseFailed(Product product, PurchaseFailureReason reason)
     {
         Debug.Log("Purchase not paid: " + product.definition.id + ", " + reason);
+        // Nothing left the app for it, so the next return from the background pays idle income.
+        Singleton<GameController>.Instance.IsIapAdsActiveted = false;
     }
 
     void Awake()

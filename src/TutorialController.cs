@@ -81,6 +81,11 @@ public class TutorialController : MonoBehaviour
         if (next > gameState.arrowTutorial)
         {
             gameState.arrowTutorial = next;
+            if (next == Arrowtutorial.Done)
+            {
+                // The buttons show again, the deal's among them.
+                Singleton<GameController>.Instance.gui.ShowAllButtons(true);
+            }
         }
         lastSeen = gameState.arrowTutorial;
     }

@@ -128,8 +128,8 @@ public class MineTests
         Play.NoErrors();
     }
 
-    [Fact]
-    public void ASpecialMinesTimerRunsAndCoinsSkipIt()
+    /// <summary>A new game with mines 1 to 4 built and mine 5's unlock timer started.</summary>
+    static void StartMineFiveTimer()
     {
         NewGame(1e6);
         for (int i = 1; i < 4; i++)
@@ -137,6 +137,12 @@ public class MineTests
             Assert.True(Unlock(i));
         }
         Play.Tap("Mine5/specialMine/specialMineButton");
+    }
+
+    [Fact]
+    public void ASpecialMinesTimerRunsAndCoinsSkipIt()
+    {
+        StartMineFiveTimer();
         Assert.True(Play.Find("Mine5/timerContainer").activeInHierarchy);
         Play.Wait(10);
         double left = Play.Mine(4).specialMineUnlockTimeLeft;
@@ -159,6 +165,24 @@ public class MineTests
         Play.Wait(2);
         Assert.False(Play.Find("Mine5/timerContainer").activeInHierarchy);
         Assert.True(Unlock(4));
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void ASpecialMinesTimerTakesOffTheTimeClosedOrAwayOnce()
+    {
+        StartMineFiveTimer();
+        Play.Wait(40);
+        double left = Play.Mine(4).specialMineUnlockTimeLeft;
+        Play.Restart();
+        Assert.InRange(Play.Mine(4).specialMineUnlockTimeLeft, left - 2, left);
+
+        left = Play.Mine(4).specialMineUnlockTimeLeft;
+        Headless.Pause(true);
+        Headless.Pass(600);
+        Headless.Pause(false);
+        Headless.Frame();
+        Assert.InRange(Play.Mine(4).specialMineUnlockTimeLeft, left - 602, left - 599);
         Play.NoErrors();
     }
 

@@ -115,6 +115,38 @@ public class PlanetTests
     }
 
     [Fact]
+    public void LeavingWithABoosterKeepsThePlainRate()
+    {
+        NewGame();
+        Play.State.totalCash = 60e6;
+        Play.Planet.planetEarnedSoFar = 150e6;
+        Play.Wait(1);
+        double plain = Play.Planet.totalExtractionPerSec;
+        Play.State.totalCoin = 100;
+        Play.Game.BuyBooster(4);
+        Play.Wait(1);
+        Assert.Equal(2 * plain, Play.Planet.totalExtractionPerSec, 6);
+        Travel(1);
+        Assert.Equal(plain, PlanetAt(0).totalExtractionPerSec, 6);
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void MenuGlintsOnceABlowUpIsAffordable()
+    {
+        GameController game = NewGame();
+        Image glint = (Image)Headless.Get(game.gui, "menuGlintImage");
+        Play.Send("GameController", "OpenMenu");
+        Play.Tap(Play.PopupPath<ToolBoxMenuPopup>() + "/closeButton");
+        Play.Wait(1);
+        Assert.False(glint.enabled);
+        Play.State.totalCash = 2.05e9;
+        Play.Wait(1);
+        Assert.True(glint.enabled);
+        Play.NoErrors();
+    }
+
+    [Fact]
     public void CollectingPaysOtherPlanetsIdleCashTwice()
     {
         NewGame();

@@ -54,6 +54,7 @@ public class ShopTests
     public void HelicopterOpensBoostPopupAndItsAdGivesNothing()
     {
         PastTutorial();
+        Play.Wait(9);
         Play.Tap("Helicopter");
         Assert.Contains("BoostPopup(Clone)/cashText: 1,000.00", Screen());
 
@@ -64,6 +65,10 @@ public class ShopTests
         Assert.True(Play.State.totalCash < cash + 1000);
         Assert.False(Play.Game.boostTimeNext);
         Assert.Equal(0, Play.Game.GetBoostTime());
+
+        // Tapped between passes and hidden by the popup, it flies again 120 s after the tap.
+        float x = Play.Game.helicopterController.transform.localPosition.x;
+        Assert.True(Headless.RunUntil(() => Play.Game.helicopterController.transform.localPosition.x != x, 125), "no flight");
         Play.NoErrors();
     }
 
@@ -219,6 +224,57 @@ public class ShopTests
         {
             GameController.BoosterChangedEvent -= count;
         }
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void TimeAwayPaysTheBoosterUpToItsEndAndCountsTheDealDown()
+    {
+        PastTutorial();
+        double rate = Play.Game.GetBoostedTotalIdleExtractionPerSec();
+        Play.State.totalCoin = 100;
+        Play.Game.BuyBooster(4);
+
+        // A declined deal purchase does not stop the pay for the time away.
+        Play.Tap("GameController/specialDealButton");
+        Play.Tap(Play.PopupPath<SpecialDealPopup>() + "/buyButton");
+        Play.Wait(1);
+        Play.Tap(Play.PopupPath<SpecialDealPopup>() + "/closeButton");
+        Play.Wait(1);
+
+        double cash = Play.State.totalCash;
+        double deal = Play.State.welcomeTime;
+        Headless.Pause(true);
+        Headless.Pass(18000);
+        Headless.Pause(false);
+        Headless.Frame();
+        // Four hours at 2x, then one at 1x.
+        Assert.InRange(Play.State.totalCash - cash, rate * 32390, rate * 32401);
+        Assert.InRange(Play.State.welcomeTime, deal - 18001, deal - 17999);
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void DealShowsWhenTheStoreBoosterEndsTheArrowTutorialAndNotOnceBought()
+    {
+        PastTutorial();
+        Play.State.arrowTutorial = TutorialController.Arrowtutorial.ArrowOnGoldButton;
+        Play.State.tutorialBoosterItemUsed = false;
+        Play.Mine(1).baseAmount = 1;
+        Play.Restart();
+        Assert.False(Play.Find("GameController/specialDealButton").activeSelf);
+
+        TapButton(OpenStoreTab().GetComponentInChildren<StoreItemCashBooster>(), "buyButton");
+        Assert.Equal(TutorialController.Arrowtutorial.Done, Play.State.arrowTutorial);
+        Assert.True(Play.Find("GameController/specialDealButton").activeSelf);
+
+        Play.Tap(Play.PopupPath<AlertPopup>() + "/okayButton");
+        Play.Wait(1);
+        Play.Tap("GameController/specialDealButton");
+        UnityEngine.Object.FindObjectOfType<IAPController>().IAPManager.RaisePurchaseResult("welcome_offer");
+        Play.Wait(1);
+        Play.Restart();
+        Assert.False(Play.Find("GameController/specialDealButton").activeSelf);
         Play.NoErrors();
     }
 

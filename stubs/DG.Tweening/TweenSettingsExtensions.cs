@@ -47,6 +47,12 @@ namespace DG.Tweening
 
     public static class TweenExtensions
     {
+        /// <summary>False once the tween is killed, as a top-level tween is when it completes.</summary>
+        public static bool IsActive(this Tween t)
+        {
+            return !t.killed;
+        }
+
         /// <summary>A coroutine yielding this waits until the tween completes or is killed.</summary>
         public static YieldInstruction WaitForCompletion(this Tween t)
         {
