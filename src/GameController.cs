@@ -119,6 +119,7 @@ public class GameController : Singleton<GameController>
     bool appliedSfxOn;
     bool bossHintShown;
     bool helicopterFlying;
+    double boostedAwayCash;
 
     public static double UnixTimeNow()
     {
@@ -222,7 +223,7 @@ public class GameController : Singleton<GameController>
         planetController.Planets = planets;
         planetController.ConfiguratePlanetButtons();
         // The booster may have run out while the game was closed.
-        ExpireBooster();
+        ExpireBoosterAway();
         ApplyLaunchPadLevel(Math.Max(1, gameState.launchPadData.baseAmount));
         // A saved game may be on another planet than the scene's.
         PlanetConfigurator planetConfig = planetController.CurrentPlanetConfigs;
@@ -341,6 +342,11 @@ public class GameController : Singleton<GameController>
             return;
         }
 
+        // The deal and the special mine timers count down the time away too.
+        gameState.welcomeTime -= UnixTimeNow() - gameState.gameFirstLaunchTime;
+        gameState.gameFirstLaunchTime = UnixTimeNow();
+        RebaseSpecialMineTimers(true);
+
         if (platformUtils.goingToBackgroundForAd || IsIapAdsActiveted)
         {
             platformUtils.goingToBackgroundForAd = false;
@@ -353,7 +359,7 @@ public class GameController : Singleton<GameController>
 
     void CreditTimeAway()
     {
-        ExpireBooster();
+        ExpireBoosterAway();
         double secondsAway = UnixTimeNow() - planetController.CurrentPlanet.stopTime;
         if (planetController.CurrentPlanet.stopTime > 0 && secondsAway > 0)
         {
@@ -364,14 +370,35 @@ public class GameController : Singleton<GameController>
 
     /// <summary>
     /// The current planet keeps its launch pad and the time the game stopped. The deal timer's
-    /// base moves to now, so the next start takes off only the time spent away.
+    /// base moves to now, and so do the running special mine timers' bases, so the next start
+    /// takes off only the time spent away.
     /// </summary>
     void Save()
     {
         StoreLaunchPad(planetController.CurrentPlanet);
         planetController.CurrentPlanet.stopTime = UnixTimeNow();
         gameState.gameFirstLaunchTime = UnixTimeNow();
+        RebaseSpecialMineTimers(false);
         PersistancePays.Save(gameState, planetController.Planets);
+    }
+
+    /// <summary>
+    /// Moves each running special mine timer's base to now; with takeTimeAwayOff, the time since
+    /// the last base comes off its time left first.
+    /// </summary>
+    void RebaseSpecialMineTimers(bool takeTimeAwayOff)
+    {
+        foreach (Business mine in planetController.CurrentPlanet.businessConfig)
+        {
+            if (mine.specialMineUnlocked && mine.specialMineUnlockTimeLeft > 0)
+            {
+                if (takeTimeAwayOff)
+                {
+                    mine.specialMineUnlockTimeLeft -= UnixTimeNow() - mine.unlockStartTime;
+                }
+                mine.unlockStartTime = UnixTimeNow();
+            }
+        }
     }
 
     void ApplyAudio()
@@ -421,6 +448,7 @@ public class GameController : Singleton<GameController>
                 Businesses[currentMine].UpdateMineShaftPopup();
             }
             planetController.GetPlanetsAffordToBuy(gameState.totalCash);
+            planetController.GetPlanetAffordToBlowUp(gameState.totalCash);
             UpdateLaunchPadPopup();
         }
     }
@@ -440,6 +468,7 @@ public class GameController : Singleton<GameController>
         StoreLaunchPad(previous);
         previous.stopTime = UnixTimeNow();
         previous.planetBoostMultiplier = 1;
+        gui.UpdateTotalExtractionPerSec();
 
         planetController.CurrentPlanet = info;
         planetController.CurrentPlanetConfigs = config;
@@ -495,12 +524,14 @@ public class GameController : Singleton<GameController>
     }
 
     /// <summary>
-    /// Pays the idle income for the time away (the rate capped by the launch pad) and, when asked,
-    /// shows the welcome-back popup. The planet's stop time moves to now.
+    /// Pays the idle income for the time away (the rate capped by the launch pad, plus what a
+    /// booster that ran out while away added) and, when asked, shows the welcome-back popup. The
+    /// planet's stop time moves to now.
     /// </summary>
     public void earnedWhileAway(double secondsAway, bool showPopup)
     {
-        double earnings = IdleRate() * secondsAway;
+        double earnings = IdleRate() * secondsAway + boostedAwayCash;
+        boostedAwayCash = 0;
         planetController.CurrentPlanet.timePassed = secondsAway;
         planetController.CurrentPlanet.stopTime = UnixTimeNow();
 
@@ -1042,6 +1073,19 @@ public class GameController : Singleton<GameController>
     }
 
     /// <summary>
+    /// Ends a booster that ran out while the game was away, keeping what it added over the plain
+    /// rate up to its end for the pay of the time away.
+    /// </summary>
+    void ExpireBoosterAway()
+    {
+        double stopTime = planetController.CurrentPlanet.stopTime;
+        double boostedSeconds = stopTime > 0 ? Math.Min(UnixTimeNow(), gameState.boosterEndTime) - stopTime : 0;
+        double boostedRate = IdleRate();
+        ExpireBooster();
+        boostedAwayCash += Math.Max(0, boostedSeconds) * (boostedRate - IdleRate());
+    }
+
+    /// <summary>
     /// Seconds left on the booster; exactly 0 when none runs.
     /// </summary>
     public double GetBoostTime()
@@ -1145,9 +1189,12 @@ public class GameController : Singleton<GameController>
         return Constants.rocketWaitTime - 2 * rocketSpeed;
     }
 
+    /// <summary>
+    /// Loaded over the normal wait, so a quick rocket's shorter wait does not shrink its load.
+    /// </summary>
     double RocketLoadAt(int level)
     {
-        double wait = RocketWaitSeconds(RocketSpeedAt(level));
+        double wait = Constants.rocketWaitTime - 2 * RocketSpeedAt(level);
         return Math.Min(RocketCapacityAt(level) * gameState.launchPadData.rocketCount, RocketLoadPerSecAt(level) * wait);
     }
 
