@@ -257,7 +257,8 @@ public class ShopTests
         Play.Restart();
         Assert.False(Play.Find("GameController/specialDealButton").activeSelf);
 
-        TapButton(OpenStoreTab().GetComponentInChildren<StoreItemCashBooster>(), "buyButton");
+        OpenStoreTab();
+        Play.Tap(Play.PopupPath<ShopStorePopup>() + "/storeTabController/ContentRoot/StoreItemCashBooster(Clone)#1/buyButton");
         Assert.Equal(TutorialController.Arrowtutorial.Done, Play.State.arrowTutorial);
         Assert.True(Play.Find("GameController/specialDealButton").activeSelf);
 
