@@ -298,6 +298,8 @@ public class GameController : Singleton<GameController>
             business.Initialize(i, Constants.mineXPositions[i]);
             if (otherPlanet)
             {
+                // As in the scene, every shaft starts shown; RefreshUI hides those not yet reached.
+                business.gameObject.SetActive(true);
                 business.Reset();
                 business.ResetFillerAmount();
             }
@@ -1184,7 +1186,7 @@ public class GameController : Singleton<GameController>
         if (gameState.isQuickRocket)
         {
             double quick = Constants.rocketWaitTime / 6 - 2 * rocketSpeed;
-            return quick < 1 ? 2 : quick;
+            return Math.Max(2, quick);
         }
         return Constants.rocketWaitTime - 2 * rocketSpeed;
     }

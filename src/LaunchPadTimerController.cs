@@ -30,10 +30,10 @@ public class LaunchPadTimerController : MonoBehaviour
     public void Initialize(float timeToDecrease)
     {
         if(Singleton<GameController>.Instance.gameState.isQuickRocket)    {
-            // Quick rocket: one sixth of the wait minus twice the decrease. Results below 1 become
-            // 2. With a wait of 60 and a decrease of 4 this gives 10 - 8 = 2.
+            // Quick rocket: one sixth of the wait minus twice the decrease, at least 2. With a wait
+            // of 60 and a decrease of 4 this gives 10 - 8 = 2.
             rotationTime = DiggerJConstants.Constants.rocketWaitTime / 6 - 2 * timeToDecrease;
-            if(rotationTime < 1) {
+            if(rotationTime < 2) {
                 rotationTime = 2;
             }
         } 

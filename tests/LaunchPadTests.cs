@@ -153,6 +153,14 @@ public class LaunchPadTests
         Play.Restart();
         Pad.launchPadProfit = 1e9;
         Assert.Equal(606 * Math.Pow(1.1, 3), NextRocket(), 6);
+        // Its wait is at least 2 s, so a higher level never ships less per second.
+        Pad.baseAmount = 5;
+        Play.Restart();
+        Pad.launchPadProfit = 1e9;
+        NextRocket();
+        float quickStart = Time.time;
+        NextRocket();
+        Assert.InRange(Time.time - quickStart, 5.6, 6);
 
         // Normal rockets at level 21 leave every 10 s and 3.6 s of lights.
         Play.State.isQuickRocket = false;

@@ -142,6 +142,7 @@ public class PlanetTests
         Play.Mine(0).baseAmount = 20;
         Play.Mine(0).booster = Business.ManagerType.DrillingSpeedBoost;
         Play.Mine(0).automatic = true;
+        Play.Mine(1).baseAmount = Play.Mine(2).baseAmount = 1;
         Play.Restart();
         Assert.Equal(2, Bots(1));
 
@@ -152,6 +153,10 @@ public class PlanetTests
         Assert.Equal(1, Bots(1));
         Assert.Equal(cash, Play.State.totalCash);
         Assert.Equal(0, Play.Mine(0).shaftProfit);
+
+        // Back home, the mines built there show again.
+        Travel(0);
+        Assert.True(Play.Find("Mines/Mine3").activeInHierarchy);
         Play.NoErrors();
     }
 
