@@ -144,6 +144,18 @@ public class LaunchPadTests
         Play.NoErrors();
     }
 
+    /// <summary>Restarts at a pad level with a full pad; the seconds between two rockets.</summary>
+    static float RocketIntervalAt(int level)
+    {
+        Pad.baseAmount = level;
+        Play.Restart();
+        Pad.launchPadProfit = 1e9;
+        NextRocket();
+        float start = Time.time;
+        NextRocket();
+        return Time.time - start;
+    }
+
     [Fact]
     public void RestartedPadShipsWhatThePopupAssumes()
     {
@@ -154,23 +166,11 @@ public class LaunchPadTests
         Pad.launchPadProfit = 1e9;
         Assert.Equal(606 * Math.Pow(1.1, 3), NextRocket(), 6);
         // Its wait is at least 2 s, so a higher level never ships less per second.
-        Pad.baseAmount = 5;
-        Play.Restart();
-        Pad.launchPadProfit = 1e9;
-        NextRocket();
-        float quickStart = Time.time;
-        NextRocket();
-        Assert.InRange(Time.time - quickStart, 5.6, 6);
+        Assert.InRange(RocketIntervalAt(5), 5.6, 6);
 
         // Normal rockets at level 21 leave every 10 s and 3.6 s of lights.
         Play.State.isQuickRocket = false;
-        Pad.baseAmount = 21;
-        Play.Restart();
-        Pad.launchPadProfit = 1e9;
-        NextRocket();
-        float start = Time.time;
-        NextRocket();
-        Assert.InRange(Time.time - start, 13.5, 14);
+        Assert.InRange(RocketIntervalAt(21), 13.5, 14);
         Play.NoErrors();
     }
 
