@@ -383,6 +383,7 @@ public class BusinessUI : MonoBehaviour
         else
         {
             shaftManagerController = null;
+            shafManagerIsSet = false;
             drillBottList.ForEach(driller => driller.ResetDrillBot());
             bossButtonImage.SetActive(true); //Makes the bossButtonImage visible
             activateTimer.gameObject.SetActive(false);

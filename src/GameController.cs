@@ -295,18 +295,22 @@ public class GameController : Singleton<GameController>
         for (int i = 0; i < Businesses.Length; i++)
         {
             BusinessUI business = Businesses[i];
-            business.Initialize(i, Constants.mineXPositions[i]);
+            // The old bots go first, as Initialize starts a coroutine over the bot list.
+            business.RemoveDrillBots();
             if (otherPlanet)
             {
                 // As in the scene, every shaft starts shown; RefreshUI hides those not yet reached.
                 business.gameObject.SetActive(true);
+            }
+            business.Initialize(i, Constants.mineXPositions[i]);
+            if (otherPlanet)
+            {
                 business.Reset();
                 business.ResetFillerAmount();
             }
             if (business.gameObject.activeInHierarchy)
             {
                 // It starts a coroutine, which an inactive shaft cannot run.
-                business.RemoveDrillBots();
                 business.CheckShafMinersCountAddDrillButts();
             }
         }

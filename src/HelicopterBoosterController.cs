@@ -96,7 +96,9 @@ public class HelicopterBoosterController : MonoBehaviour
     private void DoneMoving() {
         // Integer range with an exclusive max: 5 to 29 seconds.
         adSeconds = UnityEngine.Random.Range(5, 30);
-        StartCoroutine(MoveBot());
+        // A hidden helicopter flies again from OnEnable.
+        if (gameObject.activeInHierarchy)
+            StartCoroutine(MoveBot());
     }
 
     IEnumerator MoveBot()

@@ -54,8 +54,6 @@ public class IAPController : MonoBehaviour
     void OnPurchaseFailed(Product product, PurchaseFailureReason reason)
     {
         Debug.Log("Purchase not paid: " + product.definition.id + ", " + reason);
-        // Nothing left the app for it, so the next return from the background pays idle income.
-        Singleton<GameController>.Instance.IsIapAdsActiveted = false;
     }
 
     void Awake()

@@ -56,7 +56,7 @@ public class LaunchPadTimerController : MonoBehaviour
         {
             updatedRotateTime = DiggerJConstants.Constants.rocketWaitTime / 6 - 2 * timeToDecrease;
 
-            if (updatedRotateTime < 1)
+            if (updatedRotateTime < 2)
             {
                 updatedRotateTime = 2;
             }

@@ -167,6 +167,18 @@ public class LaunchPadTests
         Assert.Equal(606 * Math.Pow(1.1, 3), NextRocket(), 6);
         // Its wait is at least 2 s, so a higher level never ships less per second.
         Assert.InRange(RocketIntervalAt(5), 5.6, 6);
+        // The same when level 5 is reached by an upgrade.
+        Pad.baseAmount = 4;
+        Play.Restart();
+        Pad.launchPadProfit = 1e9;
+        Play.State.totalCash = 1e9;
+        OpenPad();
+        Upgrade();
+        NextRocket();
+        NextRocket();
+        float start = Time.time;
+        NextRocket();
+        Assert.InRange(Time.time - start, 5.6, 6);
 
         // Normal rockets at level 21 leave every 10 s and 3.6 s of lights.
         Play.State.isQuickRocket = false;

@@ -154,9 +154,13 @@ public class PlanetTests
         Assert.Equal(cash, Play.State.totalCash);
         Assert.Equal(0, Play.Mine(0).shaftProfit);
 
-        // Back home, the mines built there show again.
+        // Back home from a mine with bots of its own, the mines built there show again.
+        Play.Mine(0).baseAmount = 20;
+        Play.Restart();
         Travel(0);
         Assert.True(Play.Find("Mines/Mine3").activeInHierarchy);
+        Play.Wait(1);
+        Assert.Equal(2, Bots(1));
         Play.NoErrors();
     }
 
@@ -243,6 +247,42 @@ public class PlanetTests
         Assert.Equal(0, game.CurrentPlanetId);
         // The first mine pays twice what it paid before any blow-up.
         Assert.Equal(20, Play.Game.GetMineCapacityForNext(0));
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void AfterABlowUpAMineWithoutABossMinesOnlyWhenTapped()
+    {
+        NewGame();
+        Play.State.totalCash = 2000;
+        Play.Wait(1);
+        Play.Tap("Mine2/locked/buyBtn2");
+        Play.Wait(0.5f);
+        Play.Tap("Mine2/unlocked/getBossButton");
+        Play.Wait(1);
+        Play.Tap(Play.PopupPath<HireManagerPopup>() + "/buyButton1");
+        Play.Wait(2);
+        Play.State.totalCash = 1.5e9;
+        Play.Mine(0).baseAmount = 20;
+        OpenBlowUp();
+        Play.Tap(Item(0) + "/planetButton");
+        Play.Tap(Item(0) + "/itemContent/blowUpButton");
+        Play.Wait(1);
+
+        // Built again and upgraded x10, the mine gets more bots, which wait for a tap.
+        Play.Tap("Mine2/locked/buyBtn2");
+        Play.Wait(0.5f);
+        Play.Tap("Mine2/buyBtn");
+        Play.Wait(0.5f);
+        Play.Tap(Play.PopupPath<MineInfoPopup>() + "/amountMultiplierButton");
+        Play.Send(Play.PopupPath<MineInfoPopup>(), "UpgradeButtonPointerDown");
+        Play.Send(Play.PopupPath<MineInfoPopup>(), "UpgradeButtonPointerUp");
+        Play.Tap(Play.PopupPath<MineInfoPopup>() + "/okButton");
+        Assert.Equal(11, Play.Mine(1).baseAmount);
+        Play.Wait(30);
+        Assert.True(Bots(2) > 1);
+        Assert.Equal(0, Play.Mine(1).shaftProfit);
+        Assert.Equal(0, Play.State.launchPadData.launchPadProfit);
         Play.NoErrors();
     }
 

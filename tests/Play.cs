@@ -97,5 +97,6 @@ public static class Play
     public static void NoErrors()
     {
         Assert.True(Headless.Exceptions.Count == 0, string.Join("\n", Headless.Exceptions));
+        Assert.DoesNotContain(Headless.Log, line => line.StartsWith("Error: "));
     }
 }

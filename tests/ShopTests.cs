@@ -29,6 +29,15 @@ public class ShopTests
         Play.Restart();
     }
 
+    /// <summary>The app in the background that long, then back for a frame.</summary>
+    static void Away(float seconds)
+    {
+        Headless.Pause(true);
+        Headless.Pass(seconds);
+        Headless.Pause(false);
+        Headless.Frame();
+    }
+
     static string Screen()
     {
         return string.Join("\n", Headless.ScreenTexts());
@@ -46,9 +55,11 @@ public class ShopTests
     public void HelicopterOpensBoostPopupAndItsAdGivesNothing()
     {
         PastTutorial();
-        Play.Wait(9);
+        Play.Wait(3);
         Play.Tap("Helicopter");
         Assert.Contains("BoostPopup(Clone)/cashText: 1,000.00", Screen());
+        // The pass ends behind the popup.
+        Play.Wait(10);
 
         double cash = Play.State.totalCash;
         Play.Tap(Play.PopupPath<BoostPopup>() + "/watchAdButton");
@@ -58,7 +69,7 @@ public class ShopTests
         Assert.False(Play.Game.boostTimeNext);
         Assert.Equal(0, Play.Game.GetBoostTime());
 
-        // Tapped between passes and hidden by the popup, it flies again 120 s after the tap.
+        // Tapped and hidden by the popup, it flies again 120 s after the popup closes.
         float x = Play.Game.helicopterController.transform.localPosition.x;
         Assert.True(Headless.RunUntil(() => Play.Game.helicopterController.transform.localPosition.x != x, 125), "no flight");
         Play.NoErrors();
@@ -100,10 +111,7 @@ public class ShopTests
 
         // Under two minutes in the background: paid, without the popup.
         cash = Play.State.totalCash;
-        Headless.Pause(true);
-        Headless.Pass(60);
-        Headless.Pause(false);
-        Headless.Frame();
+        Away(60);
         Assert.InRange(Play.State.totalCash - cash, cap * 59.99, cap * 61);
         Assert.Null(Play.Popup<AbstractPopup>());
         Play.NoErrors();
@@ -131,6 +139,8 @@ public class ShopTests
         Assert.Equal(coins, Play.State.totalCoin);
         Assert.Equal(1, Play.State.cashMultiplier);
         Assert.False(Play.Game.purchaseMadeThiSession);
+        // The store's dialog took the app to the background and back, which hides the spinner.
+        Assert.False(Play.Find(shop + "/shopTabContent/ShopItem_600_coins/loadingImage").activeInHierarchy);
 
         // Only a paid answer from the store grants, and only the product it names.
         IAPManager billing = UnityEngine.Object.FindObjectOfType<IAPController>().IAPManager;
@@ -141,6 +151,14 @@ public class ShopTests
         Assert.Equal(1, Play.State.idleCashMultiplier);
         Assert.Equal(coins + 600, Play.State.totalCoin);
         Assert.Contains(shop + "/liveCashMultiplierText: 2x", Screen());
+
+        // Once the shop is closed, the time away is paid.
+        Play.Tap(shop + "/closeButton");
+        Play.Wait(1);
+        double rate = Play.Game.GetBoostedTotalIdleExtractionPerSec();
+        double cash = Play.State.totalCash;
+        Away(3600);
+        Assert.InRange(Play.State.totalCash - cash, rate * 3599, rate * 3601);
         Play.NoErrors();
     }
 
@@ -237,10 +255,7 @@ public class ShopTests
 
         double cash = Play.State.totalCash;
         double deal = Play.State.welcomeTime;
-        Headless.Pause(true);
-        Headless.Pass(18000);
-        Headless.Pause(false);
-        Headless.Frame();
+        Away(18000);
         // Four hours at 2x, then one at 1x.
         Assert.InRange(Play.State.totalCash - cash, rate * 32390, rate * 32401);
         Assert.InRange(Play.State.welcomeTime, deal - 18001, deal - 17999);

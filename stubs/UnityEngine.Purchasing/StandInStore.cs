@@ -15,8 +15,9 @@ namespace UnityEngine.Purchasing
     }
 
     /// <summary>
-    /// An in-memory store listing a fixed catalogue. A purchase is recorded and answered at once
-    /// as failed (PaymentDeclined, or ProductUnavailable for an unknown id); no payment happens.
+    /// An in-memory store listing a fixed catalogue. A purchase is recorded, takes the app to the
+    /// background and back as a store's purchase dialog does, and is answered as failed
+    /// (PaymentDeclined, or ProductUnavailable for an unknown id); no payment happens.
     /// </summary>
     public class StandInStore : IStoreController
     {
@@ -37,6 +38,8 @@ namespace UnityEngine.Purchasing
         {
             RequestedPurchases.Add(productId);
             Product product = products.WithID(productId);
+            Headless.Pause(true);
+            Headless.Pause(false);
             if (PurchaseFailed != null)
             {
                 PurchaseFailed(product, product == null ? PurchaseFailureReason.ProductUnavailable : PurchaseFailureReason.PaymentDeclined);
