@@ -1183,9 +1183,11 @@ public class GameController : Singleton<GameController>
     }
 
     /// <summary>
-    /// The rocket timer's fill time, as LaunchPadTimerController.UpdateRotationTime sets it.
+    /// The rocket timer's fill time, which LaunchPadTimerController takes from here: the wait minus
+    /// twice the rocket speed. A quick rocket waits one sixth of it minus twice the speed, at least
+    /// 2; with a wait of 60 and a speed of 4 this gives 10 - 8 = 2.
     /// </summary>
-    double RocketWaitSeconds(double rocketSpeed)
+    public double RocketWaitSeconds(double rocketSpeed)
     {
         if (gameState.isQuickRocket)
         {

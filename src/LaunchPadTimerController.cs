@@ -29,18 +29,7 @@ public class LaunchPadTimerController : MonoBehaviour
 
     public void Initialize(float timeToDecrease)
     {
-        if(Singleton<GameController>.Instance.gameState.isQuickRocket)    {
-            // Quick rocket: one sixth of the wait minus twice the decrease, at least 2. With a wait
-            // of 60 and a decrease of 4 this gives 10 - 8 = 2.
-            rotationTime = DiggerJConstants.Constants.rocketWaitTime / 6 - 2 * timeToDecrease;
-            if(rotationTime < 2) {
-                rotationTime = 2;
-            }
-        } 
-        else {
-            rotationTime = DiggerJConstants.Constants.rocketWaitTime - 2 * timeToDecrease;
-        }
-
+        rotationTime = (float)Singleton<GameController>.Instance.RocketWaitSeconds(timeToDecrease);
         updatedRotateTime = rotationTime;
 
         StartCoroutine(loadingIndicator(rotationTime, 0.05f));
@@ -52,19 +41,7 @@ public class LaunchPadTimerController : MonoBehaviour
     /// </summary>
     public void UpdateRotationTime(float timeToDecrease)
     {
-        if (Singleton<GameController>.Instance.gameState.isQuickRocket)
-        {
-            updatedRotateTime = DiggerJConstants.Constants.rocketWaitTime / 6 - 2 * timeToDecrease;
-
-            if (updatedRotateTime < 2)
-            {
-                updatedRotateTime = 2;
-            }
-        }
-        else
-        {
-            updatedRotateTime = DiggerJConstants.Constants.rocketWaitTime - 2 * timeToDecrease;
-        }
+        updatedRotateTime = (float)Singleton<GameController>.Instance.RocketWaitSeconds(timeToDecrease);
     }
 
     //------------------------------------------------
