@@ -321,7 +321,7 @@ public class BusinessUI : MonoBehaviour
                 MineUpgradeEvent();    
             // The raycaster is removed before its Canvas, since Unity will not destroy a Canvas
             // that a GraphicRaycaster requires.
-            Destroy(buyBtn.gameObject.GetComponent<GraphicRaycaster>());
+            DestroyImmediate(buyBtn.gameObject.GetComponent<GraphicRaycaster>());
             Destroy(buyBtn.gameObject.GetComponent<Canvas>());
             buyButtonScaleAnim.DOPause();
             buyBtn.transform.localScale = Vector3.one;
@@ -985,6 +985,10 @@ public class BusinessUI : MonoBehaviour
             {
                 temp = 12;
             }
+            if (myIndex >= 24)
+            {
+                temp = 24;
+            }
 
             Business.Manager mineManager = _planetController.CurrentPlanet.mineManagerConfig[myIndex - temp];
             Facade.I.Popups.UpdateHireManagerPopup(mineManager, myIndex, _planetController.CurrentPlanet.businessConfig[myIndex].shaftManagerCost,
@@ -1174,8 +1178,8 @@ public class BusinessUI : MonoBehaviour
     }
 
     /// <summary>
-    /// The glint loops forever by restarting itself. glintActive prevents a second loop from
-    /// starting, but this loop never stops.
+    /// The glint loops by restarting itself while glintActive holds. glintActive prevents a second
+    /// loop from starting.
     /// </summary>
     private IEnumerator MoveGlint()
     {
@@ -1183,7 +1187,7 @@ public class BusinessUI : MonoBehaviour
         glint.transform.DOLocalMoveX(250, 0.5f);
         yield return new WaitForSeconds(1);
         glint.transform.localPosition = newPos;
-        StartCoroutine(MoveGlint());
+        if (glintActive) StartCoroutine(MoveGlint());
     }
 
     private void SetLockPanelEnable(bool enable)
@@ -1845,12 +1849,13 @@ public class BusinessUI : MonoBehaviour
             }
             else
             {
-                // The Canvas is fetched from the raycaster's GameObject. Unity destroys the
-                // raycaster only at the end of the frame, so the lookup still works.
+                // The Canvas is fetched before the raycaster goes, which must go at once, since
+                // Unity will not destroy a Canvas that a GraphicRaycaster requires.
                 if (graphicRaycaster != null)
                 {
-                    Destroy(graphicRaycaster);  
-                    Destroy(graphicRaycaster.GetComponent<Canvas>());        
+                    Canvas canvas = graphicRaycaster.GetComponent<Canvas>();
+                    DestroyImmediate(graphicRaycaster);  
+                    Destroy(canvas);        
                 }   
             }
         }

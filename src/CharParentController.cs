@@ -13,10 +13,10 @@ public class CharParentController : MonoBehaviour
         {
             m_TrumpCharParent.transform.localPosition = new Vector3(0, m_TrumpCharParent.transform.localPosition.y, m_TrumpCharParent.transform.localPosition.z);
         }
+        _isCharacterActive = active;
         if (m_TrumpCharParent.activeInHierarchy == active)
             return;
 
         m_TrumpCharParent.SetActive(active);
-        _isCharacterActive = active;
     }
 }

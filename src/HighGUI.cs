@@ -602,13 +602,13 @@ public class HighGUI : MonoBehaviour
         // planetController must be found before UpdateTotalExtractionPerSec and any popup uses it.
         planetController = FindObjectOfType<PlanetController>();
 
-        UpdateTotalExtractionPerSec();
-
         // Falls back to a GameController on this object when none was set in the inspector.
         if (gameController == null)
         {
             gameController = GetComponent<GameController>();
         }
+
+        UpdateTotalExtractionPerSec();
 
         // The deal timer starts here only once the game has run past its first launch second and
         // the tutorial has reached the boss step.

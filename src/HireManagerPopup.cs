@@ -83,13 +83,13 @@ public class HireManagerPopup : SimpleAnimatedPopup
         mineIndexText.text = Facade.I.Localization.GetWord("mine", ref font1) + " #" + (shaftIndex + 1) + " " + Facade.I.Localization.GetWord("boss", ref font1);
         mineIndexText.font = font1;
         Utilities.SetLocalizedText(this.descriptionText, "hire-manager-popup-description");
+        this.watchVideoText.gameObject.SetActive(managerHired);
 
         if(managerHired)
         {
             // With a boss already hired the description becomes the swap title, replacing the text
             // set just above.
             Utilities.SetLocalizedText(this.descriptionText, "swap-bosses-title");
-            this.watchVideoText.gameObject.SetActive(true);
         }
         
 
@@ -100,6 +100,9 @@ public class HireManagerPopup : SimpleAnimatedPopup
 
     private void SetImage(Business.ManagerType type)
     {
+        drillSpeedImage.gameObject.SetActive(false);
+        movementpeedImage.gameObject.SetActive(false);
+        upgradeCostImage.gameObject.SetActive(false);
         switch (type)
         {
             case Business.ManagerType.DrillingSpeedBoost:

@@ -58,10 +58,9 @@ public class LaunchPadController : MonoBehaviour
             launchPadMaxLevelPanel.SetActive(false);
         }
 
-        // This assignment decides the upgrade panel's final state: shown from level 2 on, or at
-        // level 1 once the tutorial has reached FirstShaftUpgrade. It relies on the enum's
-        // declaration order.
-        launchPadUpgradePanel.SetActive(launchPadLevel > 1 || Singleton<GameController>.Instance.gameState.tutorialStep >= GameController.TutorialStep.FirstShaftUpgrade);
+        // Below the max level, the upgrade panel is shown from level 2 on, or at level 1 once the
+        // tutorial has reached FirstShaftUpgrade. It relies on the enum's declaration order.
+        launchPadUpgradePanel.SetActive(launchPadLevel < DiggerJConstants.Constants.launchPadMaxLevel && (launchPadLevel > 1 || Singleton<GameController>.Instance.gameState.tutorialStep >= GameController.TutorialStep.FirstShaftUpgrade));
     }
 
     public float LaunchPadFillerBarAmount

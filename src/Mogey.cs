@@ -10,6 +10,7 @@ public class Mogey : MonoBehaviour
     {
 		MeshFilter meshFilter = GetComponent<MeshFilter>();
         anim = new AnimController(AnimManager.instance.mogey, meshFilter, 15);
+        gun = new AnimController(AnimManager.instance.mogey, meshFilter, 15);
         anim.setAnimation("run", "loop");
 		anim.animate();
 	}

@@ -151,7 +151,7 @@ public class NumberUtils
 
                 if (prefixOnly)
                 {
-                    double dnum = double.Parse(numString);
+                    double dnum = double.Parse(numString, System.Globalization.CultureInfo.InvariantCulture);
                     numString = ((Math.Truncate(dnum * 100) / 100)).ToString("0.##");
 
                 }

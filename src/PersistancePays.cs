@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
@@ -29,6 +30,7 @@ public static class PersistancePays
             catch (Exception ex)
             {
                 UnityEngine.Debug.Log("saveGame exception " + ex);
+                gameStream?.Close();
                 return;
             }
 
@@ -60,6 +62,7 @@ public static class PersistancePays
             catch (Exception ex)
             {
                 UnityEngine.Debug.Log("saveGame exception " + ex);
+                gameStream?.Close();
                 return;
             }
 
@@ -80,7 +83,7 @@ public static class PersistancePays
         {
             try
             {
-                BinaryFormatter binaryFormatter = new BinaryFormatter();
+                BinaryFormatter binaryFormatter = new BinaryFormatter { Binder = new GameTypesBinder() };
 
                 using FileStream gameStream = File.Open(path + "/savedGames.gd", FileMode.Open);
                 if (gameStream.Length.Equals(0))
@@ -166,7 +169,7 @@ public static class PersistancePays
         string path = checkFile("platformItems.gd");
         if (File.Exists(path + "/platformItems.gd"))
         {
-            BinaryFormatter bf = new BinaryFormatter();
+            BinaryFormatter bf = new BinaryFormatter { Binder = new GameTypesBinder() };
             //In Unity you only have write access to persistentDataPath and temporaryCachePath.
             FileStream file = File.Open(path + "/platformItems.gd", FileMode.Open);
 
@@ -253,6 +256,24 @@ public static class PersistancePays
         }
 
         return path;
+    }
+
+    /// <summary>
+    /// A save may come from shared external storage that any app can write, so a load builds only
+    /// the game's own types.
+    /// </summary>
+    private sealed class GameTypesBinder : SerializationBinder
+    {
+        public override Type BindToType(string assemblyName, string typeName)
+        {
+            Assembly game = typeof(GameState).Assembly;
+            Type type = new AssemblyName(assemblyName).Name == game.GetName().Name ? game.GetType(typeName) : null;
+            if (type == null)
+            {
+                throw new SerializationException("Not a game type: " + typeName);
+            }
+            return type;
+        }
     }
 }
 

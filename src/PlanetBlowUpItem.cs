@@ -174,9 +174,7 @@ public class PlanetBlowUpItem : MonoBehaviour
 
         if (planetState != PlanetInfo.PlanetState.Unlocked)
         {
-            // Unlike the call below, this invoke has no null check and throws if no listener is
-            // subscribed.
-            OnPlanetClickedEvent.Invoke(lockedPlanetClickedResult);
+            OnPlanetClickedEvent?.Invoke(lockedPlanetClickedResult);
             return;
         }
 

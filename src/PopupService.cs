@@ -404,9 +404,10 @@ public class PopupService : AbstractService
     private void ShowPopup(AbstractPopup popup)
     {
         // Only one popup is current at a time. The pending slot holds a single popup, so a newer
-        // request replaces an earlier pending one.
+        // request replaces an earlier pending one, which is destroyed.
         if (currentPopup != null)
         {
+            if (pendingPopup != null) Object.Destroy(pendingPopup.gameObject);
             pendingPopup = popup;  // if we are already showing popup let's queue it up
             // While a hide is already animating, HideCurrentAsync shows the pending popup when it
             // finishes, so starting a second hide is skipped.
@@ -432,9 +433,9 @@ public class PopupService : AbstractService
     {
         Singleton<GameController>.Instance.gui.mask.SetActive(false);
 	    Singleton<GameController>.Instance.helicopterController.ShowMe(true, true); //Show Helicopter when we close the popup
-	    // A popup that is not current, such as a pending one, is not hidden. The mask and
-	    // helicopter are still reset.
-	    if (popup == currentPopup) HideCurrentPopup();
+	    // A popup that is not current, such as a pending one, or one already hiding, is not
+	    // hidden again. The mask and helicopter are still reset.
+	    if (popup == currentPopup && popupState != PopupState.Hiding) HideCurrentPopup();
     }
     private void DestroyPopup(AbstractPopup popup)
     {
@@ -473,6 +474,9 @@ public class PopupService : AbstractService
         var coroutine = currentPopup.AnimateIn();
         if (coroutine != null) yield return coroutine;
 
+        // A hide that started during the animation keeps its state, and the show listeners wait
+        // for the next show.
+        if (popupState == PopupState.Hiding) yield break;
         popupState = PopupState.Showing;
         if (PopupShowEvent != null) {
 		    PopupShowEvent();

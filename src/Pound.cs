@@ -59,14 +59,14 @@ public class Pound : Building {
 	
 	/// <summary>
 	/// Velocity is cleared each step, and each hammer eases an eighth of the way toward its rest
-	/// angle. The right hammer rests at 26 degrees and the left at 334 (-26). Starting at 10, the
-	/// right moves to 10 + 16/8 = 12.
+	/// angle the shortest way round. The right hammer rests at 26 degrees and the left at 334 (-26).
+	/// Starting at 10, the right moves to 10 + 16/8 = 12.
 	/// </summary>
 	void FixedUpdate () {
 		rightHammer.velocity = Vector2.zero;
 		leftHammer.velocity = Vector2.zero;
-		float add = (rightHammer.transform.localEulerAngles.z + (26f-rightHammer.transform.localEulerAngles.z) / 8f);
-		float add2 = (leftHammer.transform.localEulerAngles.z + (334f-leftHammer.transform.localEulerAngles.z)/8f);
+		float add = (rightHammer.transform.localEulerAngles.z + Mathf.DeltaAngle(rightHammer.transform.localEulerAngles.z, 26f) / 8f);
+		float add2 = (leftHammer.transform.localEulerAngles.z + Mathf.DeltaAngle(leftHammer.transform.localEulerAngles.z, 334f)/8f);
 		rightHammer.transform.localEulerAngles = new Vector3(0, 0, add);
 		leftHammer.transform.localEulerAngles = new Vector3(0, 0,  add2);
 

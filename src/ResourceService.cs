@@ -54,9 +54,10 @@ public class ResourceService : AbstractService
         // Once a path is cached, it is returned regardless of the cache flag passed later.
         if (cachedResources.ContainsKey(path))
         {
-            // Loading one path as two different types throws InvalidCastException here once the
-            // first type is cached.
-            resource = (T)cachedResources[path];
+            // A path cached as another type, such as a prefab asked for later as one of its
+            // components, is loaded again as the requested type.
+            Object cached = cachedResources[path];
+            resource = cached is null || cached is T ? (T)cached : Resources.Load<T>(path);
         }
         else
         {

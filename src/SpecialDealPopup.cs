@@ -116,11 +116,11 @@ public class SpecialDealPopup : SimpleAnimatedPopup
     
     void IAPHandler(string productID)
     {
-        Singleton<GameController>.Instance.platformUtils.SendEvent("Click On Gold", "item", _product.definition.id);
-        // The event arrives for any product bought, so rewards are granted only when the id
-        // matches the offered product.
+        // The event arrives for any product bought, so the click is reported and rewards are
+        // granted only when the id matches the offered product.
         if (_product.definition.id == productID)
         {
+            Singleton<GameController>.Instance.platformUtils.SendEvent("Click On Gold", "item", _product.definition.id);
             Debug.Log("you buy :" + productID);
             Singleton<GameController>.Instance.UpdateCash(cashOffer);
             Singleton<GameController>.Instance.UpdateCoin(2500, true);

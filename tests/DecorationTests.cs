@@ -111,6 +111,14 @@ public class DecorationTests
         Assert.Equal("© All rights reserved", canvas.Find("copyright").GetComponent<Text>().text);
         Assert.Equal("Tap to start", canvas.Find("PressToStart").GetComponent<Text>().text);
 
+        // The mogey attacks; a character already shown reports itself active.
+        Mogey mogey = placed.OfType<Mogey>().First();
+        mogey.setAttackSequence();
+        Assert.Equal("attack", Anim(mogey).currentAnim);
+        CharParentController character = placed.OfType<CharParentController>().First();
+        character.SetCharacterActive(true);
+        Assert.True(character.IsCharacterActive);
+
         // The studio loads its scene once the "enter" clip is over; the click circle grows until it goes.
         placed.OfType<Studio>().First().enter();
         Play.Wait(2.6f);

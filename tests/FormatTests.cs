@@ -19,6 +19,20 @@ public class FormatTests
         Assert.Equal("12", NumberUtils.StripZeroDecimal("12.00"));
         Assert.Equal("12", NumberUtils.StripDecimal("12.75", 12.75));
         Assert.Equal("1.5", NumberUtils.StripDecimal("1.5", 2e6));
+
+        // A device whose decimal mark is a comma reads the prefix alike.
+        var comma = (System.Globalization.CultureInfo)System.Globalization.CultureInfo.InvariantCulture.Clone();
+        comma.NumberFormat.NumberDecimalSeparator = ",";
+        comma.NumberFormat.NumberGroupSeparator = ".";
+        System.Globalization.CultureInfo.CurrentCulture = comma;
+        try
+        {
+            Assert.Equal("1,5", NumberUtils.GetNumberString(1500000, false, true));
+        }
+        finally
+        {
+            System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
+        }
     }
 
     [Fact]
@@ -62,6 +76,20 @@ public class FormatTests
         Assert.True(Play.Popup<AlertPopup>().transform.localScale.x < 1f);
         Play.Wait(0.5f);
         Assert.Null(Play.Popup<AlertPopup>());
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void ADoubleTapOnAClosingPopupStillShowsTheNextOne()
+    {
+        Play.NewGame();
+        string agree = Play.PopupPath<ConfirmPrivacyPopup>() + "/agreeButton";
+        Play.Tap(agree);
+        Play.Tap(agree);
+        Play.Wait(1);
+        AlertPopup[] alerts = Object.FindObjectsOfType<AlertPopup>();
+        Assert.Single(alerts);
+        Assert.Equal("Canvas/popupContainer/AlertPopup(Clone)", Headless.PathOf(alerts[0].gameObject));
         Play.NoErrors();
     }
 }

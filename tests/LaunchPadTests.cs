@@ -128,6 +128,12 @@ public class LaunchPadTests
         Upgrade();
         Assert.Equal(5, Pad.baseAmount);
         Assert.Equal(2000 - 1747.68, Play.State.totalCash, 6);
+
+        // At the max level the pad offers no upgrade.
+        Pad.baseAmount = DiggerJConstants.Constants.launchPadMaxLevel;
+        Play.Restart();
+        Assert.False(Play.Find("LaunchPad/launchPadUpgradePanel").activeSelf);
+        Assert.True(Play.Find("LaunchPad/launchPadMaxLevelPanel").activeSelf);
         Play.NoErrors();
     }
 

@@ -24,5 +24,12 @@ namespace UnityEngine
         {
             return value < 0f ? 0f : value > 1f ? 1f : value;
         }
+
+        /// <summary>The shortest turn from current to target, in degrees from -180 to 180.</summary>
+        public static float DeltaAngle(float current, float target)
+        {
+            float delta = ((target - current) % 360f + 360f) % 360f;
+            return delta > 180f ? delta - 360f : delta;
+        }
     }
 }
