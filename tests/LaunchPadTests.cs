@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Carrier, launch pad and rocket (issue 5).</summary>
+/// <summary>Carrier, launch pad and rocket.</summary>
 public class LaunchPadTests
 {
     const string Tab = "Canvas/popupContainer/LaunchPadInfoPopup(Clone)/launchPadTab";

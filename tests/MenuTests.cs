@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Issue 8: the toolbox menu and what it opens, settings, links, privacy, test popup, exit.</summary>
+/// <summary>The toolbox menu and what it opens, settings, links, privacy, test popup, exit.</summary>
 public class MenuTests
 {
     const string Menu = "ToolBoxMenuPopup(Clone)/";

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Issue 4: drill taps, mine upgrades and unlocks, managers and their boost, special mines.</summary>
+/// <summary>Drill taps, mine upgrades and unlocks, managers and their boost, special mines.</summary>
 public class MineTests
 {
     static void NewGame(double cash)

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Boosts, idle income and the shop (issue 6): the helicopter's boost popup, the welcome back,
+/// Boosts, idle income and the shop: the helicopter's boost popup, the welcome back,
 /// the real-money shop, the coin store, the special deal.
 /// </summary>
 public class ShopTests
