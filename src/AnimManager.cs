@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Holds every model's animation set. The sets are built in code: only clip names and frame counts
 /// are known, and their frames are blank placeholders. The harvester set is built on demand by
-/// Awake2, the first time a Harvester needs it.
+/// BuildHarvesterSet, the first time a Harvester needs it.
 /// </summary>
 public class AnimManager : MonoBehaviour
 {
@@ -60,7 +60,7 @@ public class AnimManager : MonoBehaviour
         wideWall = new AnimSet("wideWall", new[] { "still1" }, new[] { 20 });
     }
 
-    public void Awake2()
+    public void BuildHarvesterSet()
     {
         string[] clips = new string[harvesterDrillCount];
         int[] frames = new int[harvesterDrillCount];

@@ -12,7 +12,7 @@ public class AudioManager : PlayFab.Internal.SingletonMonoBehaviour<AudioManager
 {
     [SerializeField] Sound[] _sounds;
     [SerializeField] [Space][Header("Audio Mixers")]  private AudioMixer m_AudioMixer;
-    List<Sound> _allPlayedSounds;
+    List<Sound> _pausedSounds;
     public AudioMixer Audio => m_AudioMixer;
     void Awake()
     {
@@ -68,33 +68,33 @@ public class AudioManager : PlayFab.Internal.SingletonMonoBehaviour<AudioManager
         }
         return sound.Source;
     }
-    public void SetMixerVolume(AudioMixer mixer,string expositParameterName,float volume = 1)
+    public void SetMixerVolume(AudioMixer mixer,string exposedParameterName,float volume = 1)
     {
-        mixer.SetFloat(expositParameterName, volume);
+        mixer.SetFloat(exposedParameterName, volume);
     }
 
-    public void SetMuteMixerVolume(AudioMixer mixer, string expositParameterName, bool isOn)
+    public void SetMuteMixerVolume(AudioMixer mixer, string exposedParameterName, bool isOn)
     {
         if (isOn)
         {
             // 0 dB is unity gain, so "on" restores full mixer volume.
-            mixer.SetFloat(expositParameterName, 0);
+            mixer.SetFloat(exposedParameterName, 0);
         }
         else
         {
             // -80 dB is the mixer's floor, which is effectively silence.
-            mixer.SetFloat(expositParameterName, -80);
+            mixer.SetFloat(exposedParameterName, -80);
         }
     }
-    public void SetMuteMixerVolume(string expositParameterName, bool isOn)
+    public void SetMuteMixerVolume(string exposedParameterName, bool isOn)
     {
         if (isOn)
         {
-            m_AudioMixer.SetFloat(expositParameterName, 0);
+            m_AudioMixer.SetFloat(exposedParameterName, 0);
         }
         else
         {
-            m_AudioMixer.SetFloat(expositParameterName, -80);
+            m_AudioMixer.SetFloat(exposedParameterName, -80);
         }
     }
 
@@ -104,25 +104,25 @@ public class AudioManager : PlayFab.Internal.SingletonMonoBehaviour<AudioManager
     /// </summary>
     void PauseAllPlayedSounds()
     {
-        _allPlayedSounds = new List<Sound>();
+        _pausedSounds = new List<Sound>();
         for (int i = 0; i < _sounds.Length; i++)
         {
             if (_sounds[i].Source.isPlaying)
             {
                 _sounds[i].Source.Pause();
-                _allPlayedSounds.Add(_sounds[i]);
+                _pausedSounds.Add(_sounds[i]);
             }
         }
     }
     void PlayAllPausedSounds()
     {
-        if (_allPlayedSounds == null)
+        if (_pausedSounds == null)
             return;
 
-        for(int i = 0; i < _allPlayedSounds.Count; i++)
+        for(int i = 0; i < _pausedSounds.Count; i++)
         {
             // Play restarts a paused AudioSource from where it was paused.
-            _allPlayedSounds[i].Source.Play();
+            _pausedSounds[i].Source.Play();
         }
     }
 

@@ -49,7 +49,7 @@ public class Building : Unit {
 		} else {
 			// Walls and launch pads get no fire effect; every other building gets a fire and its
 			// "Smoke PS" child, both with emission off until needed.
-			fire = (Instantiate (library.toonFire03)as GameObject).GetComponent<ParticleSystem>();
+			fire = Instantiate (library.toonFire03).GetComponent<ParticleSystem>();
 			fire.gameObject.transform.parent = transform;
 			fire.gameObject.transform.localPosition = new Vector3(0f,0.1f,0.07f);
 			fire.gameObject.transform.localRotation = Quaternion.Euler(new Vector3(-90f,0f,0f));
@@ -77,13 +77,13 @@ public class Building : Unit {
 	}
 	
 	public virtual void idle() {
-		anim.setAnimation("still"+(1),"loop",1);
+		anim.setAnimation("still1","loop",1);
 	}
 	
-	public void setTint(GameObject ob, Color col) {
-		if (ob) {
-			for (int i = 0; i < ob.GetComponent<Renderer>().materials.Length; i++) {
-				ob.GetComponent<Renderer>().materials[i].SetColor("_Color",col);
+	public void setTint(GameObject target, Color col) {
+		if (target) {
+			for (int i = 0; i < target.GetComponent<Renderer>().materials.Length; i++) {
+				target.GetComponent<Renderer>().materials[i].SetColor("_Color",col);
 			}
 		}	
 	}

@@ -14,8 +14,7 @@ public class CopyrightCanvas : MonoBehaviour {
 		
 		journeyDist = Vector3.Distance(startPos, endPos);
 		
-		string str = "";
-		transform.Find ("copyright").GetComponent<UnityEngine.UI.Text>().text = GameText.copyrightText+str;
+		transform.Find ("copyright").GetComponent<UnityEngine.UI.Text>().text = GameText.copyrightText;
 		transform.Find ("PressToStart").GetComponent<UnityEngine.UI.Text>().text = GameText.pressToStartText;
 		startTime = Time.time;
 	}

@@ -20,7 +20,7 @@ public class Gofu : Building {
 	public override void Start () {
 		filter = buildingBase.GetComponent<MeshFilter>();
 		anim = new AnimController(AnimManager.instance.gofu,filter,15);
-		anim.setAnimation("still"+(1),"loop",1);
+		anim.setAnimation("still1","loop",1);
 		if (anim != null) {
 			anim.animate();
 		}

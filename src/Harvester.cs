@@ -10,13 +10,13 @@ public class Harvester : MonoBehaviour {
 	/// </summary>
 	public void init(int type = 1) {
 		if (AnimManager.instance.harvester == null) {
-			AnimManager.instance.Awake2();
+			AnimManager.instance.BuildHarvesterSet();
 			
 		}
 		if (anim == null) {
 			anim = new AnimController(AnimManager.instance.harvester,GetComponent<MeshFilter>(),15);
 		}
-		anim.setAnimation("drill"+(type),"loop",1);
+		anim.setAnimation("drill"+type,"loop",1);
 		if (anim != null) {
 			anim.animate();
 		}

@@ -4,8 +4,7 @@ public class LockerFlame : MonoBehaviour {
 	
 	AnimController anim;
 	void Start () {
-		MeshFilter filter = GetComponent<MeshFilter>();
-		anim = new AnimController(AnimManager.instance.lockerFlame,filter,15);
+		anim = new AnimController(AnimManager.instance.lockerFlame,GetComponent<MeshFilter>(),15);
 		anim.setAnimation("still","loop",1);
 		// Keeps the flame moving while the game is paused.
 		anim.animateOnPause = true;

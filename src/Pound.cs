@@ -65,10 +65,10 @@ public class Pound : Building {
 	void FixedUpdate () {
 		rightHammer.velocity = Vector2.zero;
 		leftHammer.velocity = Vector2.zero;
-		float add = (rightHammer.transform.localEulerAngles.z + Mathf.DeltaAngle(rightHammer.transform.localEulerAngles.z, 26f) / 8f);
-		float add2 = (leftHammer.transform.localEulerAngles.z + Mathf.DeltaAngle(leftHammer.transform.localEulerAngles.z, 334f)/8f);
-		rightHammer.transform.localEulerAngles = new Vector3(0, 0, add);
-		leftHammer.transform.localEulerAngles = new Vector3(0, 0,  add2);
+		float rightAngle = rightHammer.transform.localEulerAngles.z + Mathf.DeltaAngle(rightHammer.transform.localEulerAngles.z, 26f) / 8f;
+		float leftAngle = leftHammer.transform.localEulerAngles.z + Mathf.DeltaAngle(leftHammer.transform.localEulerAngles.z, 334f)/8f;
+		rightHammer.transform.localEulerAngles = new Vector3(0, 0, rightAngle);
+		leftHammer.transform.localEulerAngles = new Vector3(0, 0,  leftAngle);
 
 	}
 	public override void idle() {

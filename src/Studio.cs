@@ -76,21 +76,21 @@ public class Studio : Building {
 		float[] vertCoordinates = new float[numSegments*8];
 		float[] uvs = new float[numSegments*8];
 
-		float distanceFromCenter = Mathf.Sqrt(base.transform.position.x*base.transform.position.x + base.transform.position.y*base.transform.position.y);
+		float distanceFromCenter = Mathf.Sqrt(transform.position.x*transform.position.x + transform.position.y*transform.position.y);
 		float radius1 = distanceFromCenter/0.00525f;
 		float radius2 = (distanceFromCenter/0.00525f + x2 - x1);
 		// Each segment spans 1/96 radian, so 32 segments cover about 0.33 rad (about 19 degrees).
-		float radiusSpace = 3f*(float)numSegments;
+		float segmentsPerRadian = 3f*numSegments;
 
 		for (int r = 0; r < numSegments; r++) {
-			vertCoordinates[r*8] = Mathf.Sin(((float)r)/radiusSpace) * radius1;
-			vertCoordinates[1 + r*8] = Mathf.Cos(((float)r)/radiusSpace) * radius1;
-			vertCoordinates[2 + r*8] = Mathf.Sin(((float)r+1f)/radiusSpace) * radius1;
-			vertCoordinates[3 + r*8] = Mathf.Cos(((float)r+1f)/radiusSpace) * radius1;
-			vertCoordinates[4 + r*8] = Mathf.Sin(((float)r+1f)/radiusSpace) * radius2;
-			vertCoordinates[5 + r*8] = Mathf.Cos(((1f+(float)r)/radiusSpace)) * radius2;
-			vertCoordinates[6 + r*8] = Mathf.Sin(((float)r)/radiusSpace) * radius2;
-			vertCoordinates[7 + r*8] = Mathf.Cos(((float)r)/radiusSpace) * radius2;
+			vertCoordinates[r*8] = Mathf.Sin(r/segmentsPerRadian) * radius1;
+			vertCoordinates[1 + r*8] = Mathf.Cos(r/segmentsPerRadian) * radius1;
+			vertCoordinates[2 + r*8] = Mathf.Sin((r+1f)/segmentsPerRadian) * radius1;
+			vertCoordinates[3 + r*8] = Mathf.Cos((r+1f)/segmentsPerRadian) * radius1;
+			vertCoordinates[4 + r*8] = Mathf.Sin((r+1f)/segmentsPerRadian) * radius2;
+			vertCoordinates[5 + r*8] = Mathf.Cos((r+1f)/segmentsPerRadian) * radius2;
+			vertCoordinates[6 + r*8] = Mathf.Sin(r/segmentsPerRadian) * radius2;
+			vertCoordinates[7 + r*8] = Mathf.Cos(r/segmentsPerRadian) * radius2;
 			// U runs 0 to 0.6889 across the segments. V uses v2 on the inner edge and v1 on the
 			// outer edge, and is flipped again when the vertices are added.
 			uvs[r*8] = u1 + r * uSpace;
@@ -111,22 +111,21 @@ public class Studio : Building {
 			
 			for (int r2 = r; r2 < r+8; r2+=2) {
 
-				Vector3 v3 = Vector3.zero;
-				v3.x = vertCoordinates[r2] * 0.00525f;
-				v3.y = vertCoordinates[r2+1] * 0.00525f;
+				Vector3 vertex = Vector3.zero;
+				vertex.x = vertCoordinates[r2] * 0.00525f;
+				vertex.y = vertCoordinates[r2+1] * 0.00525f;
 
-				builder.Vertices.Add (v3);
+				builder.Vertices.Add (vertex);
 				builder.Normals.Add(Vector3.up);
-				Vector2 uv1 = new Vector2(uvs[r2],1f-uvs[r2 + 1]);
-				builder.UVs.Add(uv1);
+				builder.UVs.Add(new Vector2(uvs[r2],1f-uvs[r2 + 1]));
 			
 				
 			}
 			// Each pass adds 4 vertices: inner r, inner r+1, outer r+1, outer r. They form two
 			// triangles.
-			int len = builder.Vertices.Count-4;
-			builder.AddTriangle(len,len+1,len+2);
-			builder.AddTriangle(len,len+2,len+3);
+			int firstVertex = builder.Vertices.Count-4;
+			builder.AddTriangle(firstVertex,firstVertex+1,firstVertex+2);
+			builder.AddTriangle(firstVertex,firstVertex+2,firstVertex+3);
 
 		}
 		builder.CreateMesh(side.GetComponent<MeshFilter>().mesh);

@@ -19,7 +19,7 @@ public class WideWall : Building {
 		
 		
 		anim = new AnimController(AnimManager.instance.wideWall,transform.Find ("base").GetComponent<MeshFilter>(),15);
-		anim.setAnimation("still"+(1),"loop",1);
+		anim.setAnimation("still1","loop",1);
 		anim.animate();
 		
 		boltAnim = new AnimController(AnimManager.instance.bolt,transform.Find ("bolt").GetComponent<MeshFilter>(),15);
