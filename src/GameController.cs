@@ -243,7 +243,7 @@ public class GameController : Singleton<GameController>
         launchPadTimerController.Initialize((float)gameState.launchPadData.rocketSpeed);
         BottomUi.SetHandler(OnBottomUi);
 
-        LaunchPadController.ShowLaunchPadPopupEvent += ShowLaunchPadPopupCo;
+        LaunchPadController.ShowLaunchPadPopupEvent += ShowLaunchPadPopup;
         BoostPopup.WatchAdEvent += OnWatchAd;
         specialDealButton.onClick.AddListener(ShowSpecialDealPopup);
 
@@ -318,7 +318,7 @@ public class GameController : Singleton<GameController>
 
     void OnDestroy()
     {
-        LaunchPadController.ShowLaunchPadPopupEvent -= ShowLaunchPadPopupCo;
+        LaunchPadController.ShowLaunchPadPopupEvent -= ShowLaunchPadPopup;
         BoostPopup.WatchAdEvent -= OnWatchAd;
         applicationService.PauseEvent -= OnApplicationPaused;
     }
@@ -918,13 +918,13 @@ public class GameController : Singleton<GameController>
     }
 
     /// <summary>
-    /// The flag also recomputes Max-mode affordability; a language change passes false.
+    /// updateAffordability also recomputes Max-mode affordability; a language change passes false.
     /// </summary>
-    public void refreshBusinessUI(bool flag = true)
+    public void refreshBusinessUI(bool updateAffordability = true)
     {
         for (int i = 0; i < Businesses.Length; i++)
         {
-            if (flag)
+            if (updateAffordability)
             {
                 updateNumCanAfford(i);
             }
@@ -1314,7 +1314,7 @@ public class GameController : Singleton<GameController>
         odeeController.UpdateOdeeMoveTime((float)gameState.launchPadData.rocketSpeed);
     }
 
-    public void ShowLaunchPadPopupCo()
+    public void ShowLaunchPadPopup()
     {
         ShowLaunchPadInfoPopup(true);
     }

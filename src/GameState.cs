@@ -32,7 +32,7 @@ public class GameState
     /// <summary>
     /// Seconds left on the welcome deal (three days).
     /// </summary>
-    public double welcomeTime = 3 * 86400;
+    public double welcomeTime = 3 * DiggerJConstants.Constants.dayInSeconds;
     /// <summary>
     /// Unix time the deal timer counts from. GameController moves it to the save time on every
     /// save, so the next start only takes off the time spent away.

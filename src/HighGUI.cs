@@ -331,7 +331,7 @@ public class HighGUI : MonoBehaviour
 
     public void OpenLaunchPadPopup()
     {
-        gameController.ShowLaunchPadPopupCo();
+        gameController.ShowLaunchPadPopup();
     }
 
     public void BoostMine()

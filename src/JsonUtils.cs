@@ -21,8 +21,7 @@ public static class JsonUtils
 
     public static byte[] ToRawData(object obj)
     {
-        string data = ToDataString(obj);
-        return Encoding.UTF8.GetBytes(data);
+        return Encoding.UTF8.GetBytes(ToDataString(obj));
     }
 
     public static void SerializeToFile(string filename, object data)

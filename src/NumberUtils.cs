@@ -151,8 +151,8 @@ public class NumberUtils
 
                 if (prefixOnly)
                 {
-                    double dnum = double.Parse(numString, System.Globalization.CultureInfo.InvariantCulture);
-                    numString = ((Math.Truncate(dnum * 100) / 100)).ToString("0.##");
+                    double prefixValue = double.Parse(numString, System.Globalization.CultureInfo.InvariantCulture);
+                    numString = ((Math.Truncate(prefixValue * 100) / 100)).ToString("0.##");
 
                 }
 
@@ -177,10 +177,10 @@ public class NumberUtils
 		}
 		return num;
 	}
-	public static string StripDecimal(string num, double dubnum)
+	public static string StripDecimal(string num, double value)
 	{
 
-		if (dubnum >= 1e6)
+		if (value >= 1e6)
 		{
 			return num;
 		}
@@ -194,19 +194,19 @@ public class NumberUtils
 
     public static string TimeFormat(double time, bool showDays = false, bool minutesOnly = false)
     {
-        TimeSpan espan = TimeSpan.FromSeconds(time);
-		string t = string.Empty;
+        TimeSpan span = TimeSpan.FromSeconds(time);
+		string formatted;
 		if(minutesOnly)
 		{
-            t = string.Format("{0:D2}:{1:D2}", espan.Minutes, espan.Seconds);
+            formatted = string.Format("{0:D2}:{1:D2}", span.Minutes, span.Seconds);
 		} else if(showDays)
 		{
-            t = string.Format("{0:D2}d:{1:D2}:{2:D2}:{3:D2}", espan.Days, espan.Hours, espan.Minutes, espan.Seconds);
+            formatted = string.Format("{0:D2}d:{1:D2}:{2:D2}:{3:D2}", span.Days, span.Hours, span.Minutes, span.Seconds);
         } else 
 		{
-            t = string.Format("{0:D2}:{1:D2}:{2:D2}", espan.Hours, espan.Minutes, espan.Seconds);
+            formatted = string.Format("{0:D2}:{1:D2}:{2:D2}", span.Hours, span.Minutes, span.Seconds);
         }
 
-        return t;
+        return formatted;
     }
 }

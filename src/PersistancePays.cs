@@ -55,8 +55,7 @@ public static class PersistancePays
             {
                 gameStream = File.Create(Application.persistentDataPath + "/savedGames.gd");
 
-                string planetConfigString = EncodePlanetConfigs(planetConfigs);
-                game.planetConfigJSON = planetConfigString;
+                game.planetConfigJSON = EncodePlanetConfigs(planetConfigs);
                 binaryFormatter.Serialize(gameStream, game);
             }
             catch (Exception ex)
@@ -77,7 +76,7 @@ public static class PersistancePays
 
     public static GameState Load()
     {
-        string path = checkFile("savedGames.gd");
+        string path = FindSaveFolder("savedGames.gd");
 
         if (File.Exists(path + "/savedGames.gd"))
         {
@@ -144,14 +143,14 @@ public static class PersistancePays
 
 
 
-    public static void SavePlatformUtils(PlatformUtilItems pui)
+    public static void SavePlatformUtils(PlatformUtilItems items)
     {
-        BinaryFormatter bf = new BinaryFormatter();
+        BinaryFormatter binaryFormatter = new BinaryFormatter();
         //In Unity you only have write access to persistentDataPath and temporaryCachePath.
         FileStream file = File.Create(Application.persistentDataPath + "/platformItems.gd");
         try
         {
-            bf.Serialize(file, pui);
+            binaryFormatter.Serialize(file, items);
             file.Flush();
         }
         catch (SerializationException)
@@ -166,18 +165,18 @@ public static class PersistancePays
 
     public static PlatformUtilItems LoadPlatformUtils()
     {
-        string path = checkFile("platformItems.gd");
+        string path = FindSaveFolder("platformItems.gd");
         if (File.Exists(path + "/platformItems.gd"))
         {
-            BinaryFormatter bf = new BinaryFormatter { Binder = new GameTypesBinder() };
+            BinaryFormatter binaryFormatter = new BinaryFormatter { Binder = new GameTypesBinder() };
             //In Unity you only have write access to persistentDataPath and temporaryCachePath.
             FileStream file = File.Open(path + "/platformItems.gd", FileMode.Open);
 
-            PlatformUtilItems pui = null;
+            PlatformUtilItems items = null;
 
             try
             {
-                pui = (PlatformUtilItems)bf.Deserialize(file);
+                items = (PlatformUtilItems)binaryFormatter.Deserialize(file);
             }
             catch (SerializationException ex)
             {
@@ -187,7 +186,7 @@ public static class PersistancePays
             {
                 file.Close();
             }
-            return pui;
+            return items;
 
         }
         else
@@ -197,7 +196,7 @@ public static class PersistancePays
     }
 
 
-    private static string checkFile(string filename)
+    private static string FindSaveFolder(string filename)
     {
 
         Debug.Log("Checking Load: " + Application.persistentDataPath + " for " + filename);
@@ -238,7 +237,7 @@ public static class PersistancePays
 
                 if (!File.Exists(path + "/" + filename))
                 {
-                    if (File.Exists("/mnt/sdcard/Android/data/com.miridex.diggerj/files/" + filename))
+                    if (File.Exists(EXTERNAL_DATA_PATH + "/" + filename))
                     {
                         Debug.Log("The external /mnt/sdcard/Android/data/com.miridex.diggerj/files worked!");
                         path = EXTERNAL_DATA_PATH;
