@@ -125,16 +125,16 @@ public class HighGUI : MonoBehaviour
         gameController.UpdateCurrentPlanetTotalExtracionPerSecond(totalExtractionPerSec);
     }
 
-    public void ChangeUndergroundSprite(Sprite undergroundSprite, Sprite groundSprite, Sprite sky)
+    public void ChangeUndergroundSprite(Sprite undergroundSprite, Sprite groundSprite, Sprite skySprite)
     {
         underground.GetComponent<SpriteRenderer>().sprite = undergroundSprite;
         ground.GetComponent<SpriteRenderer>().sprite = groundSprite;
-        this.sky.GetComponent<SpriteRenderer>().sprite = sky;
+        sky.GetComponent<SpriteRenderer>().sprite = skySprite;
     }
 
     public void DisableMenuButtonOpen()
     {
-        menuButtonOpen.gameObject.SetActive(false);
+        menuButtonOpen.SetActive(false);
     }
 
     void ShowToolboxMenu()
@@ -345,7 +345,7 @@ public class HighGUI : MonoBehaviour
                 Font localizedFont = null;
                 string titleText = Facade.I.Localization.GetWord("double-earnings-past", ref localizedFont);
                 string msgText = Facade.I.Localization.GetWord("easy-money-for-geniusis-like-us", ref localizedFont);
-                string msgText2 = "\n";
+                string alertText;
 
                 // Rewarded videos alternate: one pays boostCashAmount in cash, the next buys
                 // booster 8, and boostTimeNext flips each time.
@@ -353,18 +353,18 @@ public class HighGUI : MonoBehaviour
                 {
                     gameController.UpdateCash(gameController.boostCashAmount);
                     gameController.boostTimeNext = true;
-                    msgText2 = msgText + "\n\n" + NumberUtils.GetNumberString(gameController.boostCashAmount, false, true, 1000000) + " " + NumberUtils.GetNumberString(gameController.boostCashAmount, true, false, 1000000);
+                    alertText = msgText + "\n\n" + NumberUtils.GetNumberString(gameController.boostCashAmount, false, true, 1000000) + " " + NumberUtils.GetNumberString(gameController.boostCashAmount, true, false, 1000000);
                 }
                 else
                 {
                     gameController.BuyBooster(8);
                     gameController.boostTimeNext = false;
-                    msgText2 = titleText + "\n\n" + msgText;
+                    alertText = titleText + "\n\n" + msgText;
                 }
 
                 AudioManager.instance.PlaySound("whistle");
 
-                Facade.I.Popups.ShowAlertPopup(msgText2, delegate (AlertPopup.Result result2)
+                Facade.I.Popups.ShowAlertPopup(alertText, delegate (AlertPopup.Result result2)
                 {
 
                 }, "way-to-go", null, 2, true);
@@ -439,12 +439,12 @@ public class HighGUI : MonoBehaviour
         double[] planetBlowUpCosts = planetController.GetPlanetBlowUpCosts();
         int[] planetIndexMultiplierBefore = planetController.GetPlanetIndexMultiplierBefore();
         int[] planetIndexMultiplierAfter = planetController.GetPlanetIndexMultiplierAfter();
-        bool[] canBlowUpMaxed = planetController.GetIfPlanetBlowedUpMax();
+        bool[] blownUpMax = planetController.GetIfPlanetBlowedUpMax();
 
         bool[] affordToBlowUps = planetController.GetPlanetAffordToBlowUp(gameController.gameState.totalCash);
 
         Facade.I.Popups.ShowBlowUpPopup(planetStates, planetSprites, planetNames, planetTotalExtractions, 
-            planetBlowUpCosts, planetIndexMultiplierBefore, planetIndexMultiplierAfter, affordToBlowUps, canBlowUpMaxed, 
+            planetBlowUpCosts, planetIndexMultiplierBefore, planetIndexMultiplierAfter, affordToBlowUps, blownUpMax, 
             delegate (int result)
         {
             // A non-negative result is the index of the planet blown up; anything else opens the
@@ -479,14 +479,14 @@ public class HighGUI : MonoBehaviour
         PlanetInfo.PlanetState[] planetStates = planetController.GetPlanetStates();
         double[] planetTotalExtractions = planetController.GetPlanetsTotalExtractions();
         double[] planetStoptimes = planetController.GetPlanetStopTimes();
-        double[] planetCostTexts = planetController.GetPlanetCostTexts();
-        double[] planetEarnedtexts = planetController.GetPlanetEarnedSoFar();
-        double[] planetNeedToEarnTexts = planetController.GetPlanetNeedToEarnTexts();
+        double[] planetCosts = planetController.GetPlanetUnlockCosts();
+        double[] planetEarnedSoFar = planetController.GetPlanetEarnedSoFar();
+        double[] planetNeedToEarn = planetController.GetPlanetNeedToEarn();
         double[] planetReadyToCollectCashs = planetController.GetPlanetsReadyToCollectCash();
         string[] planetNames = planetController.GetPlanetNames();
 
         Facade.I.Popups.ShowGalaxyMapPopup(gameController.gameState.currentPlanetId, planetStates, planetTotalExtractions, 
-            planetStoptimes, planetCostTexts, planetEarnedtexts, planetNeedToEarnTexts, planetReadyToCollectCashs, planetNames, 
+            planetStoptimes, planetCosts, planetEarnedSoFar, planetNeedToEarn, planetReadyToCollectCashs, planetNames, 
             planetAffordToUnlockId, delegate (int result)
         {
             // A non-negative result is a chosen planet index; a planet not yet unlocked is
@@ -499,9 +499,8 @@ public class HighGUI : MonoBehaviour
                     planetController.SetPlanetUnlocked(result);
                     EnableGlint(galaxyGlintImage, false);
                     galaxyButton.transform.DOKill();
-                    // Cost is taken off as negative cash; planetCostTexts holds numbers despite
-                    // its name.
-                    gameController.UpdateCash(-planetCostTexts[result]);
+                    // Cost is taken off as negative cash.
+                    gameController.UpdateCash(-planetCosts[result]);
                 }
 
                 planetController.LaunchPlanetFromGalaxyPopup(result);
@@ -855,10 +854,9 @@ public class HighGUI : MonoBehaviour
 
             specialDealButton.gameObject.SetActive(true);
 
-            double unixtimenow = GameController.UnixTimeNow();
             // Time since first launch is taken off the deal time when the timer starts.
-            Double deltaTime = unixtimenow - Singleton<GameController>.Instance.gameState.gameFirstLaunchTime;
-            Singleton<GameController>.Instance.gameState.welcomeTime -= deltaTime;
+            double secondsSinceFirstLaunch = GameController.UnixTimeNow() - Singleton<GameController>.Instance.gameState.gameFirstLaunchTime;
+            Singleton<GameController>.Instance.gameState.welcomeTime -= secondsSinceFirstLaunch;
             specialDealTimerText.text = string.Empty;
 
             StartCoroutine(GlintSpecialDealButton());
@@ -941,12 +939,8 @@ public class HighGUI : MonoBehaviour
         ShowMoregamesBadge(false);
 
         gameController.platformUtils.goingToBackgroundForAd = true;
-        string url = string.Empty;
-
         // The store address is set here for every platform.
-        url = "https://play.google.com/store/apps/dev?id=YOUR_DEVELOPER_ID";
-
-        Application.OpenURL(url);
+        Application.OpenURL("https://play.google.com/store/apps/dev?id=YOUR_DEVELOPER_ID");
     }
 
     public void OpenTerms()
@@ -1021,12 +1015,12 @@ public class HighGUI : MonoBehaviour
         boosterMultiplier = gameController.PlanetBoostMultiplier;
 
         // The multiplier shows only above 1x, e.g. "2x"; at 1 the text is empty.
-        string text = boosterMultiplier > 1 ? boosterMultiplier + "x" : string.Empty;
+        string multiplierText = boosterMultiplier > 1 ? boosterMultiplier + "x" : string.Empty;
 
-        SetMultiplierTexts(text, gameController.GetBoostTime());
+        SetMultiplierTexts(multiplierText, gameController.GetBoostTime());
     }
 
-    void SetMultiplierTexts(string text, double time)
+    void SetMultiplierTexts(string multiplierText, double time)
     {
         // A boost time of exactly zero means no boost: the panel hides and the helicopter stops
         // its boost display.
@@ -1042,12 +1036,12 @@ public class HighGUI : MonoBehaviour
             boostPanel.SetActive(true);
             
             bool isDays = time >= Constants.dayInSeconds;
-            string percentText = " " + text + " " + NumberUtils.TimeFormat(time, isDays);
-            Utilities.SetLocalizedTextWithString(totalCashMultiplier, "boost", percentText);
+            string boostText = " " + multiplierText + " " + NumberUtils.TimeFormat(time, isDays);
+            Utilities.SetLocalizedTextWithString(totalCashMultiplier, "boost", boostText);
             gameController.helicopterController.SetBoosting(true);
         }
 
-        idleCashMultiplier.text = text;
+        idleCashMultiplier.text = multiplierText;
     }
 
     void UpdateText()

@@ -18,7 +18,7 @@ public class IntroRocket : MonoBehaviour {
 	float podRotation;
 	void Start () {
 		visible = true;
-		pos = new Vector3(transform.position.x,transform.position.y,transform.position.z);
+		pos = transform.position;
 		vol = 0f;
 		engineSFX = GetComponent<AudioSource>();
 		anim = new AnimController(AnimManager.instance.rocketLanding,transform.Find ("base").GetComponent<MeshFilter>(),15);		
@@ -26,26 +26,26 @@ public class IntroRocket : MonoBehaviour {
 		anim.animate();
 		timer = 5f;
 		pod = GameObject.Find("pod").transform;
-		pod.transform.rotation = Quaternion.Euler(0f,0f,-15f);
+		pod.rotation = Quaternion.Euler(0f,0f,-15f);
 		// A skipped intro sets the timer to 0, so the rocket ejects on the first Update and the
 		// pod never moves with it.
-		if (pod.gameObject.GetComponent<Pod>().skip) {
+		if (pod.GetComponent<Pod>().skip) {
 			skip = true;
 			timer = 0f;
 		}
 
 	}
-	float ex = 0.01f;
+	float zSpeed = 0.01f;
 	float podAccel = 0.1f;
 	float podYAccel = 0.1f;
 	void FixedUpdate() {
 		
 		if (visible) {
-			// ex grows 1.2% per physics step beyond z -80 and shrinks otherwise.
+			// zSpeed grows 1.2% per physics step beyond z -80 and shrinks otherwise.
 			if (pos.z < -80f) {
-				ex *= 1.012f;
+				zSpeed *= 1.012f;
 			} else {
-				ex /= 1.012f;
+				zSpeed /= 1.012f;
 			}
 		}
 		if (!skip) {
@@ -61,9 +61,9 @@ public class IntroRocket : MonoBehaviour {
 		}
 	}
 	void Update() {
-		pos = new Vector3(transform.position.x,transform.position.y,transform.position.z);
+		pos = transform.position;
 		pos += transform.up/5f * Time.deltaTime*60f;
-		pos.z += ex * Time.deltaTime*60f;
+		pos.z += zSpeed * Time.deltaTime*60f;
 		transform.position = pos;
 		// The engine fades in over about 3.3 s.
 		if (vol < 1f) {
@@ -93,10 +93,10 @@ public class IntroRocket : MonoBehaviour {
 				
 				podPos -= podAccel * Time.deltaTime * 60f;
 				podYpos += podYAccel * Time.deltaTime *60f;
-				pod.transform.position = transform.position + new Vector3(-podPos,podYpos,0f);
-				pod.transform.rotation = Quaternion.Euler (0f,0f,podRotation);
+				pod.position = transform.position + new Vector3(-podPos,podYpos,0f);
+				pod.rotation = Quaternion.Euler (0f,0f,podRotation);
 			} else {
-				pod.transform.position = transform.position;
+				pod.position = transform.position;
 			}
 		}
 		if (timer <= 0f) {

@@ -102,9 +102,9 @@ public class LaunchPadController : MonoBehaviour
                 amount = counter * fillerBarMultiplyer;
             }
 
-            fillerBarAmount = (float)amount;
+            fillerBarAmount = amount;
 
-            if(amountHas >= 2400) {
+            if(amountHas >= DiggerJConstants.Constants.launchPadMaxLevel) {
                 return fillerBarAmount;
             }
                 
@@ -120,7 +120,7 @@ public class LaunchPadController : MonoBehaviour
 
                     amount = counter * fillerBarMultiplyer;
 
-                    fillerBarAmount = (float)amount;
+                    fillerBarAmount = amount;
                 }
                 else
                 {

@@ -44,16 +44,16 @@ public class LaunchPadInfoPopup : SimpleAnimatedPopup
 
     }
 
-    private void LaunchPadTabControl(LaunchPadTabController.LaunchPadTabHandler launchPadTabHandler)
+    private void SetLaunchPadTabHandler(LaunchPadTabController.LaunchPadTabHandler launchPadTabHandler)
     {
         this.launchPadTab.SetLaunchPadTabHandler(launchPadTabHandler);
     }
 
-    private void LaunchPadTabsController()
+    private void ListenToLaunchPadTab()
     {
 
         // Hooked up in Awake, so tab results reach this popup before any Initialize call.
-        this.LaunchPadTabControl(result =>
+        this.SetLaunchPadTabHandler(result =>
         {
             switch (result)
             {
@@ -89,6 +89,6 @@ public class LaunchPadInfoPopup : SimpleAnimatedPopup
 
     private void Awake()
     {
-        this.LaunchPadTabsController();
+        this.ListenToLaunchPadTab();
     }
 }

@@ -49,8 +49,6 @@ public class LaunchPadTabController : MonoBehaviour
         double totalTransport, double totalTransportUpgrade, double rocketLoadPerSec, double rocketLoadPerSecUpgrade, double rocketSpeed, double rocketSpeedUpgrade, 
         bool affordToUpgrade, bool isMaxLevel)
     {
-        // Fixed at 1, so the speed figure is not scaled.
-        int tunnelSpeedMultiplier = 1;
         this.launchPadLevelUpgradeCostText.text = NumberUtils.StripZeroDecimal(NumberUtils.GetNumberString(levelCost, false, true, 1000d));
         DiggerJConstants.Utilities.SetLocalizedText(this.launchLevelUpgradeCostSuffixText, NumberUtils.StripZeroDecimal(NumberUtils.GetNumberString(levelCost, true, false, 1000d)));
 
@@ -64,7 +62,7 @@ public class LaunchPadTabController : MonoBehaviour
         DiggerJConstants.Utilities.SetLocalizedTextWithString(this.launchPadLeveText, "level", " " + baseAmount, false);
         this.launchPadUpgradeAmountText.text = upgradeAmount.ToString();
 
-        this.rocketCapacityText.text = NumberUtils.StripZeroDecimal(NumberUtils.GetNumberString(rocketCapacity)) + "";
+        this.rocketCapacityText.text = NumberUtils.StripZeroDecimal(NumberUtils.GetNumberString(rocketCapacity));
         // Upgrade texts show the gain, e.g. capacity 100 and upgraded 150 give "+ 50"; the total
         // transport text instead shows the upgrade value as passed in.
         this.rocketCapacityUpgradeText.text = "+ " + NumberUtils.StripZeroDecimal(NumberUtils.GetNumberString(rocketCapacityUpgrade - rocketCapacity));
@@ -75,7 +73,7 @@ public class LaunchPadTabController : MonoBehaviour
 
         this.rocketLoadPerSecUpgradeText.text = "+ " + NumberUtils.StripZeroDecimal(NumberUtils.GetNumberString(rocketLoadPerSecUpgrade - rocketLoadPerSec));
         // Speed is shown as rocketWaitTime minus twice rocketSpeed.
-        this.rocketSpeedText.text = NumberUtils.StripZeroDecimal(NumberUtils.GetNumberString((DiggerJConstants.Constants.rocketWaitTime - (2 * rocketSpeed)) / tunnelSpeedMultiplier));
+        this.rocketSpeedText.text = NumberUtils.StripZeroDecimal(NumberUtils.GetNumberString(DiggerJConstants.Constants.rocketWaitTime - 2 * rocketSpeed));
         // The change in that figure, which equals 2 * (rocketSpeed - rocketSpeedUpgrade); with
         // speed 3 and upgrade 4 it reads -2, with no "+" prefix.
         this.rocketSpeedUpgradeText.text = NumberUtils.StripZeroDecimal(NumberUtils.GetNumberString(DiggerJConstants.Constants.rocketWaitTime - (2 * rocketSpeedUpgrade) - (DiggerJConstants.Constants.rocketWaitTime - (2 * rocketSpeed))));

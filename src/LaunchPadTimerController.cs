@@ -94,8 +94,8 @@ public class LaunchPadTimerController : MonoBehaviour
         lightAnimationCount--;
 
         if(lightAnimationCount > 0) {
-            Sequence translateSequence = DOTween.Sequence();
-            translateSequence.Append(light.DOScale(new Vector3(0, 0, 0), .2f)).Append(light.DOScale(new Vector3(1, 1, 1), .2f)).OnComplete(() => {
+            Sequence blinkSequence = DOTween.Sequence();
+            blinkSequence.Append(light.DOScale(new Vector3(0, 0, 0), .2f)).Append(light.DOScale(new Vector3(1, 1, 1), .2f)).OnComplete(() => {
                 AnimateLight();
             });
         } else {

@@ -178,7 +178,7 @@ public class PlanetController : MonoBehaviour
 
         return readyToCollect;
     }
-    public double[] GetPlanetCostTexts()
+    public double[] GetPlanetUnlockCosts()
     {
         double[] planetCosts = new double[5];
 
@@ -192,17 +192,17 @@ public class PlanetController : MonoBehaviour
     }
     public double[] GetPlanetEarnedSoFar()
     {
-        double[] planetEarnedCosts = new double[5];
+        double[] planetEarnedSoFar = new double[5];
 
-        for (int i = 0; i < planetEarnedCosts.Length; i++)
+        for (int i = 0; i < planetEarnedSoFar.Length; i++)
         {
             PlanetInfo currPlanet = _planets[i];
-            planetEarnedCosts[i] = currPlanet.planetEarnedSoFar;
+            planetEarnedSoFar[i] = currPlanet.planetEarnedSoFar;
         }
 
-        return planetEarnedCosts;
+        return planetEarnedSoFar;
     }
-    public double[] GetPlanetNeedToEarnTexts()
+    public double[] GetPlanetNeedToEarn()
     {
         double[] planetNeedToEarn = new double[5];
 
@@ -227,7 +227,7 @@ public class PlanetController : MonoBehaviour
             PlanetInfo currPlanet = _planets[i];
             if (currPlanet.multipliedCount >= currPlanet.planetPrestigeCost.Length)
             {
-                planetBlowUpCosts[i] = -1f;
+                planetBlowUpCosts[i] = -1;
             }
             else
             {
@@ -249,39 +249,39 @@ public class PlanetController : MonoBehaviour
 
     public int[] GetPlanetIndexMultiplierBefore()
     {
-        int[] multiplierßBeforeBlowup = new int[5];
+        int[] multipliersBeforeBlowUp = new int[5];
 
-        for (int i = 0; i < multiplierßBeforeBlowup.Length; i++)
+        for (int i = 0; i < multipliersBeforeBlowUp.Length; i++)
         {
             PlanetInfo currPlanet = _planets[i];
             // Throws if multipliedCount is not a valid index into incomeMultipliers.
-            multiplierßBeforeBlowup[i] = currPlanet.incomeMultipliers[currPlanet.multipliedCount];
+            multipliersBeforeBlowUp[i] = currPlanet.incomeMultipliers[currPlanet.multipliedCount];
         }
 
-        return multiplierßBeforeBlowup;
+        return multipliersBeforeBlowUp;
     }
     public int[] GetPlanetIndexMultiplierAfter()
     {
-        int[] multiplierßAfterBlowup = new int[5];
+        int[] multipliersAfterBlowUp = new int[5];
 
-        for (int i = 0; i < multiplierßAfterBlowup.Length; i++)
+        for (int i = 0; i < multipliersAfterBlowUp.Length; i++)
         {
             PlanetInfo currPlanet = _planets[i];
             // At the last multiplier the "after" value repeats the current one and the planet is
             // flagged as blown up to the maximum.
             if(currPlanet.multipliedCount == (currPlanet.incomeMultipliers.Length - 1))
             {
-                multiplierßAfterBlowup[i] = currPlanet.incomeMultipliers[currPlanet.multipliedCount];
+                multipliersAfterBlowUp[i] = currPlanet.incomeMultipliers[currPlanet.multipliedCount];
                 blowedUpMaxLevel[i] = true;
             }
             else
             {
-                multiplierßAfterBlowup[i] = currPlanet.incomeMultipliers[currPlanet.multipliedCount + 1];
+                multipliersAfterBlowUp[i] = currPlanet.incomeMultipliers[currPlanet.multipliedCount + 1];
                 blowedUpMaxLevel[i] = false;
             }
         }
 
-        return multiplierßAfterBlowup;
+        return multipliersAfterBlowUp;
     }
     public Sprite[] GetPlanetSprites()
     {
@@ -289,7 +289,7 @@ public class PlanetController : MonoBehaviour
 
         for (int i = 0; i < sprites.Length; i++)
         {
-            sprites[i] = planetButtons[i].GetComponent<Button>().image.sprite;
+            sprites[i] = planetButtons[i].image.sprite;
         }
 
         return sprites;
@@ -415,8 +415,7 @@ public class PlanetController : MonoBehaviour
     /// </summary>
     private double WaitedEnoughToCollectCash(double idleCash, double stopTime)
     {
-        double secondsPassed;
-        secondsPassed = (GameController.UnixTimeNow() - stopTime);
+        double secondsPassed = GameController.UnixTimeNow() - stopTime;
 
         if (secondsPassed > 120)
         {
