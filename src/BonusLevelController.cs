@@ -9,7 +9,7 @@ public class BonusLevelController : MonoBehaviour
     /// Upper bounds are exclusive: level 24 gives TwentyFive, level 25 gives Fifty. Negative levels
     /// fall into Ten, and 800 or more gives Maximum.
     /// </summary>
-    public BonusLevel SetBonusLevel(int currentLevel)
+    public BonusLevel GetBonusLevel(int currentLevel)
     {
         if(currentLevel < 10)
         {
@@ -39,7 +39,7 @@ public class BonusLevelController : MonoBehaviour
     /// <summary>
     /// Tier index runs 1 to 8 in tier order; an unlisted enum value is treated as Maximum.
     /// </summary>
-    public int UpdateBonusLevel(BonusLevel bonusLevel)
+    public int GetBonusLevelIndex(BonusLevel bonusLevel)
     {
         switch (bonusLevel)
         {
@@ -68,7 +68,7 @@ public class BonusLevelController : MonoBehaviour
     /// Coins are twice the tier index, so 2 for Ten up to 16 for Maximum; an unlisted value also
     /// pays 16.
     /// </summary>
-    public int updateBonusCoin(BonusLevel bonusLevel)
+    public int GetBonusCoins(BonusLevel bonusLevel)
     {
         switch (bonusLevel)
         {

@@ -59,16 +59,16 @@ public class BoostPopup : SimpleAnimatedPopup
     IEnumerator ChangeAdButtonLayer()
     {
         //get canvas and raycaster components
-        GraphicRaycaster graph = this.watchAdButton.gameObject.AddComponent<GraphicRaycaster>();
+        GraphicRaycaster raycaster = this.watchAdButton.gameObject.AddComponent<GraphicRaycaster>();
 
         //have to wait or else it doesnt work
         yield return null;
 
         //modify their sorting order
-        Canvas canvas = graph.GetComponent<Canvas>();
+        Canvas canvas = raycaster.GetComponent<Canvas>();
         canvas.overrideSorting = true;
-        graph.GetComponent<Canvas>().sortingLayerName = "Tutorial";
-        graph.GetComponent<Canvas>().sortingOrder = 2;
+        raycaster.GetComponent<Canvas>().sortingLayerName = "Tutorial";
+        raycaster.GetComponent<Canvas>().sortingOrder = 2;
     }
 
     /// <summary>

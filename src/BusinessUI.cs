@@ -423,14 +423,14 @@ public class BusinessUI : MonoBehaviour
     {
         if (_planetController.CurrentPlanet.businessConfig[myIndex].shaftProfit > 0)
         {
-            odeeController.IncreasOdeeProfit(_planetController.CurrentPlanet.businessConfig[myIndex].shaftProfit);
+            odeeController.IncreaseOdeeProfit(_planetController.CurrentPlanet.businessConfig[myIndex].shaftProfit);
             profitPerShaftLabel.text = "0";
             gameController.gameState.launchPadData.fetchBotCurrentLoad += _planetController.CurrentPlanet.businessConfig[myIndex].shaftProfit;
             _planetController.CurrentPlanet.businessConfig[myIndex].shaftProfit = 0;
         }
         shaftProfitPanel.SetActive(ProfitHasAmount(_planetController.CurrentPlanet.businessConfig[myIndex].shaftProfit));
-        odeeController.EnableOdeeprofitPanel(ProfitHasAmount(odeeController.OdeeProfit));
-        odeeController.ShowOdeeProfitPanel();
+        odeeController.EnableOdeeProfitPanel(ProfitHasAmount(odeeController.OdeeProfit));
+        odeeController.UpdateOdeeProfitLabel();
     }
 
     public List<float> AddUnlockedBusinessXPositions()
@@ -642,7 +642,7 @@ public class BusinessUI : MonoBehaviour
     {
         if (_planetController.CurrentPlanet.businessConfig[myIndex].shaftProfit > 0)
         {
-            odeeController.IncreasOdeeProfit(_planetController.CurrentPlanet.businessConfig[myIndex].shaftProfit);
+            odeeController.IncreaseOdeeProfit(_planetController.CurrentPlanet.businessConfig[myIndex].shaftProfit);
         }
 
         _planetController.CurrentPlanet.businessConfig[myIndex].shaftProfit = 0;
@@ -650,9 +650,9 @@ public class BusinessUI : MonoBehaviour
         shaftProfitPanel.SetActive(ProfitHasAmount(_planetController.CurrentPlanet.businessConfig[myIndex].shaftProfit));
 
      
-        odeeController.EnableOdeeprofitPanel(ProfitHasAmount(odeeController.OdeeProfit));
+        odeeController.EnableOdeeProfitPanel(ProfitHasAmount(odeeController.OdeeProfit));
        
-        odeeController.ShowOdeeProfitPanel();
+        odeeController.UpdateOdeeProfitLabel();
       
     }
 
@@ -664,7 +664,7 @@ public class BusinessUI : MonoBehaviour
     {
         launchPad.IncreaseLaunchPadProfit(odeeController.OdeeProfit);
         launchPad.EnableLaunchPadProfitPanel(ProfitHasAmount(gameController.gameState.launchPadData.launchPadProfit));
-        odeeController.EnableOdeeprofitPanel(false);
+        odeeController.EnableOdeeProfitPanel(false);
         odeeController.ResetOdeeProfitLabel();
 
         odeeController.ResetOdeeProfit();
@@ -676,7 +676,7 @@ public class BusinessUI : MonoBehaviour
     private void CheckProfits()
     {
         shaftProfitPanel.SetActive(ProfitHasAmount(_planetController.CurrentPlanet.businessConfig[myIndex].shaftProfit));
-        odeeController.EnableOdeeprofitPanel(ProfitHasAmount(odeeController.OdeeProfit));
+        odeeController.EnableOdeeProfitPanel(ProfitHasAmount(odeeController.OdeeProfit));
     }
     private bool ProfitHasAmount(double profit)
     {
@@ -706,7 +706,7 @@ public class BusinessUI : MonoBehaviour
             // to it.
             if (gameController.GetMineBaseAmount(myIndex) == 1)
             {
-                odeeController.IncreseIndexOfBusiness();
+                odeeController.AddUnlockedBusiness();
                 ShowBuildBuzz();
             }
 

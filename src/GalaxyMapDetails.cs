@@ -70,11 +70,11 @@ public class GalaxyMapDetails : MonoBehaviour
         // Affordability only sets whether the button can be pressed and which cash bag and cost
         // colour show; the click itself checks netWorthMet.
         this.unlockButton.interactable = affordToBuy;
-        this.cashBagGray.gameObject.SetActive(value: !affordToBuy);
-        cashBag.gameObject.SetActive(value: affordToBuy);
-        unlockCostText.color = affordToBuy ? new Color(r: 254f / 255f, g: 1f, b: 1f) : new Color(r: 128f / 255f, g: 128f / 255f, b: 128f / 255f);
+        this.cashBagGray.gameObject.SetActive(!affordToBuy);
+        cashBag.gameObject.SetActive(affordToBuy);
+        unlockCostText.color = affordToBuy ? new Color(254f / 255f, 1f, 1f) : new Color(128f / 255f, 128f / 255f, 128f / 255f);
         // Hidden again on every Initialize, so an error left from an earlier planet is not shown.
-        errorText.gameObject.SetActive(value: false);
+        errorText.gameObject.SetActive(false);
         this.handler = handler;
     }
 
@@ -93,7 +93,7 @@ public class GalaxyMapDetails : MonoBehaviour
             // Unlike the detail texts, the amount here comes before the suffix.
             errorText.text = Facade.I.Localization.GetWord("keep-mining", ref font) + Facade.I.Localization.GetWord(planetNameBefore, ref font) + Facade.I.Localization.GetWord("you-need-to-earn", ref font) + NumberUtils.StripZeroDecimal(NumberUtils.GetNumberString(needToConquer, false, true, 1e6)) + " " + NumberUtils.GetNumberString(needToConquer, true, false, 1e6) + Facade.I.Localization.GetWord("more", ref font);
             errorText.font = font;
-            errorText.gameObject.SetActive(value: true);
+            errorText.gameObject.SetActive(true);
         }
         else
         {
@@ -101,7 +101,7 @@ public class GalaxyMapDetails : MonoBehaviour
         }
     }
 
-    private void OnbackButtonClicked()
+    private void OnBackButtonClicked()
     {
         SetResult(Result.Back);
     }
@@ -109,6 +109,6 @@ public class GalaxyMapDetails : MonoBehaviour
     private void Awake()
     {
         unlockButton.onClick.AddListener(OnUnlockButtonClicked);
-        backButton.onClick.AddListener(OnbackButtonClicked);
+        backButton.onClick.AddListener(OnBackButtonClicked);
     }
 }

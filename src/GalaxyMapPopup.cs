@@ -37,10 +37,10 @@ public class GalaxyMapPopup : SimpleAnimatedPopup
     private GalaxyMapHandler handler;
 
     /// <summary>
-    /// planetCashToCollect holds each planet's income per second; the cash waiting on a planet is
+    /// planetIncomesPerSecond holds each planet's income per second; the cash waiting on a planet is
     /// that rate times the seconds since its stop time.
     /// </summary>
-    public void Initialize(int currentPlanetId, PlanetInfo.PlanetState[] planetStates, double[] planetCashToCollect, double[] planetStopTimes,
+    public void Initialize(int currentPlanetId, PlanetInfo.PlanetState[] planetStates, double[] planetIncomesPerSecond, double[] planetStopTimes,
         double[] planetCosts, double[] earnedSoFar, double[] needToEarn, double[] readyToCollect, string[] planetNames,
         int planetAffordToUnlockId, GalaxyMapHandler handler)
     {
@@ -70,7 +70,7 @@ public class GalaxyMapPopup : SimpleAnimatedPopup
 
             if (unlocked && i != currentPlanetId)
             {
-                cashToCollect += CashWaiting(planetCashToCollect[i], planetStopTimes[i]);
+                cashToCollect += CashWaiting(planetIncomesPerSecond[i], planetStopTimes[i]);
             }
         }
 

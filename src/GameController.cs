@@ -678,7 +678,7 @@ public class GameController : Singleton<GameController>
         business.coin = GetBonusCoinUpgrade(level, count);
         UpdateCash(-cost, false);
         business.baseAmount = level + count;
-        business.bonusLevel = bonusLevelController.SetBonusLevel(business.baseAmount);
+        business.bonusLevel = bonusLevelController.GetBonusLevel(business.baseAmount);
         business.miners = GetMinersCount(mine);
         updateNumCanAfford(mine);
 
@@ -725,7 +725,7 @@ public class GameController : Singleton<GameController>
         {
             if (level < threshold && level + count >= threshold)
             {
-                coins += bonusLevelController.updateBonusCoin(bonusLevelController.SetBonusLevel(threshold - 1));
+                coins += bonusLevelController.GetBonusCoins(bonusLevelController.GetBonusLevel(threshold - 1));
             }
         }
         return coins;
@@ -756,7 +756,7 @@ public class GameController : Singleton<GameController>
     /// </summary>
     double TierMultiplier(int level)
     {
-        return Math.Pow(2, bonusLevelController.UpdateBonusLevel(bonusLevelController.SetBonusLevel(level)) - 1);
+        return Math.Pow(2, bonusLevelController.GetBonusLevelIndex(bonusLevelController.GetBonusLevel(level)) - 1);
     }
 
     /// <summary>

@@ -61,27 +61,27 @@ public class HireManagerPopup : SimpleAnimatedPopup
 
         SetImage(manager.Type);
 
-        string percentSuffix = "x";
-        string negative = string.Empty;
+        string amountSuffix = "x";
+        string signPrefix = string.Empty;
 
 
         // Cost bosses read as a reduction, e.g. Amount 10 shows "-10%"; the other types show a
         // factor like "2x".
         if (manager.Type == Business.ManagerType.UpgradeCostBoost)   // - 10%
         {
-            negative = "-";
-            percentSuffix = "%";
+            signPrefix = "-";
+            amountSuffix = "%";
         }
 
-        this.effectText1.text = negative + manager.Amount + percentSuffix;
+        this.effectText1.text = signPrefix + manager.Amount + amountSuffix;
 
         buyButton1.gameObject.SetActive(!managerHired);
         this.buyButton1.interactable = true;
 
-        Font font1 = null;
-        // Both lookups write font1, so the label takes the font returned for "boss".
-        mineIndexText.text = Facade.I.Localization.GetWord("mine", ref font1) + " #" + (shaftIndex + 1) + " " + Facade.I.Localization.GetWord("boss", ref font1);
-        mineIndexText.font = font1;
+        Font font = null;
+        // Both lookups write font, so the label takes the font returned for "boss".
+        mineIndexText.text = Facade.I.Localization.GetWord("mine", ref font) + " #" + (shaftIndex + 1) + " " + Facade.I.Localization.GetWord("boss", ref font);
+        mineIndexText.font = font;
         Utilities.SetLocalizedText(this.descriptionText, "hire-manager-popup-description");
         this.watchVideoText.gameObject.SetActive(managerHired);
 
@@ -126,22 +126,22 @@ public class HireManagerPopup : SimpleAnimatedPopup
     }
 
     /// <summary>
-    /// The val passed by the button is overwritten by the manager type; an unknown type keeps val 1
-    /// and reports Buy1.
+    /// The bossIndex passed by the button is overwritten by the manager type; an unknown type keeps
+    /// bossIndex 1 and reports Buy1.
     /// </summary>
-    private void OnBuyButtonClicked(int val)
+    private void OnBuyButtonClicked(int bossIndex)
     {
         switch (this.managerType)
         {
-            case Business.ManagerType.DrillingSpeedBoost: val = 1; break;
-            case Business.ManagerType.MovementSpeedBoost: val = 2; break;
-            case Business.ManagerType.UpgradeCostBoost: val = 3; break;
+            case Business.ManagerType.DrillingSpeedBoost: bossIndex = 1; break;
+            case Business.ManagerType.MovementSpeedBoost: bossIndex = 2; break;
+            case Business.ManagerType.UpgradeCostBoost: bossIndex = 3; break;
         }
       
         if (affordToBuy)
         {
 
-            BuyBossByIndex(val);
+            BuyBossByIndex(bossIndex);
             Hide();
             // Runs after Hide, so the automation event fires once the popup is on its way out.
             ShowStoreTutorial();

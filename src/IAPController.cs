@@ -6,7 +6,7 @@ using UnityEngine.Purchasing;
 /// The scene's store wrapper. Controller lists the products the shop and the special deal ask for
 /// (coin packs "n_coins", "2x_cash", "2x_idle", "welcome_offer"); it is the billing stand-in
 /// (StandInStore), so every purchase comes back unpaid: BuyProduct never leads to
-/// IAPManager.OnAIPHandleResult, and nothing is granted.
+/// IAPManager.OnIAPHandleResult, and nothing is granted.
 /// </summary>
 public class IAPController : MonoBehaviour
 {

@@ -1,13 +1,13 @@
 using System;
 
 /// <summary>
-/// Purchase results and payouts of IAPController. OnAIPHandleResult is the paid answer: ShopItem
+/// Purchase results and payouts of IAPController. OnIAPHandleResult is the paid answer: ShopItem
 /// and SpecialDealPopup grant their reward only from it. The billing stand-in never pays, so
 /// nothing in the game raises it.
 /// </summary>
 public class IAPManager
 {
-    public event Action<string> OnAIPHandleResult;
+    public event Action<string> OnIAPHandleResult;
 
     public IAPPayoutConfig iapPayoutConfig = new IAPPayoutConfig();
 
@@ -17,9 +17,9 @@ public class IAPManager
     /// </summary>
     public void RaisePurchaseResult(string productId)
     {
-        if (OnAIPHandleResult != null)
+        if (OnIAPHandleResult != null)
         {
-            OnAIPHandleResult(productId);
+            OnIAPHandleResult(productId);
         }
     }
 }

@@ -108,8 +108,7 @@ public class LocalizationService : AbstractService
     private string GetDataForLanguage(Language language)
     {
         // The file name is the enum name, for example "Data/Localization/FR".
-        var dataForLanguage = Facade.I.Resources.LoadText(string.Format("Data/Localization/{0}", language));
-        return dataForLanguage;
+        return Facade.I.Resources.LoadText(string.Format("Data/Localization/{0}", language));
     }
 
     private void InvokeLocalizationChangeEvent(Language language)

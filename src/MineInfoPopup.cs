@@ -84,7 +84,7 @@ public class MineInfoPopup : SimpleAnimatedPopup
             mineInfoHandler(result);
     }
     
-    public void Initilize(int shaftIndex, float fillerBarAmount, string mineCurrentLevelText, int mineBonusCoin, double upgradeCostText
+    public void Initilize(int shaftIndex, float fillerBarAmount, string mineCurrentLevelText, int mineBonusCoin, double upgradeCost
     , string upgradeCostSuffixText, int upgradeAmount, double extractPerSec, double extractionPerSecUpgrade, int minersCount, int minersCountUpgrade
     , double minerWalkSpeed, double minerWalkSpeedUpgrade, double drillBotCapacity, double drillBotCapacityUpgrade, double minerExtractionPerSec
     , double minerExtractionPerSecUpgrade, bool affordToUpgrade, bool isMaxLevel, MineInfoHandler mineInfoHandler)
@@ -104,8 +104,8 @@ public class MineInfoPopup : SimpleAnimatedPopup
         
         // The same cost is formatted twice with the two flags swapped. One call fills the number
         // text and the other fills the suffix text, which goes through localization.
-        mineLevelUpgradeCostText.text = (NumberUtils.StripZeroDecimal(NumberUtils.GetNumberString(upgradeCostText, false, true, 1000d)));
-        mineLevelUpgradeCostSuffixText.SetLocalizedText(NumberUtils.StripZeroDecimal(NumberUtils.GetNumberString(upgradeCostText, true, false, 1000d)));
+        mineLevelUpgradeCostText.text = (NumberUtils.StripZeroDecimal(NumberUtils.GetNumberString(upgradeCost, false, true, 1000d)));
+        mineLevelUpgradeCostSuffixText.SetLocalizedText(NumberUtils.StripZeroDecimal(NumberUtils.GetNumberString(upgradeCost, true, false, 1000d)));
 
         mineUpgradeAmountText.text = "x" + upgradeAmount.ToString();
         
@@ -154,7 +154,7 @@ public class MineInfoPopup : SimpleAnimatedPopup
 
         // This replaces the affordToUpgrade value set above. The button is enabled only when the
         // cost is strictly below total cash, so a cost equal to cash is not enough.
-        upgradeButton.interactable = upgradeCostText < Singleton<GameController>.Instance.gameState.totalCash;
+        upgradeButton.interactable = upgradeCost < Singleton<GameController>.Instance.gameState.totalCash;
         upgradeDisabledImage.gameObject.SetActive(!upgradeButton.interactable);
 
         updateAmountMultiplierLabel();

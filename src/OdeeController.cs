@@ -82,7 +82,7 @@ public class OdeeController : MonoBehaviour
 		m_RocketSpeed = DiggerJConstants.Constants.rocketWaitTime - odeeMoveTime;
 	}
 
-	public void IncreseIndexOfBusiness() {
+	public void AddUnlockedBusiness() {
 		indexOfBusinessList = 0;
         unlockedBusinessesCount++;
     }
@@ -99,16 +99,16 @@ public class OdeeController : MonoBehaviour
 		this.handler = handler;
 	}
 
-	public void EnableOdeeprofitPanel(bool enable) {
+	public void EnableOdeeProfitPanel(bool enable) {
 		this.odeeProfitPanel.SetActive(enable);
 	}
 
-	public void IncreasOdeeProfit(double profitToAdd)
+	public void IncreaseOdeeProfit(double profitToAdd)
 	{
 		this.odeeProfit += profitToAdd;
 	}
 
-	public void ShowOdeeProfitPanel()
+	public void UpdateOdeeProfitLabel()
 	{
         this.odeeProfitLabel.text = NumberUtils.StripZeroDecimal(NumberUtils.GetNumberString(odeeProfit,false,false,1000000));
 	}
@@ -138,9 +138,9 @@ public class OdeeController : MonoBehaviour
 
 		// Estimated trip time is (move + extract) per shaft times the shaft count. The defaults
 		// give 4.8 s per shaft.
-		float countOfTimes = m_OdeeDefaultMoveSpeed * GameController.Instance.GetUnlockedShaftCount() + m_OdeeDefaultExtactsSpeed * GameController.Instance.GetUnlockedShaftCount();
+		float estimatedTripTime = m_OdeeDefaultMoveSpeed * GameController.Instance.GetUnlockedShaftCount() + m_OdeeDefaultExtactsSpeed * GameController.Instance.GetUnlockedShaftCount();
 		
-		if(countOfTimes >= m_RocketSpeed - 1f) {
+		if(estimatedTripTime >= m_RocketSpeed - 1f) {
 			index = gameController.gameState.isQuickRocket ? 6f : 0.85f;
 
 			_odeeExtactsSpeed = m_OdeeDefaultExtactsSpeed / 4f;
@@ -161,9 +161,9 @@ public class OdeeController : MonoBehaviour
 		{
 			this.anim.setAnimation("still", "loop", 1);
 			gameController.Businesses[indexOfBusinessList].ProvideShaftProfit(this);
-			// OdeeExtacts starts a 1 s shake, and its completion reads indexOfBusinessList after
+			// OdeeExtracts starts a 1 s shake, and its completion reads indexOfBusinessList after
 			// the increment below.
-			OdeeExtacts();
+			OdeeExtracts();
 			indexOfBusinessList++;
 		});
 	}
@@ -175,7 +175,7 @@ public class OdeeController : MonoBehaviour
 		_comebackTime = 1f;
 	}
 
-	private void OdeeExtacts()
+	private void OdeeExtracts()
 	{
 		// Re-read at every stop, so a shaft unlocked mid-trip is still visited.
 		unlockedBusinessesCount = GameController.Instance.GetUnlockedShaftCount();

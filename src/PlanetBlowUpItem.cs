@@ -78,13 +78,13 @@ public class PlanetBlowUpItem : MonoBehaviour
     public bool BlowedUpMax
     { get => blowedUpMax; }
 
-    public void Initialize(int planetId, PlanetInfo.PlanetState planetState, Sprite planetImage, string planetName, double idleCashText, double blowUpCost, int incomeMultiplierBefore, int incomeMultiplierAfter, bool affordToBlowUp, bool blowedUpMax)
+    public void Initialize(int planetId, PlanetInfo.PlanetState planetState, Sprite planetImage, string planetName, double idleCash, double blowUpCost, int incomeMultiplierBefore, int incomeMultiplierAfter, bool affordToBlowUp, bool blowedUpMax)
     {
         this.planetId = planetId;
         this.planetImage.sprite = planetImage;
         DiggerJConstants.Utilities.SetLocalizedText(planetNameText, planetName);
         // Income is shown per second, formatted with a 1e6 threshold.
-        DiggerJConstants.Utilities.SetLocalizedTextWithString(this.idleCashText, "s-char", NumberUtils.GetNumberString(idleCashText, false, false, 1e6) + "/", true);
+        DiggerJConstants.Utilities.SetLocalizedTextWithString(idleCashText, "s-char", NumberUtils.GetNumberString(idleCash, false, false, 1e6) + "/", true);
         DiggerJConstants.Utilities.SetLocalizedTextWithString(incomeMultiplierText, "multiplier", ": " + incomeMultiplierBefore + "x", false);
         this.blowUpCost = blowUpCost;
         this.incomeMultiplierBefore = incomeMultiplierBefore;

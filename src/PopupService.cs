@@ -92,13 +92,13 @@ public class PopupService : AbstractService
     }
     
     public void ShowMineInfoPopup( int shaftIndex ,
-			float fillerBarAmount , string mineCurrentleveltext, int mineBonusCoin , double upgradeCostText,string upgradeCostSuffixText  , int upgradeAmount,
+			float fillerBarAmount , string mineCurrentleveltext, int mineBonusCoin , double upgradeCost,string upgradeCostSuffixText  , int upgradeAmount,
 			double extractionPerSec , double extractionPerSecUpgrade  ,int minersCount, int minersCountUpgrade , double minerWalkSpeed,double minerWalkSpeedUpgrade ,
 			double drillBotCapacity,double drillBotCapacityUpgrade   ,double minerExtractionPerSec,double minerExtractionPerSecUpgrade , bool affordToupgrade   , bool isMaxLevel, MineInfoPopup.MineInfoHandler mineInfoHandler)
     {
 	    var popup = Facade.I.Resources.InstantiatePrefab<MineInfoPopup>("Gui/Popups/MineInfoPopup", null, true);
 	    
-	    popup.Initilize( shaftIndex , fillerBarAmount, mineCurrentleveltext , mineBonusCoin , upgradeCostText,upgradeCostSuffixText,upgradeAmount,
+	    popup.Initilize( shaftIndex , fillerBarAmount, mineCurrentleveltext , mineBonusCoin , upgradeCost,upgradeCostSuffixText,upgradeAmount,
 		    extractionPerSec,extractionPerSecUpgrade ,minersCount,minersCountUpgrade , minerWalkSpeed,minerWalkSpeedUpgrade , drillBotCapacity,drillBotCapacityUpgrade,
 		    minerExtractionPerSec, minerExtractionPerSecUpgrade, affordToupgrade  ,isMaxLevel, mineInfoHandler);
 
@@ -106,7 +106,7 @@ public class PopupService : AbstractService
     }
 
     public void UpdateMineInfoPopup(int shaftIndex ,
-	    float fillerBarAmount , string mineCurrentleveltext, int mineBonusCoin , double upgradeCostText,string upgradeCostSuffixText , int upgradeAmount,
+	    float fillerBarAmount , string mineCurrentleveltext, int mineBonusCoin , double upgradeCost,string upgradeCostSuffixText , int upgradeAmount,
 	    double extractionPerSec , double extractionPerSecUpgrade  ,int minersCount, int minersCountUpgrade , double minerWalkSpeed,double minerWalkSpeedUpgrade ,
 	    double drillBotCapacity,double drillBotCapacityUpgrade   ,double minerExtractionPerSec,double minerExtractionPerSecUpgrade , bool affordToupgrade   , bool isMaxLevel)
     {
@@ -115,7 +115,7 @@ public class PopupService : AbstractService
 		    if (currentPopup is MineInfoPopup)
 		    {
 			    MineInfoPopup tempPopup = currentPopup as MineInfoPopup;
-			    tempPopup.Initilize( shaftIndex , fillerBarAmount, mineCurrentleveltext , mineBonusCoin , upgradeCostText,upgradeCostSuffixText,upgradeAmount,
+			    tempPopup.Initilize( shaftIndex , fillerBarAmount, mineCurrentleveltext , mineBonusCoin , upgradeCost,upgradeCostSuffixText,upgradeAmount,
 				    extractionPerSec,extractionPerSecUpgrade ,minersCount,minersCountUpgrade , minerWalkSpeed,minerWalkSpeedUpgrade , drillBotCapacity,drillBotCapacityUpgrade,
 				    minerExtractionPerSec, minerExtractionPerSecUpgrade, affordToupgrade  ,isMaxLevel, null);
 		    }
@@ -328,11 +328,11 @@ public class PopupService : AbstractService
     }
     
     
-     public void ShowBlowUpPopup(  PlanetInfo.PlanetState[] planetStates ,Sprite[] planetISprites ,string[] planetNames ,double[] idleCashAmounts, double[] blowUpCosts, int[] incomeMultipliersBefore, int[] incomeMultipliersAfter, bool[] affordToBlowUps, bool[] blowedUpMax, BlowUpPopup.BlowUpHandler handler)
+     public void ShowBlowUpPopup(  PlanetInfo.PlanetState[] planetStates ,Sprite[] planetSprites ,string[] planetNames ,double[] idleCashAmounts, double[] blowUpCosts, int[] incomeMultipliersBefore, int[] incomeMultipliersAfter, bool[] affordToBlowUps, bool[] blowedUpMax, BlowUpPopup.BlowUpHandler handler)
     {
 	    var popup = Facade.I.Resources.InstantiatePrefab<BlowUpPopup>("Gui/Popups/Menu/BlowUpPopup", null, true);
 	    
-	    popup.Initialize(planetStates, planetISprites , planetNames  , idleCashAmounts, blowUpCosts, incomeMultipliersBefore, incomeMultipliersAfter, affordToBlowUps, blowedUpMax, handler);
+	    popup.Initialize(planetStates, planetSprites , planetNames  , idleCashAmounts, blowUpCosts, incomeMultipliersBefore, incomeMultipliersAfter, affordToBlowUps, blowedUpMax, handler);
 
         ShowPopup(popup);
     }
@@ -353,20 +353,20 @@ public class PopupService : AbstractService
 		    if (currentPopup is StatsPopup)
 		    {
 			    StatsPopup tempPopup = currentPopup as StatsPopup;
-			    tempPopup.UpdateMineStateItemList( unlockedMinesProfits);
+			    tempPopup.UpdateMineStatItemList( unlockedMinesProfits);
 		    }
 	    }
     }
     
     
      public void ShowGalaxyMapPopup( int currentPlanetId,
-	     PlanetInfo.PlanetState[] planetStates ,  double[] planetCashToCollect,double[] planetStopTimes ,
+	     PlanetInfo.PlanetState[] planetStates ,  double[] planetIncomesPerSecond,double[] planetStopTimes ,
 	     double[] planetCosts, double[] earnedSoFar ,double[] needToEarn,  double[] planetReadyToCollect,
 	      string[] planetNames, int planetAffordToUnlockId, GalaxyMapPopup.GalaxyMapHandler galaxyMapHandler)
      {
 	     var popup = Facade.I.Resources.InstantiatePrefab<GalaxyMapPopup>("Gui/Popups/Menu/GalaxyMapPopup", null, true);
 	    
-	     popup.Initialize( currentPlanetId, planetStates,  planetCashToCollect, planetStopTimes , planetCosts,earnedSoFar, needToEarn,planetReadyToCollect,  planetNames,  planetAffordToUnlockId, galaxyMapHandler);
+	     popup.Initialize( currentPlanetId, planetStates,  planetIncomesPerSecond, planetStopTimes , planetCosts,earnedSoFar, needToEarn,planetReadyToCollect,  planetNames,  planetAffordToUnlockId, galaxyMapHandler);
 	    
         ShowPopup(popup);
     }

@@ -95,7 +95,7 @@ public class ShopItem : MonoBehaviour
         _iap = iap;
 
         // Each Initialize call adds another subscription, while OnDestroy removes one.
-        _iap.IAPManager.OnAIPHandleResult += IAPHandler;
+        _iap.IAPManager.OnIAPHandleResult += IAPHandler;
 
         Initialize((int)_amount, 0, false);
 
@@ -121,13 +121,13 @@ public class ShopItem : MonoBehaviour
         }
         else
         {
-            int v = 0;
-            _title = (string)_productID.Split('_')[0];
+            int titleNumber;
+            _title = _productID.Split('_')[0];
             // A numeric prefix gets group separators, so "5000_coins" titles as "5,000" in an
             // English culture.
-            if (int.TryParse(_title, out v))
+            if (int.TryParse(_title, out titleNumber))
             {
-                _title = v.ToString("n0");
+                _title = titleNumber.ToString("n0");
             }
         }
 
@@ -151,7 +151,7 @@ public class ShopItem : MonoBehaviour
 
         _iap = iap;
 
-        _iap.IAPManager.OnAIPHandleResult += IAPHandler;
+        _iap.IAPManager.OnIAPHandleResult += IAPHandler;
 
         priceText.text = _price;
 
@@ -218,8 +218,8 @@ public class ShopItem : MonoBehaviour
                         Singleton<GameController>.Instance.platformUtils.SendEvent("purchased_idle_cash_multiplier", "pack", productID, false);
                         break;
                 }
-                _shopStorePopup.SetCharacters(_shopStorePopup.IdleCashMultiplierText, Singleton<GameController>.Instance.gameState.idleCashMultiplier);
-                _shopStorePopup.SetCharacters(_shopStorePopup.LiveCashMultiplierText, Singleton<GameController>.Instance.gameState.cashMultiplier);
+                _shopStorePopup.SetMultiplierText(_shopStorePopup.IdleCashMultiplierText, Singleton<GameController>.Instance.gameState.idleCashMultiplier);
+                _shopStorePopup.SetMultiplierText(_shopStorePopup.LiveCashMultiplierText, Singleton<GameController>.Instance.gameState.cashMultiplier);
             }
         }
         Singleton<GameController>.Instance.IsIapAdsActiveted = true;
@@ -228,7 +228,7 @@ public class ShopItem : MonoBehaviour
     void OnDestroy()
     {
         // Matching unsubscribe for the handler added in Initialize.
-        _iap.IAPManager.OnAIPHandleResult -= IAPHandler;
+        _iap.IAPManager.OnIAPHandleResult -= IAPHandler;
         if (Singleton<GameController>.Instance != null)
             Singleton<GameController>.Instance.IsIapAdsActiveted = false;
     }

@@ -61,8 +61,8 @@ public class ShopStorePopup : SimpleAnimatedPopup
     {
         this.shopStoreHandler = shopStoreHandler;
 
-        SetCharacters(idleCashMultiplierText, idleCashMultiplier);
-        SetCharacters(liveCashMultiplierText, liveCashMultiplier);
+        SetMultiplierText(idleCashMultiplierText, idleCashMultiplier);
+        SetMultiplierText(liveCashMultiplierText, liveCashMultiplier);
         CreateShopItems();
         SelectTab(GameTab.Shop);
     }
@@ -86,7 +86,7 @@ public class ShopStorePopup : SimpleAnimatedPopup
     /// <summary>
     /// Shows a multiplier as e.g. "2x".
     /// </summary>
-    public void SetCharacters(Text label, int multiplier)
+    public void SetMultiplierText(Text label, int multiplier)
     {
         label.text = multiplier + "x";
     }

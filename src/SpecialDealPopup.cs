@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Purchasing;
-using Object = System.Object;
 
 /// <summary>
 /// Popup for the one-time welcome offer; the purchase itself goes through IAPController, and the
@@ -52,7 +51,7 @@ public class SpecialDealPopup : SimpleAnimatedPopup
         buyButtonText.text = _product.metadata.localizedPriceString;
         // Unsubscribed in OnDisable, so purchase results that arrive while the popup is hidden are
         // not handled here.
-        _iap.IAPManager.OnAIPHandleResult += IAPHandler;
+        _iap.IAPManager.OnIAPHandleResult += IAPHandler;
         
         if (handler != null) {
             specialDealHandler = handler;
@@ -60,9 +59,7 @@ public class SpecialDealPopup : SimpleAnimatedPopup
         
         // The offer is ten times the player's current total cash, fixed at this moment; for
         // example, 40,000 total cash gives an offer of 400,000.
-        double returnCash = Singleton<GameController>.Instance.gameState.totalCash * 10;
-
-        cashOffer = returnCash;
+        cashOffer = Singleton<GameController>.Instance.gameState.totalCash * 10;
 
         // Added on every call, so calling Initilize twice makes one click buy twice.
         buyButton.onClick.AddListener(OnBuyButtonClicked);
@@ -136,6 +133,6 @@ public class SpecialDealPopup : SimpleAnimatedPopup
 
     void OnDisable()
     {
-        _iap.IAPManager.OnAIPHandleResult -= IAPHandler;
+        _iap.IAPManager.OnIAPHandleResult -= IAPHandler;
     }
 }

@@ -38,9 +38,9 @@ public class StatsPopup : SimpleAnimatedPopup
         // Initialize or the earlier rows stay in the content root.
         mineStatItemList = new List<MineStatItem>();
 
-        foreach (var unlockedMines in unlockedMinesProfits)
+        foreach (var mineProfit in unlockedMinesProfits)
         {
-            AddItem(unlockedMines.Key,unlockedMines.Value);
+            AddItem(mineProfit.Key,mineProfit.Value);
         }
         // Puts the content back at world y 0 so a reused popup does not open scrolled to where it
         // was left.
@@ -59,7 +59,7 @@ public class StatsPopup : SimpleAnimatedPopup
     /// Looks up the profit by list index, so the dictionary keys must be 0 through Count-1; a
     /// missing key throws KeyNotFoundException.
     /// </summary>
-    public void UpdateMineStateItemList(Dictionary<int, double> unlockedMinesProfits){
+    public void UpdateMineStatItemList(Dictionary<int, double> unlockedMinesProfits){
         for(int i = 0; i < mineStatItemList.Count; i++){
             
             mineStatItemList[i].Initialize(i,unlockedMinesProfits[i]);
@@ -71,7 +71,7 @@ public class StatsPopup : SimpleAnimatedPopup
     /// Hides the scroll view until the popup is active and its open animation (about 0.7 s) has
     /// passed, then snaps it to the bottom and shows it again.
     /// </summary>
-    IEnumerator scrollRectResetor()
+    IEnumerator ResetScrollRect()
     {
         ScrollRectObject.SetActive(false);
         ScrollRectObject.GetComponent<ScrollRect>().velocity = Vector2.zero;
@@ -110,9 +110,9 @@ public class StatsPopup : SimpleAnimatedPopup
     }
     MineStatItem CreateStatItem (int id, double amount) 
     {
-        var mineStatItemGo = Facade.I.Resources.InstantiatePrefab<MineStatItem>("Gui/Items/MineStatItem", ContentRoot);
-        mineStatItemGo.Initialize(id,amount);
-        return mineStatItemGo;
+        var mineStatItem = Facade.I.Resources.InstantiatePrefab<MineStatItem>("Gui/Items/MineStatItem", ContentRoot);
+        mineStatItem.Initialize(id,amount);
+        return mineStatItem;
     }
 
     void OnOkButtonClicked()
@@ -131,7 +131,7 @@ public class StatsPopup : SimpleAnimatedPopup
 
     void Awake()
     {
-        StartCoroutine(scrollRectResetor());
+        StartCoroutine(ResetScrollRect());
         okButton.onClick.AddListener(OnOkButtonClicked);
         StartCoroutine(PlaySound());
     }

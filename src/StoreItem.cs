@@ -21,14 +21,14 @@ public class StoreItem : MonoBehaviour
     int id;
     ShopStorePopup _shopStorePopup;
 
-    public void Initialize(int id, int price, int dayInSeconds, double idleCash)
+    public void Initialize(int id, int price, int idleCashSeconds, double idleCash)
     {
         this.id = id;
         this.price = price;
         priceText.text = price.ToString("n0");
-        // The reward shown is idle cash per second multiplied by dayInSeconds, so 10 per second
+        // The reward shown is idle cash per second multiplied by idleCashSeconds, so 10 per second
         // over 86400 shows 864000.
-        DiggerJConstants.Utilities.SetLocalizedTextWithString(cashText, NumberUtils.GetNumberString(idleCash * dayInSeconds, true, false, 1e6), NumberUtils.GetNumberString(idleCash * dayInSeconds, false, true, 1e6) + " ", true);
+        DiggerJConstants.Utilities.SetLocalizedTextWithString(cashText, NumberUtils.GetNumberString(idleCash * idleCashSeconds, true, false, 1e6), NumberUtils.GetNumberString(idleCash * idleCashSeconds, false, true, 1e6) + " ", true);
 
         _shopStorePopup = FindObjectOfType<ShopStorePopup>();
     }
@@ -68,8 +68,8 @@ public class StoreItem : MonoBehaviour
             OnExchangeButtonClicked();
             // The multiplier labels refresh right after the handler runs, so its changes are
             // already visible.
-            _shopStorePopup.SetCharacters(_shopStorePopup.IdleCashMultiplierText, Singleton<GameController>.Instance.gameState.idleCashMultiplier);
-            _shopStorePopup.SetCharacters(_shopStorePopup.LiveCashMultiplierText, Singleton<GameController>.Instance.gameState.cashMultiplier);
+            _shopStorePopup.SetMultiplierText(_shopStorePopup.IdleCashMultiplierText, Singleton<GameController>.Instance.gameState.idleCashMultiplier);
+            _shopStorePopup.SetMultiplierText(_shopStorePopup.LiveCashMultiplierText, Singleton<GameController>.Instance.gameState.cashMultiplier);
 
         }
     }

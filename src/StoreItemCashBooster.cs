@@ -23,7 +23,6 @@ public class StoreItemCashBooster : MonoBehaviour
     private int price;
     private string _title;
     private ShopStorePopup _shopStorePopup;
-    private static AlertPopup.AlertPopupHandler mr;
 
     public void Initialize(int id, int price, int timeInSeconds, int incomeDuration, int incomeMultiplier)
     {
@@ -34,30 +33,30 @@ public class StoreItemCashBooster : MonoBehaviour
         _title = incomeMultiplier + "x " + Facade.I.Localization.GetWord("income-all-mines", ref usedFont);
         incomeMultiplierText.text = _title;
         incomeMultiplierText.font = usedFont;
-        string season = String.Empty;
+        string durationUnit;
         // Exactly one day of seconds fails this strict check and falls to the hour word here.
         if (timeInSeconds > Constants.dayInSeconds)
-            season = Facade.I.Localization.GetWord("day", ref usedFont);
+            durationUnit = Facade.I.Localization.GetWord("day", ref usedFont);
         else
-            season = Facade.I.Localization.GetWord("hour", ref usedFont);
+            durationUnit = Facade.I.Localization.GetWord("hour", ref usedFont);
 
         if (incomeDuration> 1)
         {
             if (timeInSeconds > Constants.dayInSeconds)
-                season = Facade.I.Localization.GetWord("days", ref usedFont);
+                durationUnit = Facade.I.Localization.GetWord("days", ref usedFont);
             else
-                season = Facade.I.Localization.GetWord("hours", ref usedFont);
+                durationUnit = Facade.I.Localization.GetWord("hours", ref usedFont);
         }
 
         // Any duration of a full day or more ends up with the plural day word, overriding both
         // choices above, so a 1-day item reads "days".
         if(timeInSeconds >= Constants.dayInSeconds)
         {
-            season = Facade.I.Localization.GetWord("days", ref usedFont);
+            durationUnit = Facade.I.Localization.GetWord("days", ref usedFont);
         }
 
 
-        incomeDurationText.text = incomeDuration + season;
+        incomeDurationText.text = incomeDuration + durationUnit;
         incomeDurationText.font = usedFont;
         // Looked up once per Initialize; checkNeedCoins uses it after a purchase, so one must
         // exist in the scene.
@@ -135,8 +134,8 @@ public class StoreItemCashBooster : MonoBehaviour
 
             // Refreshes the multiplier labels right after the handler runs, so they show the
             // values it set.
-            _shopStorePopup.SetCharacters(_shopStorePopup.IdleCashMultiplierText,Singleton<GameController>.Instance.gameState.idleCashMultiplier);
-            _shopStorePopup.SetCharacters(_shopStorePopup.LiveCashMultiplierText, Singleton<GameController>.Instance.gameState.cashMultiplier);
+            _shopStorePopup.SetMultiplierText(_shopStorePopup.IdleCashMultiplierText,Singleton<GameController>.Instance.gameState.idleCashMultiplier);
+            _shopStorePopup.SetMultiplierText(_shopStorePopup.LiveCashMultiplierText, Singleton<GameController>.Instance.gameState.cashMultiplier);
         }
     }
 
@@ -149,5 +148,5 @@ public class StoreItemCashBooster : MonoBehaviour
     public delegate void StoreItemCashBoosterHandler(int itemId);
     public static event StoreItemCashBoosterDelegate ItemClickedEvent;
     public delegate void StoreItemCashBoosterDelegate();
-    public static event StoreItemCashBoosterDelegate CloseStoreTutorialEventEvent;
+    public static event StoreItemCashBoosterDelegate CloseStoreTutorialEvent;
 }

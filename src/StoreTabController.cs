@@ -42,7 +42,7 @@ public class StoreTabController : MonoBehaviour
 		CashBoosterItemRegister();
 	}
 	
-	IEnumerator scrollRectResetor()
+	IEnumerator ResetScrollRect()
 	{
 		ScrollRect.SetActive(false);
 		// The scroll area stays hidden until this object is active in the hierarchy and a further
@@ -67,7 +67,7 @@ public class StoreTabController : MonoBehaviour
                         
 		foreach(KeyValuePair<int,  int[]> storeItemPrice in DiggerJConstants.Constants.storeItemPrices)
 		{        
-			// Value[0] is the price and Value[1] is passed as dayInSeconds.
+			// Value[0] is the price and Value[1] is passed as idleCashSeconds.
 			AddItem(storeItemPrice.Key, storeItemPrice.Value[0], storeItemPrice.Value[1], idleCash);
 		}
 	}
@@ -88,26 +88,26 @@ public class StoreTabController : MonoBehaviour
 		}
 	}
 			
-	private void AddItem(int id, int price, int dayInSeconds, double idleCash)
+	private void AddItem(int id, int price, int idleCashSeconds, double idleCash)
 	{
-		StoreItem storeItem = CreateItem(id, price, dayInSeconds, idleCash);
+		StoreItem storeItem = CreateItem(id, price, idleCashSeconds, idleCash);
 		storeItemList.Add(storeItem);   
 	}
 	
 	private void AddBoostItem(int id, int price, int timeInSeconds, int incomeDuration, int incomeMultiplier)
 	{
-		StoreItemCashBooster storeItem = CreatBoosterItem(id, price, timeInSeconds, incomeDuration, incomeMultiplier);
-		cashBoostersItemList.Add(storeItem);   
+		StoreItemCashBooster boosterItem = CreateBoosterItem(id, price, timeInSeconds, incomeDuration, incomeMultiplier);
+		cashBoostersItemList.Add(boosterItem);   
 	}
 	
-	private StoreItem CreateItem(int id, int price, int dayInSeconds, double idleCash)
+	private StoreItem CreateItem(int id, int price, int idleCashSeconds, double idleCash)
 	{
 		StoreItem item = Facade.I.Resources.InstantiatePrefab<StoreItem>("Gui/Items/StoreItem", ContentRoot, true);
-		item.Initialize(id, price, dayInSeconds, idleCash);  
+		item.Initialize(id, price, idleCashSeconds, idleCash);  
 		return item;
 	}
 	
-	private StoreItemCashBooster CreatBoosterItem(int id, int price, int timeInSeconds, int incomeDuration, int incomeMultiplier)
+	private StoreItemCashBooster CreateBoosterItem(int id, int price, int timeInSeconds, int incomeDuration, int incomeMultiplier)
 	{
 		StoreItemCashBooster item = Facade.I.Resources.InstantiatePrefab<StoreItemCashBooster>("Gui/Items/StoreItemCashBooster", ContentRoot, true);
 		item.Initialize(id, price, timeInSeconds, incomeDuration, incomeMultiplier);
@@ -156,7 +156,7 @@ public class StoreTabController : MonoBehaviour
 	
 	private void Awake()
 	{
-		StartCoroutine(scrollRectResetor());
+		StartCoroutine(ResetScrollRect());
 		closeButton.onClick.AddListener(OnOkButtonClicked);
 	}
 }

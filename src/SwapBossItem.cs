@@ -42,16 +42,16 @@ public class SwapBossItem : MonoBehaviour
         // reports.
         mineId = int.Parse(business.id); 
         SetBossImage(business.manager.Type);
-        string firstCharcter = String.Empty;
-        string season = "x";
+        string signPrefix = String.Empty;
+        string amountSuffix = "x";
         // Upgrade-cost managers read as a percentage cut, e.g. Amount 20 shows "-20%"; the others
         // show a multiplier like "2x".
         if (business.manager.Type == Business.ManagerType.UpgradeCostBoost)
         {
-            firstCharcter = "-";
-            season = "%";
+            signPrefix = "-";
+            amountSuffix = "%";
         }
-        bossValueText.text = firstCharcter + business.manager.Amount + season;
+        bossValueText.text = signPrefix + business.manager.Amount + amountSuffix;
         
         // Ids start at zero, so id "0" is labelled "mine #1".
         Utilities.SetLocalizedTextWithString(mineIdText, "mine", " #" + (int.Parse(business.id) + 1));

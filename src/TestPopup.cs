@@ -50,11 +50,11 @@ public class TestPopup : SimpleAnimatedPopup
 		Hide();
 	}
 	
-	void OnAddTotalCahsButtonClicked () {
+	void OnAddTotalCashButtonClicked () {
 		SetResult(Result.AddCash);
 	}
 
-	void OnAddTotalCoinCoinButtonClicked () {
+	void OnAddTotalCoinButtonClicked () {
 		SetResult(Result.AddCoin);
 	}
 	
@@ -68,8 +68,8 @@ public class TestPopup : SimpleAnimatedPopup
 
 	void Awake () {
         closeButton.onClick.AddListener(OnCloseButtonClicked);
-		addTotalCashButton.onClick.AddListener(OnAddTotalCahsButtonClicked);
-		addTotalCoinButton.onClick.AddListener(OnAddTotalCoinCoinButtonClicked);
+		addTotalCashButton.onClick.AddListener(OnAddTotalCashButtonClicked);
+		addTotalCoinButton.onClick.AddListener(OnAddTotalCoinButtonClicked);
 		resetButton.onClick.AddListener(OnResetButtonClicked);
 		idleHourButton.onClick.AddListener(OnIdleHourButtonClicked);
 	}
