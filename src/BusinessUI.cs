@@ -44,7 +44,7 @@ public class BusinessUI : MonoBehaviour
 
     private bool buyBtnInteractable = true;
 
-    private List<DrillButtController> drillBottList = new List<DrillButtController>();
+    private List<DrillButtController> drillButtList = new List<DrillButtController>();
     [SerializeField ]
     private List<Button> shaftButtons;
 
@@ -121,7 +121,7 @@ public class BusinessUI : MonoBehaviour
     private LaunchPad launchPad;
     private ShaftManagerController shaftManagerController;
 
-    private bool shafManagerIsSet;
+    private bool shaftManagerIsSet;
     private bool buttonWasDisabled = false;
     private bool wasLocked = true;
     private bool glintActive = false;
@@ -195,16 +195,15 @@ public class BusinessUI : MonoBehaviour
 
     /// <summary>
     /// This returns wasLocked as stored, and wasLocked is true while the mine is still locked.
-    /// Callers receive true for a locked mine despite the method name.
     /// </summary>
-    public bool BusinessIsUnlocked()
+    public bool BusinessIsLocked()
     {
         return wasLocked;
     }
 
-    public void CheckShafMinersCountAddDrillButts()
+    public void CheckShaftMinersCountAddDrillButts()
     {
-        AddDrillBott(this.drillButt);
+        AddDrillButt(this.drillButt);
         CheckShaftManagerType(this.drillButt);
         minersCount = gameController.GetMinersCount(myIndex);
         StartCoroutine(CreateDrillBots(minersCount, m_WaitTimeForDrillBot));
@@ -228,11 +227,11 @@ public class BusinessUI : MonoBehaviour
             yield return new WaitForSeconds(waitTime);
             // The list size is capped by the miner count configured for the current level, so
             // repeated calls never add more bots than the level allows.
-            if (drillBottList.Count < _planetController.CurrentPlanetConfigs.mineBaseAmontConfig.numMiners[gameController.GetMineBaseAmount(myIndex)])
+            if (drillButtList.Count < _planetController.CurrentPlanetConfigs.mineBaseAmontConfig.numMiners[gameController.GetMineBaseAmount(myIndex)])
             {
                 var drill = Instantiate(drillButt, drillButt.transform.parent);
                 drill.gameObject.SetActive(true);
-                AddDrillBott(drill);
+                AddDrillButt(drill);
                 CheckShaftManagerType(drill);
             }
         }
@@ -264,10 +263,10 @@ public class BusinessUI : MonoBehaviour
     private IEnumerator ActivateBoosterOnAllDrillBots(Business.ManagerType managerType, bool activateBooster, float waitTime)
     {
         drillButt.SetShaftManager(managerType, myIndex, activateBooster);
-        for (int i = 1; i < drillBottList.Count; i++)
+        for (int i = 1; i < drillButtList.Count; i++)
         {
             yield return new WaitForSeconds(waitTime);
-            drillBottList[i].SetShaftManager(managerType, myIndex, activateBooster);
+            drillButtList[i].SetShaftManager(managerType, myIndex, activateBooster);
         }
     }
 
@@ -301,13 +300,13 @@ public class BusinessUI : MonoBehaviour
 
     public void ShowMineTutorial(bool show)
     {
-        GraphicRaycaster temp = null;
+        GraphicRaycaster raycaster = null;
         if (show && myIndex == 0 && buyBtnInteractable)
         {
             // Adding a GraphicRaycaster also adds the Canvas it requires. That Canvas is then
             // lifted above the tutorial overlay.
-            temp = buyBtn.gameObject.AddComponent<GraphicRaycaster>();
-            Canvas canvas = temp.GetComponent<Canvas>();
+            raycaster = buyBtn.gameObject.AddComponent<GraphicRaycaster>();
+            Canvas canvas = raycaster.GetComponent<Canvas>();
             canvas.overrideSorting = true;
             ChangeLayer(canvas, 5, "Tutorial");
             buyButtonScaleAnim.DOPlayById("buyButtonScaleAnim"); 
@@ -383,8 +382,8 @@ public class BusinessUI : MonoBehaviour
         else
         {
             shaftManagerController = null;
-            shafManagerIsSet = false;
-            drillBottList.ForEach(driller => driller.ResetDrillBot());
+            shaftManagerIsSet = false;
+            drillButtList.ForEach(driller => driller.ResetDrillBot());
             bossButtonImage.SetActive(true); //Makes the bossButtonImage visible
             activateTimer.gameObject.SetActive(false);
             activateBossButton.gameObject.SetActive(false);
@@ -399,7 +398,7 @@ public class BusinessUI : MonoBehaviour
             
             if (shaftManagerController != null)
                 shaftManagerController.EnableShaftManager(true);
-            drillBottList.ForEach((driller) =>
+            drillButtList.ForEach((driller) =>
             {
                 driller.EnableDrillButt(true);
             });
@@ -408,7 +407,7 @@ public class BusinessUI : MonoBehaviour
         {
             if (shaftManagerController != null)
                 shaftManagerController.EnableShaftManager(false);
-            drillBottList.ForEach((driller) =>
+            drillButtList.ForEach((driller) =>
             {
                 driller.EnableDrillButt(false);
             });
@@ -450,18 +449,18 @@ public class BusinessUI : MonoBehaviour
             return false;
     }
     /// <summary>
-    /// Takes the cloned bots away, so CheckShafMinersCountAddDrillButts gives the mine its bots
+    /// Takes the cloned bots away, so CheckShaftMinersCountAddDrillButts gives the mine its bots
     /// anew.
     /// </summary>
     public void RemoveDrillBots()
     {
-        drillBottList.FindAll(driller => driller != drillButt).ForEach(driller => Destroy(driller.gameObject));
-        drillBottList.Clear();
+        drillButtList.FindAll(driller => driller != drillButt).ForEach(driller => Destroy(driller.gameObject));
+        drillButtList.Clear();
     }
 
-    private void AddDrillBott(DrillButtController drill)
+    private void AddDrillButt(DrillButtController drill)
     {
-        drillBottList.Add(drill);
+        drillButtList.Add(drill);
     }
 
 
@@ -491,21 +490,21 @@ public class BusinessUI : MonoBehaviour
         });
     }
 
-    IEnumerator BuyBot(int val, float waitTime)
+    IEnumerator BuyBot(int bossIndex, float waitTime)
     {
         if (ManagerIsAffordToBuy())
         {
          
             // The offset folds the mine index back onto the 12-entry manager tables. Mine 14 uses
             // entry 2, and mine 25 uses entry 1.
-            int temp = 0;
+            int managerOffset = 0;
             if (myIndex >= 12)
             {
-                temp = 12;
+                managerOffset = 12;
             }
             if (myIndex >= 24)
             {
-                temp = 24;
+                managerOffset = 24;
             }
 
             AudioManager.instance.PlaySound("Building_Place_01");
@@ -515,12 +514,12 @@ public class BusinessUI : MonoBehaviour
             if (!_planetController.CurrentPlanet.businessConfig[myIndex].automatic)
                 gameController.UpdateCash(-shaftManagerCost, false);
 
-            if (val == 1)
+            if (bossIndex == 1)
             {
                 _planetController.CurrentPlanet.businessConfig[myIndex].booster = Business.ManagerType.DrillingSpeedBoost;
                 _planetController.CurrentPlanet.businessConfig[myIndex].automatic = true;
-                _planetController.CurrentPlanet.businessConfig[myIndex].manager = new Business.Manager(DiggerJConstants.Constants.managerTypes[myIndex - temp],
-                                                                                                       DiggerJConstants.Constants.managerAmounts[myIndex - temp]);
+                _planetController.CurrentPlanet.businessConfig[myIndex].manager = new Business.Manager(DiggerJConstants.Constants.managerTypes[myIndex - managerOffset],
+                                                                                                       DiggerJConstants.Constants.managerAmounts[myIndex - managerOffset]);
 
                 AudioManager.instance.PlaySound("Droid_Collected_01");
 
@@ -528,47 +527,47 @@ public class BusinessUI : MonoBehaviour
 
                 // A bot gets its new manager type only after waitTime has passed, so a boss
                 // purchase rolls out across the shaft.
-                for (int i = 0; i < drillBottList.Count; i++)
+                for (int i = 0; i < drillButtList.Count; i++)
                 {
                     yield return new WaitForSeconds(waitTime);
-                    drillBottList[i].SetShaftManager(Business.ManagerType.DrillingSpeedBoost, myIndex, false);
+                    drillButtList[i].SetShaftManager(Business.ManagerType.DrillingSpeedBoost, myIndex, false);
                 }
             }
-            else if (val == 2)
+            else if (bossIndex == 2)
             {
                 _planetController.CurrentPlanet.businessConfig[myIndex].booster = Business.ManagerType.MovementSpeedBoost;
                 _planetController.CurrentPlanet.businessConfig[myIndex].automatic = true;
-                _planetController.CurrentPlanet.businessConfig[myIndex].manager = new Business.Manager(DiggerJConstants.Constants.managerTypes[myIndex - temp],
-                                                                                                       DiggerJConstants.Constants.managerAmounts[myIndex - temp]);
+                _planetController.CurrentPlanet.businessConfig[myIndex].manager = new Business.Manager(DiggerJConstants.Constants.managerTypes[myIndex - managerOffset],
+                                                                                                       DiggerJConstants.Constants.managerAmounts[myIndex - managerOffset]);
                 AudioManager.instance.PlaySound("Droid_Collected_01");
 
                 ShowBoss();
-                for (int i = 0; i < drillBottList.Count; i++)
+                for (int i = 0; i < drillButtList.Count; i++)
                 {
                     yield return new WaitForSeconds(waitTime);
-                    drillBottList[i].SetShaftManager(Business.ManagerType.MovementSpeedBoost, myIndex, false);
+                    drillButtList[i].SetShaftManager(Business.ManagerType.MovementSpeedBoost, myIndex, false);
                 }
             }
             else
             {
                 _planetController.CurrentPlanet.businessConfig[myIndex].booster = Business.ManagerType.UpgradeCostBoost;
                 _planetController.CurrentPlanet.businessConfig[myIndex].automatic = true;
-                _planetController.CurrentPlanet.businessConfig[myIndex].manager = new Business.Manager(DiggerJConstants.Constants.managerTypes[myIndex - temp],
-                                                                                                       DiggerJConstants.Constants.managerAmounts[myIndex - temp]);
+                _planetController.CurrentPlanet.businessConfig[myIndex].manager = new Business.Manager(DiggerJConstants.Constants.managerTypes[myIndex - managerOffset],
+                                                                                                       DiggerJConstants.Constants.managerAmounts[myIndex - managerOffset]);
 
                 AudioManager.instance.PlaySound("Droid_Collected_01");
 
                 ShowBoss();
 
-                for (int i = 0; i < drillBottList.Count; i++)
+                for (int i = 0; i < drillButtList.Count; i++)
                 {
                     yield return new WaitForSeconds(waitTime);
-                    drillBottList[i].SetShaftManager(Business.ManagerType.UpgradeCostBoost, myIndex, false);
+                    drillButtList[i].SetShaftManager(Business.ManagerType.UpgradeCostBoost, myIndex, false);
                 }
             }
             // Every branch above has just hired a manager.
             if (_planetController.CurrentPlanet.businessConfig[myIndex].automatic)
-                shafManagerIsSet = true;
+                shaftManagerIsSet = true;
 
             StartCoroutine(gameController.Wait(2f));
 
@@ -714,9 +713,9 @@ public class BusinessUI : MonoBehaviour
             {
                 // New bots to add are the miner target minus the bots that already exist. One is
                 // added because CreateDrillBots starts counting at 1.
-                int newMinersCount = gameController.GetMinersCount(myIndex) - drillBottList.Count;
+                int newMinersCount = gameController.GetMinersCount(myIndex) - drillButtList.Count;
                 StartCoroutine(CreateDrillBots(newMinersCount + 1, m_WaitTimeForDrillBot));
-                if (shafManagerIsSet)
+                if (shaftManagerIsSet)
                 {
                     UpdateDrillBotsBoosters(); 
                 }
@@ -977,20 +976,20 @@ public class BusinessUI : MonoBehaviour
 
     public void RefreshUI()
     {
-        if (!BusinessIsAutomaticOrBoosted() && shafManagerIsSet)
+        if (!BusinessIsAutomaticOrBoosted() && shaftManagerIsSet)
         {
 
-            var temp = 0;
+            var managerOffset = 0;
             if (myIndex >= 12)
             {
-                temp = 12;
+                managerOffset = 12;
             }
             if (myIndex >= 24)
             {
-                temp = 24;
+                managerOffset = 24;
             }
 
-            Business.Manager mineManager = _planetController.CurrentPlanet.mineManagerConfig[myIndex - temp];
+            Business.Manager mineManager = _planetController.CurrentPlanet.mineManagerConfig[myIndex - managerOffset];
             Facade.I.Popups.UpdateHireManagerPopup(mineManager, myIndex, _planetController.CurrentPlanet.businessConfig[myIndex].shaftManagerCost,
                         BusinessIsAutomaticOrBoosted(), ManagerIsAffordToBuy(), _planetController.CurrentPlanet.businessConfig[myIndex].booster, null);
 
@@ -1012,8 +1011,7 @@ public class BusinessUI : MonoBehaviour
 
         double cost = _planetController.CurrentPlanet.businessConfig[myIndex].costPerCycle;
         int BoughtAmount = gameController.GetMineBaseAmount(myIndex);
-        double[] result = totalCost();
-        double totalCost_ = result[0];
+        double upgradeCost = GetMineUpgradeCost();
 
         if (BoughtAmount == 0)
         {
@@ -1087,7 +1085,7 @@ public class BusinessUI : MonoBehaviour
             }
             // buttonWasDisabled makes these branches run only on a change, so the popup and the
             // tutorial advance do not fire every frame.
-            if (totalCost_ > gameController.gameState.totalCash)
+            if (upgradeCost > gameController.gameState.totalCash)
             {
                 if (!buttonWasDisabled || justUnlocked)
                 {
@@ -1126,17 +1124,17 @@ public class BusinessUI : MonoBehaviour
 
             // A cost of MaxValue means the amount cannot be shown, so the suffix is cleared and
             // the labels keep their previous text.
-            if (totalCost_ >= double.MaxValue)
+            if (upgradeCost >= double.MaxValue)
             {
                 buySuffixText = string.Empty;
             }
             else
             {
-                specialMineCostText.text = NumberUtils.StripZeroDecimal(NumberUtils.GetNumberString(totalCost_, false, true, 1000));
-                buyTextLocked.text = NumberUtils.StripZeroDecimal(NumberUtils.GetNumberString(totalCost_, false, true, 1000));
+                specialMineCostText.text = NumberUtils.StripZeroDecimal(NumberUtils.GetNumberString(upgradeCost, false, true, 1000));
+                buyTextLocked.text = NumberUtils.StripZeroDecimal(NumberUtils.GetNumberString(upgradeCost, false, true, 1000));
                 Font font = null;
                 SetMineLevelText();
-                buySuffixText = Facade.I.Localization.GetWord(NumberUtils.StripZeroDecimal(NumberUtils.GetNumberString(totalCost_, true, false, 1000)), ref font);
+                buySuffixText = Facade.I.Localization.GetWord(NumberUtils.StripZeroDecimal(NumberUtils.GetNumberString(upgradeCost, true, false, 1000)), ref font);
                 currentAmt = Facade.I.Localization.GetWord("level", ref font) + " " + BoughtAmount;
             }
 
@@ -1234,29 +1232,29 @@ public class BusinessUI : MonoBehaviour
     private double[] totalCost()
     {
         double[] result = new double[2];
-        int val = 1;
-        double tempCost = 0;
-        double costPerCycle = _planetController.CurrentPlanet.businessConfig[myIndex].costForNext;
+        int levelCount = 1;
+        double cost = 0;
+        double costForNext = _planetController.CurrentPlanet.businessConfig[myIndex].costForNext;
 
         if (gameController.gameState.amountMultiplier == 0)
         {
-            int temp = _planetController.CurrentPlanet.businessConfig[myIndex].numCanAfford;
-            if (temp == 0)
+            int affordableCount = _planetController.CurrentPlanet.businessConfig[myIndex].numCanAfford;
+            if (affordableCount == 0)
             {
-                temp = 1;
-                tempCost = gameController.getCostForNext(myIndex, 1);
-                val = temp;
+                affordableCount = 1;
+                cost = gameController.getCostForNext(myIndex, 1);
+                levelCount = affordableCount;
             }
             else
             {
-                val = temp;
-                tempCost = costPerCycle;
+                levelCount = affordableCount;
+                cost = costForNext;
             }
         }
         else
         {
-            val = gameController.gameState.amountMultiplier;
-            tempCost = gameController.getCostForNext(myIndex, val);
+            levelCount = gameController.gameState.amountMultiplier;
+            cost = gameController.getCostForNext(myIndex, levelCount);
         }
 
         // At level 800 or above the count is forced to 0, which makes GetMineUpgradeAmount report
@@ -1264,24 +1262,22 @@ public class BusinessUI : MonoBehaviour
         if (gameController.GetMineBaseAmount(myIndex) >= 800)
         {
             //Disables the upgrade button when max level is reached for the last mine.
-            val = 0;
+            levelCount = 0;
         }
-        result[0] = tempCost;
-        result[1] = val;
+        result[0] = cost;
+        result[1] = levelCount;
 
         return result;
     }
 
     private double GetMineUpgradeCost()
     {
-        double[] result = totalCost();
-        return result[0];
+        return totalCost()[0];
     }
 
     private int GetMineUpgradeAmount()
     {
-        double[] result = totalCost();
-        return (int)result[1];
+        return (int)totalCost()[1];
     }
 
     private IEnumerator OnShaftButtonClicked()
@@ -1403,20 +1399,20 @@ public class BusinessUI : MonoBehaviour
 
     private double ExtractionPerSecUpgrade(int id)
     {
-        int val = 1;
+        int levelCount = 1;
         if (gameController.gameState.amountMultiplier == 0)
         {
-            int temp = _planetController.CurrentPlanet.businessConfig[id].numCanAfford;
-            if (temp != 0)
+            int affordableCount = _planetController.CurrentPlanet.businessConfig[id].numCanAfford;
+            if (affordableCount != 0)
             {
-                val = temp;
+                levelCount = affordableCount;
             }
         }
         else
         {
-            val = gameController.gameState.amountMultiplier;
+            levelCount = gameController.gameState.amountMultiplier;
         }
-        return Math.Round(gameController.GetExtractionPerSecUpgrade(id, val), 2);
+        return Math.Round(gameController.GetExtractionPerSecUpgrade(id, levelCount), 2);
     }
 
     private string DrillBotCapacity(int id)
@@ -1426,25 +1422,25 @@ public class BusinessUI : MonoBehaviour
 
     private double MinerExtractionPerSec(int id)
     {
-        return System.Math.Round(gameController.GetExtractionPerSecOfMiner(id, 1), 2);
+        return Math.Round(gameController.GetExtractionPerSecOfMiner(id, 1), 2);
     }
 
     private double MinerExtractionPerSecUpgrade(int id)
     {
-        int val = 1;
+        int levelCount = 1;
         if (gameController.gameState.amountMultiplier == 0)
         {
-            int temp = _planetController.CurrentPlanet.businessConfig[id].numCanAfford;
-            if (temp != 0)
+            int affordableCount = _planetController.CurrentPlanet.businessConfig[id].numCanAfford;
+            if (affordableCount != 0)
             {
-                val = temp;
+                levelCount = affordableCount;
             }
         }
         else
         {
-            val = gameController.gameState.amountMultiplier;
+            levelCount = gameController.gameState.amountMultiplier;
         }
-        return System.Math.Round(gameController.GetExtractionPerSecOfMinerUpgrade(id, val), 2);
+        return Math.Round(gameController.GetExtractionPerSecOfMinerUpgrade(id, levelCount), 2);
     }
     #endregion
 
@@ -1485,9 +1481,8 @@ public class BusinessUI : MonoBehaviour
         _planetController.CurrentPlanet.businessConfig[myIndex].boosterTime = activateBossTime;
         bossGlow.SetActive(true);
         RefreshUI(); //RefreshUI to update the possible super mining profit when boss is activated.
-        // activateBossTime was just set to a future Unix time, so this is always true here.
-        bool activateBooster = activateBossTime > 0;
-        StartCoroutine(ActivateBoosterOnAllDrillBots(_planetController.CurrentPlanet.businessConfig[myIndex].booster, activateBooster, m_WaitTimeForDrillBot));
+        // activateBossTime was just set to a future Unix time, so activateBossTime > 0 is always true here.
+        StartCoroutine(ActivateBoosterOnAllDrillBots(_planetController.CurrentPlanet.businessConfig[myIndex].booster, activateBossTime > 0, m_WaitTimeForDrillBot));
         
         ChangeActivateBossButtonLayer(false);
    
@@ -1498,9 +1493,7 @@ public class BusinessUI : MonoBehaviour
             string cash = Facade.I.Localization.GetWord("cash", ref font);
             string needToEarn = Facade.I.Localization.GetWord("you-need-to-earn", ref font);
             string message = Facade.I.Localization.GetWord("we-are-just-getting-started-notification7", ref font);
-            string cashAmount = message + "\n";
-
-            Facade.I.Popups.ShowAlertPopup(cashAmount,
+            Facade.I.Popups.ShowAlertPopup(message + "\n",
             delegate (AlertPopup.Result result)
             {
                 // Tops the player up to exactly 1000 cash after the boss tutorial so the next mine
@@ -1538,16 +1531,16 @@ public class BusinessUI : MonoBehaviour
         gameController.platformUtils.SendEvent("Show Boss Popup", "mine", "" + myIndex);
         if (_planetController.CurrentPlanet.businessConfig[myIndex].booster == Business.ManagerType.None)
         {
-            int temp = 0;
+            int managerOffset = 0;
             if (myIndex >= 12)
             {
-                temp = 12;
+                managerOffset = 12;
             }
             if (myIndex >= 24)
             {
-                temp = 24;
+                managerOffset = 24;
             }
-            Business.Manager mineManager = _planetController.CurrentPlanet.mineManagerConfig[myIndex - temp];
+            Business.Manager mineManager = _planetController.CurrentPlanet.mineManagerConfig[myIndex - managerOffset];
             Facade.I.Popups.ShowHireManagerPopup(mineManager, myIndex, _planetController.CurrentPlanet.businessConfig[myIndex].shaftManagerCost,
                 BusinessIsAutomaticOrBoosted(), ManagerIsAffordToBuy(), _planetController.CurrentPlanet.businessConfig[myIndex].booster, delegate (HireManagerPopup.Result result)
                 {
@@ -1578,7 +1571,7 @@ public class BusinessUI : MonoBehaviour
                             break;
                     }
                     if (_planetController.CurrentPlanet.businessConfig[myIndex].automatic)
-                        shafManagerIsSet = true;
+                        shaftManagerIsSet = true;
                 }
             );
         }
@@ -1607,7 +1600,7 @@ public class BusinessUI : MonoBehaviour
         {
             Facade.I.Popups.ShowOKPopup(((GetCoinCountToBuySpecialMine() - gameController.gameState.totalCoin).ToString()));
         }
-        else if (CheckAffordToUnloCkMineWithCoins())
+        else if (CheckAffordToUnlockMineWithCoins())
         {
             gameController.platformUtils.SendEvent("Buy Special Mine", "mine", "" + myIndex);
             gameController.UpdateCoin(-GetCoinCountToBuySpecialMine(), true);
@@ -1622,9 +1615,8 @@ public class BusinessUI : MonoBehaviour
 
     private double GetSpecialmineUnlockTimeLeftPercentage()
     {
-        double specialMineUnlockTimeLeftPercentage = 100 * _planetController.CurrentPlanet.businessConfig[myIndex].specialMineUnlockTimeLeft 
-                                                         / DiggerJConstants.Constants.specialMinesUnlockTime[myIndex];
-        return specialMineUnlockTimeLeftPercentage;
+        return 100 * _planetController.CurrentPlanet.businessConfig[myIndex].specialMineUnlockTimeLeft
+            / DiggerJConstants.Constants.specialMinesUnlockTime[myIndex];
     }
 
     /// <summary>
@@ -1651,7 +1643,7 @@ public class BusinessUI : MonoBehaviour
         }
     }
 
-    private bool CheckAffordToUnloCkMineWithCoins()
+    private bool CheckAffordToUnlockMineWithCoins()
     {
         if (GetCoinCountToBuySpecialMine() <= gameController.gameState.totalCoin)
         {
@@ -1702,7 +1694,7 @@ public class BusinessUI : MonoBehaviour
 
         buySpecialMineWithCoinText.text = GetCoinCountToBuySpecialMine().ToString();
 
-        if (CheckAffordToUnloCkMineWithCoins())
+        if (CheckAffordToUnlockMineWithCoins())
         {
             buySpecialMineWithCoinButton.image.sprite = buySpecialMineWithCoinButton.spriteState.pressedSprite;
         }
@@ -1714,7 +1706,7 @@ public class BusinessUI : MonoBehaviour
         // once. Time spent while this object is inactive is not counted.
         _planetController.CurrentPlanet.businessConfig[myIndex].specialMineUnlockTimeLeft--;
 
-        if (_planetController.CurrentPlanet.businessConfig[myIndex].specialMineUnlockTimeLeft >= 86400)
+        if (_planetController.CurrentPlanet.businessConfig[myIndex].specialMineUnlockTimeLeft >= DiggerJConstants.Constants.dayInSeconds)
         {
             timeLeftToUnlockText.text = NumberUtils.TimeFormat(_planetController.CurrentPlanet.businessConfig[myIndex].specialMineUnlockTimeLeft, true);
         }
@@ -1786,9 +1778,7 @@ public class BusinessUI : MonoBehaviour
             _planetController.CurrentPlanet.businessConfig[myIndex].specialMineUnlocked = true;
         });
 
-        RectTransform me = GetComponent<RectTransform>();
-        Vector3 anchoredPos = me.anchoredPosition;
-        originalY = anchoredPos.y;
+        originalY = GetComponent<RectTransform>().anchoredPosition.y;
 
         shaftManagerCost = _planetController.CurrentPlanet.businessConfig[myIndex].shaftManagerCost;
 
@@ -1799,7 +1789,7 @@ public class BusinessUI : MonoBehaviour
             gameObject.SetActive(false);
         }
 
-        if (myIndex == 0 && !shafManagerIsSet && (gameController.gameState.totalCash < shaftManagerCost))
+        if (myIndex == 0 && !shaftManagerIsSet && (gameController.gameState.totalCash < shaftManagerCost))
         {
             getBossButton.gameObject.SetActive(false);
             bossShadow.SetActive(false);

@@ -124,7 +124,7 @@ public class DrillButtController : MonoBehaviour
     private void EnableParticleContainer(bool enable)
     {
         if(enable) CreateDrillParticles();
-        else DestroDrillparticles();
+        else DestroyDrillParticles();
 
         particleContainer.SetActive(enable);
     }
@@ -134,11 +134,11 @@ public class DrillButtController : MonoBehaviour
         Facade.I.Resources.InstantiatePrefab<ParticleSystem>("Particle Effects/DustParticle", particleContainer.transform, true);
     }
 
-    private void DestroDrillparticles()
+    private void DestroyDrillParticles()
     {
-        foreach(Transform any in particleContainer.transform)
+        foreach(Transform child in particleContainer.transform)
         {
-            Destroy(any.gameObject);
+            Destroy(child.gameObject);
         }
     }
 
@@ -294,21 +294,21 @@ public class DrillButtController : MonoBehaviour
         {
             anim.setAnimation("stun", "loop", 1);
             // On a tap the stun clip plays first; the still clip starts when it completes.
-            anim.onComplete = SetMoving2;
+            anim.onComplete = PlayRandomStill;
 
         }
         else
         {
-            SetMoving2();
+            PlayRandomStill();
         }
     }
 
-    void SetMoving2()
+    void PlayRandomStill()
     {
         // Range with int bounds excludes the upper value, so the pick is at least 1 and below
         // animations[1].
-        int random = UnityEngine.Random.Range(1, anim.anim.animations[1]);
-        anim.setAnimation("still", "loop", random);
+        int stillVariant = UnityEngine.Random.Range(1, anim.anim.animations[1]);
+        anim.setAnimation("still", "loop", stillVariant);
     }
 
     // Update is called once per frame

@@ -311,7 +311,7 @@ public class GameController : Singleton<GameController>
             if (business.gameObject.activeInHierarchy)
             {
                 // It starts a coroutine, which an inactive shaft cannot run.
-                business.CheckShafMinersCountAddDrillButts();
+                business.CheckShaftMinersCountAddDrillButts();
             }
         }
     }

@@ -36,8 +36,8 @@ public class ShaftManagerController : MonoBehaviour {
 
 		// Int Random.Range excludes its upper bound, so the value runs from 1 up to animations[1]
 		// minus 1.
-		int oldIdle= Random.Range(1, anim.anim.animations[1]);
-		anim.setAnimation("still", "loop", oldIdle);
+		int stillVariant= Random.Range(1, anim.anim.animations[1]);
+		anim.setAnimation("still", "loop", stillVariant);
 		// Forces local z to -10 while keeping x and y.
 		this.transform.localPosition = new Vector3(this.transform.localPosition.x, this.transform.localPosition.y, -10);
 	}
