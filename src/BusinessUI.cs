@@ -842,7 +842,7 @@ public class BusinessUI : MonoBehaviour
         int BoughtAmount = gameController.GetMineBaseAmount(myIndex);
         // 800 is the level cap used throughout this class. At the cap the bar is full and the
         // max-level panel replaces the upgrade panel.
-        if (BoughtAmount >= 800)
+        if (BoughtAmount >= GameController.MaxMineLevel)
         {
             fillerBarAmount = 100;
             SetMineLevelText();
@@ -1140,7 +1140,7 @@ public class BusinessUI : MonoBehaviour
 
             profitLabel.text = UpdateProfitLabel();
 
-            if (gameController.GetMineBaseAmount(myIndex) >= 800)
+            if (gameController.GetMineBaseAmount(myIndex) >= GameController.MaxMineLevel)
             {
                 buyBtnInteractable = false;
             }
@@ -1217,7 +1217,7 @@ public class BusinessUI : MonoBehaviour
 
     private void UpdateUpgradeButton()
     {
-        if (gameController.GetMineBaseAmount(myIndex) >= 800)
+        if (gameController.GetMineBaseAmount(myIndex) >= GameController.MaxMineLevel)
         {
             affordToUpgrade = false;
         }
@@ -1259,7 +1259,7 @@ public class BusinessUI : MonoBehaviour
 
         // At level 800 or above the count is forced to 0, which makes GetMineUpgradeAmount report
         // nothing to buy. The cost in element 0 is left as it was.
-        if (gameController.GetMineBaseAmount(myIndex) >= 800)
+        if (gameController.GetMineBaseAmount(myIndex) >= GameController.MaxMineLevel)
         {
             //Disables the upgrade button when max level is reached for the last mine.
             levelCount = 0;

@@ -28,8 +28,8 @@ public class DrillButtController : MonoBehaviour
     [SerializeField] bool drillButtClickEnable = true;
     [SerializeField] AnimationState animationState = AnimationState.None;
     int botClick = 0;
-    private float diggingTime = 4;
-    [SerializeField] float movementSpeedTime = 1;
+    private float diggingTime = GameController.BotDrillSeconds;
+    [SerializeField] float movementSpeedTime = GameController.BotMoveSeconds;
     private enum AnimationState
     {
         Down,
@@ -52,8 +52,8 @@ public class DrillButtController : MonoBehaviour
 
         this.active = active;
         transform.DOKill();
-        diggingTime = 4;
-        movementSpeedTime = 1;
+        diggingTime = GameController.BotDrillSeconds;
+        movementSpeedTime = GameController.BotMoveSeconds;
 
         if (active)
         {

@@ -58,14 +58,14 @@ public class GameController : Singleton<GameController>
     public static event GameControllerDelegate ShowLoadingPanelEvent;
     public static event GameControllerDelegate StartOdeeMoveDelegate;
 
-    const int MaxMineLevel = 800;
+    public const int MaxMineLevel = 800;
     static readonly int[] BonusLevelThresholds = { 10, 25, 50, 100, 200, 400, 800 };
-    const float BotMoveSeconds = 1f;
-    const float BotDrillSeconds = 4f;
+    public const float BotMoveSeconds = 1f;
+    public const float BotDrillSeconds = 4f;
     const double RocketLightSeconds = 3.6;
-    const int LaunchPadBonusCoins = 20;
+    public const int LaunchPadBonusCoins = 20;
     const double WelcomeBackMinSeconds = 120;
-    const double BossHintCash = 100;
+    public const double BossHintCash = 100;
     const double BoostCashSeconds = 600;
     const double MinBoostCash = 1000;
     const float UiRefreshSeconds = 0.5f;
@@ -434,7 +434,7 @@ public class GameController : Singleton<GameController>
             ApplyAudio();
         }
 
-        // The boss lesson needs the hire button, which shows once cash reaches HighGUI's 100.
+        // The boss lesson needs the hire button, which HighGUI also shows once cash reaches BossHintCash.
         if (gameState.tutorialStep == TutorialStep.Activate_Boss && !bossHintShown && gameState.totalCash >= BossHintCash &&
             Mine(0).booster == Business.ManagerType.None)
         {

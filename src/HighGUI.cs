@@ -771,7 +771,7 @@ public class HighGUI : MonoBehaviour
                 gameController.platformUtils.SendEvent("Tutorial 6 Boss");
                 gameController.Businesses[0].ShowMineTutorial(false);
                 // The boss hint shows only once cash reaches 100.
-                if (gameController.gameState.totalCash >= 100)
+                if (gameController.gameState.totalCash >= GameController.BossHintCash)
                 {
                     gameController.Businesses[0].ShowBossTutorial(true);
                 }

@@ -56,7 +56,7 @@ public class LaunchPadTabController : MonoBehaviour
       
         // A bonus of 0 is shown as 20.
         if (bonusCoin == 0)
-            bonusCoin = 20;
+            bonusCoin = GameController.LaunchPadBonusCoins;
 
         this.launchPadCoinUpgradeText.text = "+ " + bonusCoin;
         DiggerJConstants.Utilities.SetLocalizedTextWithString(this.launchPadLeveText, "level", " " + baseAmount, false);
