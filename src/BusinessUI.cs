@@ -840,8 +840,7 @@ public class BusinessUI : MonoBehaviour
         }
 
         int BoughtAmount = gameController.GetMineBaseAmount(myIndex);
-        // 800 is the level cap used throughout this class. At the cap the bar is full and the
-        // max-level panel replaces the upgrade panel.
+        // At the level cap the bar is full and the max-level panel replaces the upgrade panel.
         if (BoughtAmount >= GameController.MaxMineLevel)
         {
             fillerBarAmount = 100;

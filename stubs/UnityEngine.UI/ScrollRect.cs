@@ -5,14 +5,14 @@ namespace UnityEngine.UI
 {
     public class ScrollRect : UIBehaviour
     {
-        private float vertical = 1f;
+        private float m_VerticalNormalizedPosition = 1f;
 
         public Vector2 velocity { get; set; }
 
         public float verticalNormalizedPosition
         {
-            get { return vertical; }
-            set { vertical = Mathf.Clamp01(value); }
+            get { return m_VerticalNormalizedPosition; }
+            set { m_VerticalNormalizedPosition = Mathf.Clamp01(value); }
         }
     }
 }

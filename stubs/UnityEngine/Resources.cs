@@ -23,16 +23,15 @@ namespace UnityEngine
         /// </summary>
         public static Object Load(string path, Type systemTypeInstance)
         {
-            Type type = systemTypeInstance;
-            if (cache.TryGetValue((path, type), out Object cached) && !Object.IsNull(cached))
+            if (cache.TryGetValue((path, systemTypeInstance), out Object cached) && !Object.IsNull(cached))
             {
                 return cached;
             }
-            Object result = Create(path, type);
+            Object result = Create(path, systemTypeInstance);
             if (result != null)
             {
                 result.resourcePath = path;
-                cache[(path, type)] = result;
+                cache[(path, systemTypeInstance)] = result;
             }
             return result;
         }

@@ -45,12 +45,9 @@ namespace UnityEngine
             var required = new List<Type>();
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type t in new[] { rc.m_Type0 })
+                if (rc.m_Type0 != null && !required.Contains(rc.m_Type0))
                 {
-                    if (t != null && !required.Contains(t))
-                    {
-                        required.Add(t);
-                    }
+                    required.Add(rc.m_Type0);
                 }
             }
             td.Required = required.ToArray();
