@@ -978,17 +978,7 @@ public class BusinessUI : MonoBehaviour
         if (!BusinessIsAutomaticOrBoosted() && shaftManagerIsSet)
         {
 
-            var managerOffset = 0;
-            if (myIndex >= 12)
-            {
-                managerOffset = 12;
-            }
-            if (myIndex >= 24)
-            {
-                managerOffset = 24;
-            }
-
-            Business.Manager mineManager = _planetController.CurrentPlanet.mineManagerConfig[myIndex - managerOffset];
+            Business.Manager mineManager = _planetController.CurrentPlanet.mineManagerConfig[GameController.ManagerIndex(myIndex)];
             Facade.I.Popups.UpdateHireManagerPopup(mineManager, myIndex, _planetController.CurrentPlanet.businessConfig[myIndex].shaftManagerCost,
                         BusinessIsAutomaticOrBoosted(), ManagerIsAffordToBuy(), _planetController.CurrentPlanet.businessConfig[myIndex].booster, null);
 

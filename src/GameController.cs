@@ -568,7 +568,7 @@ public class GameController : Singleton<GameController>
     /// <summary>
     /// Managers are shared by mines 12 apart, as in DrillButtController.
     /// </summary>
-    static int ManagerIndex(int mine)
+    public static int ManagerIndex(int mine)
     {
         return mine % 12;
     }
