@@ -74,14 +74,14 @@ namespace DG.Tweening
         /// <summary>
         /// Kills the tweens on a target, and the sequences holding one of them.
         /// </summary>
-        internal static int Kill(object target, bool complete)
+        internal static int Kill(object target)
         {
             int count = 0;
             foreach (Tween t in active.ToArray())
             {
                 if (!t.killed && t.sequenceParent == null && t.HasTarget(target))
                 {
-                    t.DoKill(complete);
+                    t.killed = true;
                     count++;
                 }
             }

@@ -81,12 +81,12 @@ namespace DG.Tweening
         }
 
         /// <summary>
-        /// Kills the tweens on this target (and sequences holding one) without OnComplete,
-        /// unless complete is true. Returns how many were killed.
+        /// Kills the tweens on this target (and sequences holding one) without OnComplete. Returns
+        /// how many were killed.
         /// </summary>
-        public static int DOKill(this Component target, bool complete = false)
+        public static int DOKill(this Component target)
         {
-            return DOTween.Kill(target, complete);
+            return DOTween.Kill(target);
         }
 
         private static Tweener Make(Transform target, float duration, Action startup, Action<float, int> apply)

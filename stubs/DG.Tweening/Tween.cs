@@ -100,19 +100,6 @@ namespace DG.Tweening
                 }
             }
         }
-
-        internal void DoKill(bool complete)
-        {
-            if (killed)
-            {
-                return;
-            }
-            if (complete && loops >= 0 && !completed)
-            {
-                Goto(FullDuration);
-            }
-            killed = true;
-        }
     }
 
     /// <summary>A tween of one value, driven by a start-capture and an apply closure.</summary>

@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Reflection;
 
 namespace UnityEngine
@@ -417,7 +416,7 @@ namespace UnityEngine
         }
 
         /// <summary>Calls methodName on every MonoBehaviour of go; true if any had it.</summary>
-        internal static bool SendMessage(GameObject go, string methodName, object value)
+        internal static bool SendMessage(GameObject go, string methodName)
         {
             bool any = false;
             foreach (Component c in go.components.ToArray())
@@ -426,14 +425,14 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                MethodInfo m = TypeData.Message(mb.GetType(), methodName, value != null);
+                MethodInfo m = TypeData.Message(mb.GetType(), methodName);
                 if (m == null)
                 {
                     continue;
                 }
                 any = true;
                 ParameterInfo[] ps = m.GetParameters();
-                object[] args = ps.Length == 0 ? null : new[] { ConvertArg(value, ps[0].ParameterType) };
+                object[] args = ps.Length == 0 ? null : new[] { DefaultOf(ps[0].ParameterType) };
                 if (Call(mb, m, args) is IEnumerator routine)
                 {
                     mb.StartCoroutine(routine);
@@ -442,21 +441,9 @@ namespace UnityEngine
             return any;
         }
 
-        private static object ConvertArg(object value, Type type)
+        private static object DefaultOf(Type type)
         {
-            if (value == null)
-            {
-                return type.IsValueType ? Activator.CreateInstance(type) : null;
-            }
-            if (type.IsInstanceOfType(value))
-            {
-                return value;
-            }
-            if (type.IsEnum)
-            {
-                return value is string s ? Enum.Parse(type, s, true) : Enum.ToObject(type, value);
-            }
-            return Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
+            return type.IsValueType ? Activator.CreateInstance(type) : null;
         }
     }
 }

@@ -4,12 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum SendMessageOptions
-    {
-        RequireReceiver = 0,
-        DontRequireReceiver = 1,
-    }
-
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
@@ -269,14 +263,9 @@ namespace UnityEngine
             }
         }
 
-        public void SendMessage(string methodName, object value)
+        public void SendMessage(string methodName)
         {
-            SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            if (!Engine.SendMessage(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
+            if (!Engine.SendMessage(this, methodName))
             {
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
             }

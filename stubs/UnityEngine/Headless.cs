@@ -248,9 +248,9 @@ namespace UnityEngine
         }
 
         /// <summary>GameObject.SendMessage (no receiver is logged as an error).</summary>
-        public static void Send(GameObject go, string method, object arg = null)
+        public static void Send(GameObject go, string method)
         {
-            go.SendMessage(method, arg);
+            go.SendMessage(method);
         }
 
         /// <summary>Going to the background (true) or back: OnApplicationFocus and OnApplicationPause to every behaviour on an active object.</summary>

@@ -10,7 +10,7 @@ namespace UnityEngine
     {
         private const BindingFlags Declared = BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
         private static readonly Dictionary<Type, TypeData> cache = new Dictionary<Type, TypeData>();
-        private static readonly Dictionary<(Type, string, bool), MethodInfo> messages = new Dictionary<(Type, string, bool), MethodInfo>();
+        private static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
         private static readonly Dictionary<Type, bool> serializable = new Dictionary<Type, bool>();
 
         public MethodInfo Awake, OnEnable, Start, Update, FixedUpdate, LateUpdate, OnDisable, OnDestroy;
@@ -94,10 +94,10 @@ namespace UnityEngine
             return null;
         }
 
-        /// <summary>SendMessage target: a method with that name taking no or one parameter.</summary>
-        public static MethodInfo Message(Type type, string name, bool hasArg)
+        /// <summary>SendMessage target: a method with that name taking no or one parameter, the parameterless one first.</summary>
+        public static MethodInfo Message(Type type, string name)
         {
-            if (messages.TryGetValue((type, name, hasArg), out MethodInfo found))
+            if (messages.TryGetValue((type, name), out MethodInfo found))
             {
                 return found;
             }
@@ -111,13 +111,13 @@ namespace UnityEngine
                     {
                         continue;
                     }
-                    if (best == null || (n == 1) == hasArg)
+                    if (best == null || n == 0)
                     {
                         best = m;
                     }
                 }
             }
-            messages[(type, name, hasArg)] = best;
+            messages[(type, name)] = best;
             return best;
         }
 
