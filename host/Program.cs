@@ -115,9 +115,7 @@ public static class Program
                 Headless.Run(words.Length > 1 ? float.Parse(words[1]) : 1f);
                 break;
             case "away":
-                Headless.Pause(true);
-                Headless.Pass(words.Length > 1 ? float.Parse(words[1]) : 3600f);
-                Headless.Pause(false);
+                Headless.Away(words.Length > 1 ? float.Parse(words[1]) : 3600f);
                 Headless.Run(1f);
                 break;
             case "screen":

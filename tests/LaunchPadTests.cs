@@ -39,12 +39,6 @@ public class LaunchPadTests
         Play.Wait(1);
     }
 
-    static void Upgrade()
-    {
-        Play.Send(Tab, "UpgradeButtonPointerDown");
-        Play.Send(Tab, "UpgradeButtonPointerUp");
-    }
-
     [Fact]
     public void TappedOreIsCarriedToThePadAndShippedAsCash()
     {
@@ -72,7 +66,7 @@ public class LaunchPadTests
         OpenPad();
         string shown = Screen(Tab + "/launchPadLevelUpgradeCostText");
         double cash = Play.State.totalCash;
-        Upgrade();
+        Play.PressUpgrade(Tab);
 
         double charged = cash - Play.State.totalCash;
         Assert.Equal(shown, NumberUtils.StripZeroDecimal(NumberUtils.GetNumberString(charged, false, true, 1000d)));
@@ -89,7 +83,7 @@ public class LaunchPadTests
         NewGame(479);
         OpenPad();
         Assert.Equal("480", Screen(Tab + "/launchPadLevelUpgradeCostText"));
-        Upgrade();
+        Play.PressUpgrade(Tab);
         Assert.Equal(479, Play.State.totalCash);
         Assert.Equal(1, Pad.baseAmount);
         Assert.Equal("Level 1", Screen("LaunchPad/launchPadButtonText"));
@@ -105,7 +99,7 @@ public class LaunchPadTests
         Play.Tap(Tab + "/amountMultiplierButton");
         Assert.Equal(10, Play.State.amountMultiplier);
         Assert.Equal("10", Screen(Tab + "/launchPadUpgradeAmountText"));
-        Upgrade();
+        Play.PressUpgrade(Tab);
         Assert.Equal(11, Pad.baseAmount);
         Assert.Equal(10000 - 480 * (Math.Pow(1.1, 10) - 1) / 0.1, Play.State.totalCash, 6);
         Assert.True(Play.State.totalCoin > coins, "no bonus coins for reaching level 10");
@@ -117,7 +111,7 @@ public class LaunchPadTests
     {
         NewGame(480);
         OpenPad();
-        Upgrade();
+        Play.PressUpgrade(Tab);
         Assert.Equal(0, Play.State.totalCash);
 
         // Level 2 costs 528; Max with 2000 buys 3 levels (528 + 580.8 + 638.88 = 1747.68).
@@ -125,7 +119,7 @@ public class LaunchPadTests
         Play.State.amountMultiplier = 0;
         Play.Game.UpdateLaunchPadPopup();
         Assert.Equal("3", Screen(Tab + "/launchPadUpgradeAmountText"));
-        Upgrade();
+        Play.PressUpgrade(Tab);
         Assert.Equal(5, Pad.baseAmount);
         Assert.Equal(2000 - 1747.68, Play.State.totalCash, 6);
 
@@ -179,7 +173,7 @@ public class LaunchPadTests
         Pad.launchPadProfit = 1e9;
         Play.State.totalCash = 1e9;
         OpenPad();
-        Upgrade();
+        Play.PressUpgrade(Tab);
         NextRocket();
         NextRocket();
         float start = Time.time;

@@ -43,7 +43,6 @@ public class MenuTests
         Play.Wait(3);
     }
 
-    static string Text(string path) => Play.Find(path).GetComponent<Text>().text;
 
     static string Screen => string.Join("\n", Headless.ScreenTexts());
 
@@ -93,9 +92,9 @@ public class MenuTests
             Assert.Equal("Mine #" + (i + 1), rows[i].transform.Find("mineIndexText").GetComponent<Text>().text);
             Assert.Equal(NumberUtils.StripZeroDecimal(NumberUtils.GetNumberString(rates[i], false, true, 1000d)) + "/s", rows[i].transform.Find("mineEarnedAmounText").GetComponent<Text>().text);
         }
-        Assert.Equal(NumberUtils.GetNumberString(rates[0] + rates[1], false, false, 1e6) + " /s", Text(popup + "/m_TotalExtractionText"));
-        Assert.Equal(NumberUtils.GetNumberString(Play.Game.GetLaunchPadTotalTransport(), false, false, 1e6) + " /s", Text(popup + "/m_TotalSippingText"));
-        Assert.Equal("Terra - Blow-up level 1", Text(popup + "/planetNameText"));
+        Assert.Equal(NumberUtils.GetNumberString(rates[0] + rates[1], false, false, 1e6) + " /s", Play.Text(popup + "/m_TotalExtractionText"));
+        Assert.Equal(NumberUtils.GetNumberString(Play.Game.GetLaunchPadTotalTransport(), false, false, 1e6) + " /s", Play.Text(popup + "/m_TotalSippingText"));
+        Assert.Equal("Terra - Blow-up level 1", Play.Text(popup + "/planetNameText"));
         Assert.False((bool)Headless.Get(Play.Game.gui, "closeStatsPopup"));
         Play.Tap(popup + "/okButton");
         Play.Wait(2);
@@ -115,7 +114,7 @@ public class MenuTests
         Assert.False(Play.State.audioOn);
         Assert.Equal(-80f, Mixer("musicVolume"));
         Assert.Equal(-80f, Mixer("sfxVolume"));
-        Assert.Equal("Off", Text(Menu + "audioOnOffToggle/label"));
+        Assert.Equal("Off", Play.Text(Menu + "audioOnOffToggle/label"));
         Play.Restart();
         Assert.Equal(-80f, Mixer("musicVolume"));
         Assert.Equal(-80f, Mixer("sfxVolume"));
@@ -130,17 +129,17 @@ public class MenuTests
     public void FrenchChangesTheTextsAndStaysAfterARestart()
     {
         NewGame();
-        Assert.Equal("Shop", Text("GameController/shopButton/label"));
+        Assert.Equal("Shop", Play.Text("GameController/shopButton/label"));
         MenuTap("langButton");
         Play.Tap(Play.PopupPath<LangPopup>() + "/frenchButton");
         Play.Wait(1);
         Assert.Null(Play.Popup<LangPopup>());
-        Assert.Equal("Boutique", Text("GameController/shopButton/label"));
+        Assert.Equal("Boutique", Play.Text("GameController/shopButton/label"));
         Assert.Contains("Débloquer la mine #2", Screen);
-        Assert.Contains("Niveau 1", Text("LaunchPad/launchPadButtonText"));
+        Assert.Contains("Niveau 1", Play.Text("LaunchPad/launchPadButtonText"));
         Play.Restart();
         Assert.Equal(LocalizationService.Language.FR, Play.State.language);
-        Assert.Equal("Boutique", Text("GameController/shopButton/label"));
+        Assert.Equal("Boutique", Play.Text("GameController/shopButton/label"));
         Assert.Contains("Débloquer la mine #2", Screen);
         Play.NoErrors();
     }
@@ -151,8 +150,8 @@ public class MenuTests
         NewGame();
         MenuTap("helpButton");
         string help = Play.PopupPath<HelpPopup>();
-        Assert.Equal("Not Connected", Text(help + "/playerIdText"));
-        Assert.Equal(GameController.VERSION, Text(help + "/versionText"));
+        Assert.Equal("Not Connected", Play.Text(help + "/playerIdText"));
+        Assert.Equal(GameController.VERSION, Play.Text(help + "/versionText"));
         double cash = Play.State.totalCash, coins = Play.State.totalCoin;
         Program.Run(new[] { "type", help + "/couponText", "FREECOINS" });
         Play.Tap(help + "/couponButton");
@@ -193,7 +192,7 @@ public class MenuTests
         Assert.Null(Play.Popup<AlertPopup>());
         HireBoss(3);
         string alert = Play.PopupPath<AlertPopup>();
-        Assert.Equal("Want a notification when your mines need you?", Text(alert + "/alertText"));
+        Assert.Equal("Want a notification when your mines need you?", Play.Text(alert + "/alertText"));
         Assert.False(Play.State.pushNotifRegistered);
         Play.Tap(alert + "/okayButton");
         Play.Wait(1);
@@ -242,8 +241,8 @@ public class MenuTests
         Facade.I.Popups.ShowMenuAlertPopup("offline", "must-be-online");
         Play.Wait(1);
         string popup = Play.PopupPath<MenuAlertPopup>();
-        Assert.Equal("Offline", Text(popup + "/titleText"));
-        Assert.Equal("You must be online to do this.", Text(popup + "/contextText"));
+        Assert.Equal("Offline", Play.Text(popup + "/titleText"));
+        Assert.Equal("You must be online to do this.", Play.Text(popup + "/contextText"));
         Play.Tap(popup + "/okButton");
         Play.Wait(1);
         Assert.Null(Play.Popup<MenuAlertPopup>());

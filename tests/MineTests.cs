@@ -13,7 +13,6 @@ public class MineTests
         Play.Wait(1);
     }
 
-    static string Text(string path) => Play.Find(path).GetComponent<Text>().text;
 
     static string CostText(double cost) => NumberUtils.StripZeroDecimal(NumberUtils.GetNumberString(cost, false, true, 1000d));
 
@@ -35,7 +34,7 @@ public class MineTests
         Play.Tap("Mine1/drillButt");
         Assert.True(Headless.RunUntil(() => Play.Mine(0).shaftProfit > 0, 8));
         Assert.Equal(load, Play.Mine(0).shaftProfit);
-        Assert.Equal(NumberUtils.StripZeroDecimal(NumberUtils.GetNumberString(load)), Text("Mine1/profitPerShaftLabel"));
+        Assert.Equal(NumberUtils.StripZeroDecimal(NumberUtils.GetNumberString(load)), Play.Text("Mine1/profitPerShaftLabel"));
         Play.NoErrors();
     }
 
@@ -48,16 +47,14 @@ public class MineTests
         string popup = Play.PopupPath<MineInfoPopup>();
         foreach (int levels in new[] { 1, 10 })
         {
-            Assert.Equal("x" + levels, Text(popup + "/mineUpgradeAmountText"));
-            string shown = Text(popup + "/mineLevelUpgradeCostText");
+            Assert.Equal("x" + levels, Play.Text(popup + "/mineUpgradeAmountText"));
+            string shown = Play.Text(popup + "/mineLevelUpgradeCostText");
             int level = Play.Mine(0).baseAmount;
             double cash = Play.State.totalCash;
-            Play.Send(popup, "UpgradeButtonPointerDown");
-            Play.Send(popup, "UpgradeButtonPointerUp");
-            Play.Wait(0.5f);
+            PressUpgrade(popup);
             Assert.Equal(level + levels, Play.Mine(0).baseAmount);
             Assert.Equal(shown, CostText(cash - Play.State.totalCash));
-            Assert.Contains("Level " + (level + levels), Text(popup + "/mineLeveText"));
+            Assert.Contains("Level " + (level + levels), Play.Text(popup + "/mineLeveText"));
             Play.Tap(popup + "/amountMultiplierButton");
         }
         Play.NoErrors();
@@ -159,7 +156,7 @@ public class MineTests
         Play.Tap("Mine5/timerContainer/buySpecialMineWithCoinButton");
         Play.Wait(1);
         string shortPopup = Play.PopupPath<uiDiggerJTramp.OKPopup>();
-        Assert.StartsWith("55 ", Text(shortPopup + "/coinsNeededText"));
+        Assert.StartsWith("55 ", Play.Text(shortPopup + "/coinsNeededText"));
         Assert.True(Play.Mine(4).specialMineUnlockTimeLeft > 0);
         Play.Tap(shortPopup + "/okButton");
 
@@ -182,9 +179,7 @@ public class MineTests
         Assert.InRange(Play.Mine(4).specialMineUnlockTimeLeft, left - 2, left);
 
         left = Play.Mine(4).specialMineUnlockTimeLeft;
-        Headless.Pause(true);
-        Headless.Pass(600);
-        Headless.Pause(false);
+        Headless.Away(600);
         Headless.Frame();
         Assert.InRange(Play.Mine(4).specialMineUnlockTimeLeft, left - 602, left - 599);
         Play.NoErrors();
@@ -199,8 +194,7 @@ public class MineTests
 
     static void PressUpgrade(string popup)
     {
-        Play.Send(popup, "UpgradeButtonPointerDown");
-        Play.Send(popup, "UpgradeButtonPointerUp");
+        Play.PressUpgrade(popup);
         Play.Wait(0.5f);
     }
 
@@ -239,8 +233,8 @@ public class MineTests
         Assert.Equal(0, Play.Game.GetAmountMultiplier());
         int levels = Play.Mine(0).numCanAfford;
         Assert.True(levels > 10);
-        Assert.Equal("x" + levels, Text(popup + "/mineUpgradeAmountText"));
-        string shown = Text(popup + "/mineLevelUpgradeCostText");
+        Assert.Equal("x" + levels, Play.Text(popup + "/mineUpgradeAmountText"));
+        string shown = Play.Text(popup + "/mineLevelUpgradeCostText");
         PressUpgrade(popup);
         Assert.Equal(1 + levels, Play.Mine(0).baseAmount);
         Assert.Equal(shown, CostText(5000 - Play.State.totalCash));

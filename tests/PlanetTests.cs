@@ -275,8 +275,7 @@ public class PlanetTests
         Play.Tap("Mine2/buyBtn");
         Play.Wait(0.5f);
         Play.Tap(Play.PopupPath<MineInfoPopup>() + "/amountMultiplierButton");
-        Play.Send(Play.PopupPath<MineInfoPopup>(), "UpgradeButtonPointerDown");
-        Play.Send(Play.PopupPath<MineInfoPopup>(), "UpgradeButtonPointerUp");
+        Play.PressUpgrade(Play.PopupPath<MineInfoPopup>());
         Play.Tap(Play.PopupPath<MineInfoPopup>() + "/okButton");
         Assert.Equal(11, Play.Mine(1).baseAmount);
         Play.Wait(30);

@@ -28,10 +28,11 @@ public static class Play
         return Start(development);
     }
 
-    /// <summary>Quits (the game saves), then starts again on the same save.</summary>
-    public static GameController Restart(bool development = false)
+    /// <summary>Quits (the game saves), lets closedFor seconds pass, then starts again on the same save.</summary>
+    public static GameController Restart(bool development = false, float closedFor = 0)
     {
         Headless.Quit();
+        Headless.Pass(closedFor);
         return Start(development);
     }
 
@@ -71,6 +72,18 @@ public static class Play
     {
         Program.Run(new[] { "send", path, method });
     }
+
+    /// <summary>The upgrade button of a popup or tab held down and let go.</summary>
+    public static void PressUpgrade(string path)
+    {
+        Send(path, "UpgradeButtonPointerDown");
+        Send(path, "UpgradeButtonPointerUp");
+    }
+
+    /// <summary>The active texts, as the host's `screen` lists them.</summary>
+    public static string Screen() => string.Join("\n", Headless.ScreenTexts());
+
+    public static string Text(string path) => Find(path).GetComponent<UnityEngine.UI.Text>().text;
 
     /// <summary>The popup on screen, if it is of type T.</summary>
     public static T Popup<T>() where T : AbstractPopup

@@ -20,27 +20,11 @@ public class ShopTests
         Play.Restart();
     }
 
-    /// <summary>Quits (the game saves), lets the time pass while closed, starts again.</summary>
-    static void ComeBackAfter(float seconds)
-    {
-        Headless.Quit();
-        Headless.Reset();
-        Headless.Pass(seconds);
-        Play.Restart();
-    }
-
     /// <summary>The app in the background that long, then back for a frame.</summary>
     static void Away(float seconds)
     {
-        Headless.Pause(true);
-        Headless.Pass(seconds);
-        Headless.Pause(false);
+        Headless.Away(seconds);
         Headless.Frame();
-    }
-
-    static string Screen()
-    {
-        return string.Join("\n", Headless.ScreenTexts());
     }
 
     static StoreTabController OpenStoreTab()
@@ -57,7 +41,7 @@ public class ShopTests
         PastTutorial();
         Play.Wait(3);
         Play.Tap("Helicopter");
-        Assert.Contains("BoostPopup(Clone)/cashText: 1,000.00", Screen());
+        Assert.Contains("BoostPopup(Clone)/cashText: 1,000.00", Play.Screen());
         // The pass ends behind the popup.
         Play.Wait(10);
 
@@ -81,9 +65,9 @@ public class ShopTests
         PastTutorial();
         double rate = Play.Game.GetBoostedTotalIdleExtractionPerSec();
         double cash = Play.State.totalCash;
-        ComeBackAfter(3600);
+        Play.Restart(closedFor: 3600);
 
-        string screen = Screen();
+        string screen = Play.Screen();
         Assert.Contains("WelcomeBackPopup(Clone)/planetNameText: Terra", screen);
         Assert.Contains("WelcomeBackPopup(Clone)/timePassedText: 01:00:00", screen);
         Assert.Contains("WelcomeBackPopup(Clone)/earningsText: 6,000", screen);
@@ -103,7 +87,7 @@ public class ShopTests
         Assert.True(Play.Game.GetBoostedTotalIdleExtractionPerSec() > 10 * cap);
 
         double cash = Play.State.totalCash;
-        ComeBackAfter(1000);
+        Play.Restart(closedFor: 1000);
         Assert.InRange(Play.State.totalCash - cash, cap * 999.99, cap * 1002);
         Assert.NotNull(Play.Popup<WelcomeBackPopup>());
         Play.Tap(Play.PopupPath<WelcomeBackPopup>() + "/okButton");
@@ -123,7 +107,7 @@ public class ShopTests
         PastTutorial();
         Play.Tap("GameController/shopButton");
         string shop = Play.PopupPath<ShopStorePopup>();
-        string screen = Screen();
+        string screen = Play.Screen();
         foreach (string id in new[] { "600_coins", "1600_coins", "3500_coins", "9900_coins", "20000_coins", "2x_cash", "2x_idle" })
         {
             Assert.Contains(shop + "/shopTabContent/ShopItem_" + id + "/priceText: $", screen);
@@ -150,7 +134,7 @@ public class ShopTests
         Assert.Equal(2, Play.State.cashMultiplier);
         Assert.Equal(1, Play.State.idleCashMultiplier);
         Assert.Equal(coins + 600, Play.State.totalCoin);
-        Assert.Contains(shop + "/liveCashMultiplierText: 2x", Screen());
+        Assert.Contains(shop + "/liveCashMultiplierText: 2x", Play.Screen());
 
         // Once the shop is closed, the time away is paid.
         Play.Tap(shop + "/closeButton");
@@ -185,13 +169,13 @@ public class ShopTests
         Play.Wait(1);
         Assert.Equal(30, Play.State.totalCoin);
         Assert.Equal(2, Play.Game.PlanetBoostMultiplier);
-        Assert.Contains("GameController/totalCashMultiplier: Boost 2x 03:59:5", Screen());
+        Assert.Contains("GameController/totalCashMultiplier: Boost 2x 03:59:5", Play.Screen());
 
         // 30 coins are 70 short of the next cash item.
         cash = Play.State.totalCash;
         Play.Tap(rows + "StoreItem(Clone)#1/exchangeButton");
         Play.Wait(1);
-        Assert.Contains("OKPopupCoins(Clone)/coinsNeededText: 70 more coins needed!", Screen());
+        Assert.Contains("OKPopupCoins(Clone)/coinsNeededText: 70 more coins needed!", Play.Screen());
         Assert.Equal(30, Play.State.totalCoin);
         Assert.True(Play.State.totalCash < cash + 1000);
         Play.NoErrors();
@@ -222,14 +206,14 @@ public class ShopTests
 
             Headless.Pass(28795);
             Play.Wait(1);
-            Assert.Contains("GameController/totalCashMultiplier: Boost 10x 00:00:0", Screen());
+            Assert.Contains("GameController/totalCashMultiplier: Boost 10x 00:00:0", Play.Screen());
             Assert.Equal(2, changes);
             Play.Wait(5);
             Assert.Equal(3, changes);
             Assert.Equal(0, Play.Game.GetBoostTime());
             Assert.Equal(1, Play.Game.PlanetBoostMultiplier);
             Assert.Equal(idle, Play.Game.GetBoostedTotalIdleExtractionPerSec(), 6);
-            Assert.Contains("GameController/totalCashMultiplier: No boosts", Screen());
+            Assert.Contains("GameController/totalCashMultiplier: No boosts", Play.Screen());
         }
         finally
         {
@@ -295,7 +279,7 @@ public class ShopTests
         Play.Tap("GameController/specialDealButton");
         string deal = Play.PopupPath<SpecialDealPopup>();
         Assert.False(Play.Find(deal + "/errorMessagePopup").activeSelf);
-        Assert.Contains(deal + "/buyButtonText: $2.99", Screen());
+        Assert.Contains(deal + "/buyButtonText: $2.99", Play.Screen());
 
         Play.Tap(deal + "/buyButton");
         Play.Wait(1);

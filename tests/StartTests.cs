@@ -4,7 +4,6 @@ using Xunit;
 
 public class StartTests
 {
-    static string Screen() => string.Join("\n", Headless.ScreenTexts());
 
     /// <summary>A saved game past the tutorial, started again (the helicopter flies, no lesson popups).</summary>
     internal static GameController LoadedGame()
@@ -25,7 +24,7 @@ public class StartTests
         Assert.True(game.loaded);
         Assert.NotNull(Play.Popup<ConfirmPrivacyPopup>());
         Play.AgreePrivacy();
-        string screen = Screen();
+        string screen = Play.Screen();
         Assert.Contains("GameController/diamondText: " + game.gameState.totalCoin.ToString("n0"), screen);
         Assert.Contains("GameController/totalText: 0.00", screen);
         Assert.Contains("GameController/totalExtractionPerSecText: 1.67", screen);
@@ -36,7 +35,7 @@ public class StartTests
         Play.Tap("Mine1/drillButt");
         Play.Wait(40);
         Assert.True(Play.State.totalCash > 0);
-        Assert.Contains("GameController/totalText: " + Play.State.totalCash.ToString("N"), Screen());
+        Assert.Contains("GameController/totalText: " + Play.State.totalCash.ToString("N"), Play.Screen());
         Play.NoErrors();
     }
 
@@ -53,8 +52,7 @@ public class StartTests
         }
         Play.Wait(30);
         Play.Tap("Mine1/buyBtn");
-        Play.Send(Play.PopupPath<MineInfoPopup>(), "UpgradeButtonPointerDown");
-        Play.Send(Play.PopupPath<MineInfoPopup>(), "UpgradeButtonPointerUp");
+        Play.PressUpgrade(Play.PopupPath<MineInfoPopup>());
         double cash = Play.State.totalCash;
         GameController.TutorialStep step = Play.State.tutorialStep;
         Assert.Equal(2, Play.Mine(0).baseAmount);
@@ -65,7 +63,7 @@ public class StartTests
         Assert.Equal(step, Play.State.tutorialStep);
         Assert.InRange(Play.State.totalCash, cash, cash + 1);
         Assert.Null(Play.Popup<ConfirmPrivacyPopup>());
-        Assert.Contains("Mines/Mine1/currentMineLabel: Mine 1\nLevel 2", Screen());
+        Assert.Contains("Mines/Mine1/currentMineLabel: Mine 1\nLevel 2", Play.Screen());
         Play.NoErrors();
     }
 

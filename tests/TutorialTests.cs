@@ -35,8 +35,7 @@ public class TutorialTests
         Assert.False(Shown("LaunchPad/waitForRocketTutorial"));
 
         Play.Tap("Mine1/buyBtn");
-        Play.Send(Play.PopupPath<MineInfoPopup>(), "UpgradeButtonPointerDown");
-        Play.Send(Play.PopupPath<MineInfoPopup>(), "UpgradeButtonPointerUp");
+        Play.PressUpgrade(Play.PopupPath<MineInfoPopup>());
         Assert.Equal(Step.Activate_Boss, Play.State.tutorialStep);
         Play.Tap(Play.PopupPath<MineInfoPopup>() + "/okButton");
 
@@ -72,9 +71,7 @@ public class TutorialTests
         Play.NewGame();
         Play.AgreePrivacy();
         // Back from the background during the Welcome alert: paid, with the alert kept.
-        Headless.Pause(true);
-        Headless.Pass(200);
-        Headless.Pause(false);
+        Headless.Away(200);
         Play.Wait(1);
         Assert.True(Play.State.totalCash > 0);
         Assert.Null(Play.Popup<WelcomeBackPopup>());

@@ -38,8 +38,7 @@ namespace UnityEngine.Purchasing
         {
             RequestedPurchases.Add(productId);
             Product product = products.WithID(productId);
-            Headless.Pause(true);
-            Headless.Pause(false);
+            Headless.Away(0);
             if (PurchaseFailed != null)
             {
                 PurchaseFailed(product, product == null ? PurchaseFailureReason.ProductUnavailable : PurchaseFailureReason.PaymentDeclined);

@@ -268,6 +268,14 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>The app in the background for that many seconds of the clock, then back.</summary>
+        public static void Away(float seconds)
+        {
+            Pause(true);
+            Pass(seconds);
+            Pause(false);
+        }
+
         public static void Quit()
         {
             Broadcast(td => td.OnApplicationQuit, null);
