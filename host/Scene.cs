@@ -166,14 +166,17 @@ public static class Scene
             // The locked panel holds the buy button, the unlocked one the boss button; a special
             // mine's offer panel and unlock-timer panel hold their own controls.
             business.buyBtn2.transform.SetParent(business.locked.transform, false);
-            ((Button)Headless.Get(business, "getBossButton")).transform.SetParent(business.unlocked.transform, false);
+            var getBossButton = (Button)Headless.Get(business, "getBossButton");
+            getBossButton.transform.SetParent(business.unlocked.transform, false);
+            var specialMine = (GameObject)Headless.Get(business, "specialMine");
             foreach (string name in new[] { "specialMineButton", "specialMineCostText", "specialMineMoneyBagImage" })
             {
-                ((Component)Headless.Get(business, name)).transform.SetParent(((GameObject)Headless.Get(business, "specialMine")).transform, false);
+                ((Component)Headless.Get(business, name)).transform.SetParent(specialMine.transform, false);
             }
+            var timerContainer = (GameObject)Headless.Get(business, "timerContainer");
             foreach (string name in new[] { "timeLeftToUnlockText", "watchAdButton", "buySpecialMineWithCoinButton", "buySpecialMineWithCoinText" })
             {
-                ((Component)Headless.Get(business, name)).transform.SetParent(((GameObject)Headless.Get(business, "timerContainer")).transform, false);
+                ((Component)Headless.Get(business, name)).transform.SetParent(timerContainer.transform, false);
             }
 
             var drillButt = (DrillButtController)Headless.Get(business, "drillButt");
@@ -185,7 +188,7 @@ public static class Scene
             harvester.AddComponent<MeshFilter>();
             Headless.Fill(harvester.AddComponent<Harvester>());
 
-            ((Button)Headless.Get(business, "getBossButton")).gameObject.AddComponent<Canvas>();
+            getBossButton.gameObject.AddComponent<Canvas>();
             ((GameObject)Headless.Get(business, "bossButtonImage")).AddComponent<Canvas>();
             business.locked.AddComponent<Canvas>();
             var drillerTutorial = (GameObject)Headless.Get(business, "drillerTutorial");
@@ -233,7 +236,7 @@ public static class Scene
         return root;
     }
 
-    static GameObject Child(string name, GameObject parent, bool ui = false)
+    public static GameObject Child(string name, GameObject parent, bool ui = false)
     {
         GameObject child = ui ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
         child.transform.SetParent(parent.transform, false);

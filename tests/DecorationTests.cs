@@ -36,7 +36,7 @@ public class DecorationTests
         Play.NewGame();
         GameObject fire = new GameObject("toonFire03");
         fire.AddComponent<ParticleSystem>();
-        Child("Smoke PS", fire).AddComponent<ParticleSystem>();
+        Scene.Child("Smoke PS", fire).AddComponent<ParticleSystem>();
         Library library = new GameObject("Library").AddComponent<Library>();
         library.toonFire03 = fire;
         library.toonBonk01 = fire;
@@ -57,7 +57,7 @@ public class DecorationTests
             }
             foreach (string name in children.Split(' ', StringSplitOptions.RemoveEmptyEntries))
             {
-                GameObject child = Child(name, go);
+                GameObject child = Scene.Child(name, go);
                 if (type == typeof(CopyrightCanvas))
                 {
                     child.AddComponent<Text>();
@@ -134,12 +134,5 @@ public class DecorationTests
             c = c.transform.Find("BuildingAnimation").GetComponent<Harvester>();
         }
         return (AnimController)Headless.Get(c, "anim");
-    }
-
-    static GameObject Child(string name, GameObject parent)
-    {
-        GameObject child = new GameObject(name);
-        child.transform.SetParent(parent.transform, false);
-        return child;
     }
 }

@@ -37,10 +37,8 @@ public class MenuTests
 
     static void HireBoss(int mine)
     {
-        Play.Tap("Mine" + mine + "/unlocked/getBossButton");
+        Play.HireManager(mine - 1);
         Play.Wait(1);
-        Play.Tap(Play.PopupPath<HireManagerPopup>() + "/buyButton1");
-        Play.Wait(3);
     }
 
 

@@ -76,20 +76,12 @@ public class MineTests
         Play.NoErrors();
     }
 
-    static void HireManager(int mine)
-    {
-        Play.Tap("Mine" + (mine + 1) + "/unlocked/getBossButton");
-        Play.Wait(1);
-        Play.Tap(Play.PopupPath<HireManagerPopup>() + "/buyButton1");
-        Play.Wait(2);
-    }
-
     [Fact]
     public void AHiredManagerDrillsByItselfAndItsBoostRunsOut()
     {
         NewGame(2000);
         Assert.True(Unlock(1));
-        HireManager(1);
+        Play.HireManager(1);
         Assert.Equal(0, Play.State.totalCash);
         Assert.Equal(Business.ManagerType.MovementSpeedBoost, Play.Mine(1).booster);
         Assert.True(Headless.RunUntil(() => Play.Mine(1).shaftProfit > 0, 8));
@@ -110,8 +102,8 @@ public class MineTests
         NewGame(1e6);
         Assert.True(Unlock(1));
         Assert.True(Unlock(2));
-        HireManager(1);
-        HireManager(2);
+        Play.HireManager(1);
+        Play.HireManager(2);
         double cash = Play.State.totalCash;
         Play.Tap("Mine2/unlocked/getBossButton");
         Play.Wait(1);

@@ -258,10 +258,7 @@ public class PlanetTests
         Play.Wait(1);
         Play.Tap("Mine2/locked/buyBtn2");
         Play.Wait(0.5f);
-        Play.Tap("Mine2/unlocked/getBossButton");
-        Play.Wait(1);
-        Play.Tap(Play.PopupPath<HireManagerPopup>() + "/buyButton1");
-        Play.Wait(2);
+        Play.HireManager(1);
         Play.State.totalCash = 1.5e9;
         Play.Mine(0).baseAmount = 20;
         OpenBlowUp();

@@ -80,6 +80,15 @@ public static class Play
         Send(path, "UpgradeButtonPointerUp");
     }
 
+    /// <summary>Hires the boss of a built mine (0-based) from its hire popup.</summary>
+    public static void HireManager(int mine)
+    {
+        Tap("Mine" + (mine + 1) + "/unlocked/getBossButton");
+        Wait(1);
+        Tap(PopupPath<HireManagerPopup>() + "/buyButton1");
+        Wait(2);
+    }
+
     /// <summary>The active texts, as the host's `screen` lists them.</summary>
     public static string Screen() => string.Join("\n", Headless.ScreenTexts());
 
